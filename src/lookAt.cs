@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class lookAt : MonoBehaviour
+{
+	public Transform target;
+
+	void Update()
+	{
+		transform.LookAt(target);
+	}
+}
