@@ -66,7 +66,7 @@ public class APIWrapper : MonoBehaviour
     }
 
     // GET, POST & LOGIN
-    public static void get(string _url, httpCallback _callback)
+    public static void get(string _url, httpCallback _callback = null)
     {
         instance.StartCoroutine(internalGet(_url, _callback));
     }

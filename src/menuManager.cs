@@ -475,7 +475,7 @@ public class menuManager : MonoBehaviour {
         openMenu(4, _menu);
     }
 
-    public void openMessage(int _messageID, message.messageCallback _callback)
+    public void openMessage(int _messageID, message.messageCallback _callback = null)
     {
         message thisMessageBulk = messageScreen.GetComponent<message>();
 
@@ -726,6 +726,9 @@ public class menuManager : MonoBehaviour {
     }
     public void closeCover()
     {
+        coverScreen.SetBool("blend", false);
+        coverScreenCanvas.interactable = false;
+        coverScreenCanvas.blocksRaycasts = false;
     }
     public menu getMenu(int _layer)
     {
