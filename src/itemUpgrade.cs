@@ -38,6 +38,7 @@ public class itemUpgrade : MonoBehaviour {
 	int upgradeCompensation;
 
 	public void refresh () {
+		setUpgrade (category);
 	}
 
 	public void setUpgrade (categoryNames _category) {

@@ -27,6 +27,13 @@ public class purchaseManager : MonoBehaviour, IStoreListener
 
 	public static void init()
 	{
+		if (m_Instance == null)
+		{
+			GameObject _instance = new GameObject("purchaseManager");
+			_instance.hideFlags = HideFlags.HideAndDontSave;
+			DontDestroyOnLoad(_instance);
+			m_Instance = _instance.AddComponent<purchaseManager>();
+		}
 	}
 
 	void Start()
@@ -57,6 +64,9 @@ public class purchaseManager : MonoBehaviour, IStoreListener
 			if (product != null
 				&& product.availableToPurchase)
 			{
+				// transaction id -> product id -> amount id, read back by ProcessPurchase and processPurchaseCallback
+				PlayerPrefs.SetString(product.transactionID, "android" + _id);
+				PlayerPrefs.SetInt("android" + _id, _id);
 				// ... buy the product. Expect a response either through ProcessPurchase or OnPurchaseFailed asynchronously.
 				m_StoreController.InitiatePurchase(product);
 			}

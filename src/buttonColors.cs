@@ -1,0 +1,7 @@
+// button backgrounds (5 miscButtons sprites per color)
+public enum buttonColors
+{
+	black,
+	red,
+	green
+}

@@ -1,0 +1,7 @@
+// button icons (miscIcons sprite = symbol + 1)
+public enum buttonSymbols
+{
+	confirm,
+	buy,
+	training
+}

@@ -1,0 +1,6 @@
+// the currency an item is paid with (indexes the miscCurrency sprites)
+public enum currencies
+{
+	soft,
+	hard
+}

@@ -1,0 +1,7 @@
+// symbols of a message (indexes the miscSymbols sprites)
+public enum symbols
+{
+	none,
+	credit,
+	credit_hard
+}

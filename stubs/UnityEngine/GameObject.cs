@@ -1,0 +1,238 @@
+// Stand-in for the Unity engine (GameObject, Component, Behaviour, MonoBehaviour, coroutines, SendMessage): components on game objects with Unity's lifecycle (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy) run by EngineLoop; messages find private methods by name; nothing is drawn.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfField = true;
+		internal bool dontDestroyOnLoad;
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string _name)
+		{
+			name = _name;
+			components.Add(new Transform { gameObject = this });
+			EngineLoop.objects.Add(this);
+		}
+		public GameObject(string _name, params Type[] _components) : this(_name)
+		{
+			foreach (Type t in _components) AddComponent(t);
+		}
+
+		public Transform transform { get { return (Transform)components[0]; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfField; } }
+		public bool activeInHierarchy { get { return activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+
+		public void SetActive(bool _value)
+		{
+			if (activeSelfField == _value || destroyed) return;
+			bool was = activeInHierarchy;
+			activeSelfField = _value;
+			if (was != activeInHierarchy) EngineLoop.activationChanged(this, !was);
+		}
+
+		public static GameObject Find(string _name)
+		{
+			foreach (GameObject go in EngineLoop.objects.ToArray())
+				if (go.activeInHierarchy && go.name == _name) return go;
+			return null;
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type _type) { return addComponent(_type, true); }
+
+		internal Component addComponent(Type _type, bool _wake)
+		{
+			if (_type == typeof(RectTransform) || _type == typeof(Transform))
+			{
+				// a RectTransform takes the place of the Transform, as in Unity
+				if (transform.GetType() == _type) return transform;
+				RectTransform rt = new RectTransform { gameObject = this };
+				rt.takeOver(transform);
+				components[0] = rt;
+				return rt;
+			}
+			Component c = (Component)Activator.CreateInstance(_type, true);
+			c.gameObject = this;
+			components.Add(c);
+			if (c is MonoBehaviour mb)
+			{
+				EngineLoop.behaviours.Add(mb);
+				if (_wake && activeInHierarchy) EngineLoop.wake(mb);
+			}
+			return c;
+		}
+
+		public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default(T); }
+		public Component GetComponent(Type _type) { foreach (Component c in components) if (_type.IsInstanceOfType(c)) return c; return null; }
+		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in components) if (c is T t) l.Add(t); return l.ToArray(); }
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool _includeInactive)
+		{
+			T[] all = GetComponentsInChildren<T>(_includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool _includeInactive)
+		{
+			List<T> l = new List<T>();
+			collect(this, l, _includeInactive);
+			return l.ToArray();
+		}
+		static void collect<T>(GameObject _go, List<T> _list, bool _includeInactive)
+		{
+			if (!_includeInactive && !_go.activeInHierarchy) return;
+			foreach (Component c in _go.components) if (c is T t) _list.Add(t);
+			foreach (Transform child in _go.transform.children) collect(child.gameObject, _list, _includeInactive);
+		}
+
+		public void SendMessage(string _methodName) { SendMessage(_methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string _methodName, object _value) { SendMessage(_methodName, _value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string _methodName, SendMessageOptions _options) { SendMessage(_methodName, null, _options); }
+		public void SendMessage(string _methodName, object _value, SendMessageOptions _options)
+		{
+			if (!deliver(_methodName, _value) && _options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + _methodName + " has no receiver!");
+		}
+
+		public void BroadcastMessage(string _methodName) { BroadcastMessage(_methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string _methodName, object _value) { BroadcastMessage(_methodName, _value, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string _methodName, SendMessageOptions _options) { BroadcastMessage(_methodName, null, _options); }
+		public void BroadcastMessage(string _methodName, object _value, SendMessageOptions _options)
+		{
+			bool received = false;
+			foreach (GameObject go in hierarchy(this)) received |= go.deliver(_methodName, _value);
+			if (!received && _options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + _methodName + " has no receiver!");
+		}
+
+		static List<GameObject> hierarchy(GameObject _go)
+		{
+			List<GameObject> l = new List<GameObject> { _go };
+			for (int i = 0; i < l.Count; ++i) foreach (Transform c in l[i].transform.children) l.Add(c.gameObject);
+			return l;
+		}
+
+		// calls the method (with or without the argument) on every script of an active object; a string argument is converted to the parameter's type (the host passes text)
+		bool deliver(string _methodName, object _value)
+		{
+			if (destroyed || !activeInHierarchy) return false;
+			bool received = false;
+			foreach (Component c in components.ToArray())
+			{
+				if (!(c is MonoBehaviour) || c.destroyed) continue;
+				int n = _value == null ? 0 : 1;
+				MethodInfo m = EngineLoop.findMethod(c.GetType(), _methodName, n) ?? EngineLoop.findMethod(c.GetType(), _methodName, 1 - n);
+				if (m == null) continue;
+				ParameterInfo[] ps = m.GetParameters();
+				received = true;
+				object[] args;
+				try { args = ps.Length == 0 ? null : new[] { convert(_value, ps[0].ParameterType) }; }
+				catch (Exception e) { EngineLoop.report(e); continue; }
+				EngineLoop.call(c, m, args);
+			}
+			return received;
+		}
+
+		static object convert(object _value, Type _type)
+		{
+			if (_value == null) return _type.IsValueType ? Activator.CreateInstance(_type) : null;
+			if (_type.IsInstanceOfType(_value) || !(_value is string s)) return _value;
+			if (_type.IsEnum) return Enum.Parse(_type, s, true);
+			return Convert.ChangeType(s, _type, CultureInfo.InvariantCulture);
+		}
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform { get { return gameObject.transform; } }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+
+		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type _type) { return gameObject.GetComponent(_type); }
+		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool _includeInactive) { return gameObject.GetComponentInChildren<T>(_includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool _includeInactive) { return gameObject.GetComponentsInChildren<T>(_includeInactive); }
+
+		public void SendMessage(string _methodName) { gameObject.SendMessage(_methodName); }
+		public void SendMessage(string _methodName, object _value) { gameObject.SendMessage(_methodName, _value); }
+		public void SendMessage(string _methodName, SendMessageOptions _options) { gameObject.SendMessage(_methodName, _options); }
+		public void SendMessage(string _methodName, object _value, SendMessageOptions _options) { gameObject.SendMessage(_methodName, _value, _options); }
+		public void BroadcastMessage(string _methodName) { gameObject.BroadcastMessage(_methodName); }
+		public void BroadcastMessage(string _methodName, object _value) { gameObject.BroadcastMessage(_methodName, _value); }
+		public void BroadcastMessage(string _methodName, SendMessageOptions _options) { gameObject.BroadcastMessage(_methodName, _options); }
+		public void BroadcastMessage(string _methodName, object _value, SendMessageOptions _options) { gameObject.BroadcastMessage(_methodName, _value, _options); }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool enabledField = true;
+
+		public bool enabled
+		{
+			get { return enabledField; }
+			set
+			{
+				if (enabledField == value) return;
+				enabledField = value;
+				if (this is MonoBehaviour mb && gameObject.activeInHierarchy && mb.awoken) EngineLoop.enableChanged(mb, value);
+			}
+		}
+		public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started, onEnableCalled;
+
+		public Coroutine StartCoroutine(IEnumerator _routine)
+		{
+			if (!gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			return EngineLoop.start(this, _routine);
+		}
+
+		public void StopCoroutine(Coroutine _routine) { if (_routine != null) _routine.done = true; }
+		public void StopAllCoroutines() { foreach (Coroutine co in EngineLoop.coroutines) if (co.owner == this) co.done = true; }
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal bool done;
+		internal int lastStep;
+		internal float resumeAt;
+		internal Coroutine nested;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float _seconds) { seconds = _seconds; }
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+	}
+}

@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine (UnityEngine renderers, materials, textures, sprites, TextMesh): they keep the values the scripts set and give them back; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		public Material() { }
+		public Material(Material _source) { foreach (var v in _source.values) values[v.Key] = v.Value; name = _source.name; }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+
+		public void SetFloat(string _name, float _value) { values[_name] = _value; }
+		public float GetFloat(string _name) { return values.TryGetValue(_name, out object v) ? (float)v : 0; }
+		public void SetColor(string _name, Color _value) { values[_name] = _value; }
+		public Color GetColor(string _name) { return values.TryGetValue(_name, out object v) ? (Color)v : new Color(1, 1, 1, 1); }
+		public void SetVector(string _name, Vector4 _value) { values[_name] = _value; }
+		public void SetTexture(string _name, Texture _value) { values[_name] = _value; }
+	}
+
+	public class Renderer : Component
+	{
+		Material[] mats = { new Material() };
+		public string sortingLayerName = "Default";
+		public int sortingOrder;
+
+		public Material material { get { return mats[0]; } set { mats = new[] { value }; } }
+		public Material sharedMaterial { get { return mats[0]; } set { mats = new[] { value }; } }
+		// as in Unity, a copy of the array: set it back to change it
+		public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
+		public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+	}
+
+	public class Texture : Object
+	{
+		public int width { get; protected set; }
+		public int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+
+		public Texture2D(int _width, int _height)
+		{
+			width = _width;
+			height = _height;
+			pixels = new Color[_width * _height];
+		}
+
+		// out-of-range coordinates repeat, as with Unity's default wrap mode
+		int index(int _x, int _y) { return ((_y % height + height) % height) * width + (_x % width + width) % width; }
+		public void SetPixel(int _x, int _y, Color _color) { pixels[index(_x, _y)] = _color; }
+		public Color GetPixel(int _x, int _y) { return pixels[index(_x, _y)]; }
+		public void Apply() { }
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+
+		public static Sprite Create(Texture2D _texture, Rect _rect, Vector2 _pivot)
+		{
+			return new Sprite { texture = _texture, rect = _rect };
+		}
+	}
+}

@@ -1,0 +1,31 @@
+// Shared by the tests: the host (engine stand-in, scenes and the game server stand-in) runs in this process for the whole run, so the tests run one after another.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class play
+{
+	static readonly StringWriter log = new StringWriter();
+
+	// loads the scene afresh (the first time with an empty PlayerPrefs file and the server started)
+	public static void scene(string _name)
+	{
+		if (host.server == null)
+		{
+			Console.SetOut(log);
+			PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+		}
+		host.start(_name);
+	}
+
+	// the typed lines, as the host reads them; returns what was printed meanwhile
+	public static string type(params string[] _lines)
+	{
+		int from = log.GetStringBuilder().Length;
+		foreach (string line in _lines) host.command(line);
+		return log.ToString().Substring(from);
+	}
+}
