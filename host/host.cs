@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -53,8 +54,9 @@ public static partial class host
 			case "key": Input.pressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); break;
 			case "mouse": Input.mousePosition = new Vector3(num(p[1]), num(p[2]), 0); break;
 			case "click": Input.click(); break;
+			case "drag": Input.holdMouse = true; Input.click(); EngineLoop.frame(frameTime); Input.mousePosition = new Vector3(num(p[1]), num(p[2]), 0); EngineLoop.frame(frameTime); Input.holdMouse = false; break;
 			case "gui": GUI.press(_line.Trim().Substring(4)); break;
-			case "wait": EngineLoop.run(num(p[1]), frameTime); return;
+			case "wait": EngineLoop.run(num(p[1]), frameTime); if (server != null) server.offset += TimeSpan.FromSeconds(num(p[1])); return;
 			case "show": Console.Write(show()); return;
 			case "quit": stop(); return;
 			default: call(find(p[0]), p[1], p.Length > 2 ? p[2] : null); break;
@@ -77,10 +79,12 @@ public static partial class host
 	{
 		foreach (MonoBehaviour mb in _go.GetComponents<MonoBehaviour>())
 		{
-			MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == _method && x.GetParameters().Length == (_arg == null ? 0 : 1));
+			MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == _method && x.GetParameters().Length == (_arg == null ? 0 : 1))
+				?? mb.GetType().GetMethod(_method, new[] { typeof(PointerEventData) });
 			if (m == null) continue;
 			object arg = null;
-			if (_arg != null)
+			if (_arg == null && m.GetParameters().Length == 1) arg = new PointerEventData(EventSystem.current);
+			else if (_arg != null)
 			{
 				Type t = m.GetParameters()[0].ParameterType;
 				if (t == typeof(GameObject)) arg = find(_arg);
@@ -101,7 +105,7 @@ public static partial class host
 		foreach (menu m in Object.FindObjectsOfType<menu>().Where(x => x.isOpen))
 		{
 			s += "[" + m.name + "]";
-			foreach (Text t in m.GetComponentsInChildren<Text>()) if (t.text.Length > 0) s += " " + t.name + "=" + t.text.Replace("\n", "\\n");
+			foreach (Text t in m.GetComponentsInChildren<Text>()) if (t.enabled && t.text.Length > 0) s += " " + t.name + "=" + t.text.Replace("\n", "\\n");
 			s += "\n";
 		}
 		if (GUI.labels.Count > 0) s += "gui: " + string.Join(" | ", GUI.labels) + "\n";

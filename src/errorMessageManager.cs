@@ -61,7 +61,7 @@ public static class errorMessageManager
 		msg.symbol = symbols.none;
 		msg.btnType = message.buttonType.okay;
 		msg.mManager = _manager;
-		msg.layer = (int)menuOrder.blockingMessage;
+		msg.layer = 4;	// the messages' layer: the challenge poll closes blockingMessage (5) while no challenge is there
 		msg.callback = null;
 		msg.refreshMessage();
 		_manager.openMenu(msg.layer, _manager.messageScreen);

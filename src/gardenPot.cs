@@ -15,7 +15,7 @@ public class gardenPot : MonoBehaviour {
 
 	[NonSerialized] public int row;
 	[NonSerialized] public int pot;
-	[NonSerialized] public bool transparent;
+	[NonSerialized] public bool transparent = true; // locked until the garden answer opens it
 	[NonSerialized] public bool gettingHarvested;
 	[NonSerialized] public int fertilizeType = -1;
 	[NonSerialized] public float fertilizeTime;
@@ -74,7 +74,7 @@ public class gardenPot : MonoBehaviour {
 		}
 	}
 
-	void OnMouseDown () {
+	public void OnMouseDown () {
 		pressed = true;
 		pressTime = 0f;
 	}

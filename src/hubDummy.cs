@@ -768,7 +768,7 @@ public class hubDummy : MonoBehaviour
 		else
 		{
 			errorMessageManager.showConfirm(manager, errorMessageManager.confirmType.setMailPW);
-			dummyValues.playerStats.email = input_email_account.text;
+			dummyValues.playerStats.email = _message.GetString("email");
 			if (userDisp != null)
 				userDisp.showUsername(true);
 		}

@@ -42,6 +42,7 @@ public class objectManager : MonoBehaviour {
 			obj = Instantiate (prefab, _parent);
 		}
 		obj.transform.localScale = prefab.transform.localScale;
+		obj.name = prefab.name + p.used.Count;
 		obj.SetActive (true);
 		p.used.Add (obj);
 		return obj;

@@ -58,7 +58,7 @@ public class shopManager : MonoBehaviour
 
     public tab[] tabs;
 
-    private bool buyHardcurrency;
+    public bool buyHardcurrency;
     private bool currFound;
     [System.NonSerialized]
     public categoryNames conCategory = categoryNames.none;
@@ -489,6 +489,11 @@ public class shopManager : MonoBehaviour
     {
         if (_btnIndex == 0)
         {
+            if (selectedItem != null && selectedItem.category == categoryNames.currencyHard)
+            {
+                purchaseManager.instance.buy(selectedItem.itemID);
+                return;
+            }
             Dictionary<string, string> data = new Dictionary<string, string>();
 
             if (selectedItem != null)

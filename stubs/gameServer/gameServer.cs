@@ -2,7 +2,7 @@
 //
 // Start: `gameServer.start(port)` in-process (port 0 picks a free port), or the program itself: Main listens on 127.0.0.1:STEAMPUMPKINS_PORT (default 5080).
 // Item table: STEAMPUMPKINS_DATA/StreamingAssets/items.txt (else the first folder upward from the current folder, then from the program's folder, that holds StreamingAssets/).
-//   The C lines are taken in the order of the categoryNames enum (shop/buy sends "cat" as that number; "none" counts as 0 when it has no line).
+//   The C lines are taken in the order of the categoryNames enum (shop/buy sends "cat" as that number; the first line is 0, as categoryNames.avatarBackground).
 // Every answer is JSON; a failure answers a 4xx status with {"error":{"message":"<code> <text>"}}. GET and POST are alike; form fields come url-encoded in the body or the query.
 // All routes but login, news, logout and debug/* need the header Sid of a login (else 401).
 // Garden: pot N = row * 7 + column; state -2 locked, -1 empty, else the seed (itemSeeds id); time: seconds until grown (> 0), minus the seconds until rotten (< 0), 0 rotten.
@@ -68,7 +68,7 @@ public class gameServer
 	player lastLogin;
 	int nextID = 1, nextChallenge = 1, nextMatch = 1, newsID = 1;
 	string news = "Welcome to Steampumpkins!\\nThe game server stand-in is running.";
-	TimeSpan offset;
+	public TimeSpan offset; // the clock's lead: debug/advance, or the host's frames
 	DateTime now { get { return DateTime.UtcNow + offset; } }
 
 	public static gameServer start(int _port)
@@ -358,7 +358,7 @@ public class gameServer
 				string _hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(_trans + "YOUR_PURCHASE_SALT" + _amount))).ToLowerInvariant();
 				if (field(_r, "hash") != _hash) throw new fail(403, "iap01 wrong hash");
 				if (!transactions.Add(_trans)) throw new fail(409, "iap02 transaction already booked");
-				add(_r.me, "currencyHard", 0, num(_r, "id"));
+				add(_r.me, "currencyHard", 0, (int)effect("currencyHard", num(_r, "id")));
 				return new { transId = _trans, user = user(_r.me) };
 			},
 
@@ -528,8 +528,7 @@ public class gameServer
 	string catName(string _s)
 	{
 		if (!int.TryParse(_s, out int _i)) return _s;
-		int _k = categories.Contains("none") ? _i : _i - 1;
-		return _i == 0 && _k < 0 ? "none" : _k >= 0 && _k < categories.Count ? categories[_k] : throw new fail(404, "shop02 unknown category " + _s);
+		return _i >= 0 && _i < categories.Count ? categories[_i] : throw new fail(404, "shop02 unknown category " + _s);
 	}
 
 	void loadItems()

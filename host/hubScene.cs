@@ -1,0 +1,287 @@
+// Hub scene (build index 0): the login, hub and duel menus, messages, top bar, tutorials, globe, countries and sounds; the shop part is hubShop().
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class host
+{
+	static void hubScene()
+	{
+		Transform canvas = ui("canvas", null).transform;
+		canvas.gameObject.AddComponent<Canvas>();
+		GameObject hubGo = obj("hub");
+		Button btn(string _name, Transform _parent, string _key)
+		{
+			Button b = button(_name, _parent);
+			text("txt", b.transform).gameObject.AddComponent<localization>().textKey = _key;
+			return b;
+		}
+		InputField input(string _name, Transform _parent) { return ui(_name, _parent).AddComponent<InputField>(); }
+		menu scr(string _name, string _key, bool _topbar = false)
+		{
+			menu m = newMenu(_name, canvas, _key);
+			m.showTopbar = _topbar;
+			return m;
+		}
+		countDown clock(string _name, Transform _parent)
+		{
+			countDown c = ui(_name, _parent).AddComponent<countDown>();
+			c.seconds = 0;
+			c.messageTargets = new MonoBehaviour[0];
+			c.digitSprites = Enumerable.Range(0, 4).Select(i => ui("digit" + i, c.transform).AddComponent<RawImage>()).ToArray();
+			return c;
+		}
+		avatar picture(string _name, Transform _parent)
+		{
+			avatar a = ui(_name, _parent).AddComponent<avatar>();
+			a.parts = Enumerable.Range(0, 8).Select(i => ui(((categoryNames)i).ToString(), a.transform).AddComponent<Image>()).ToArray();
+			a.imgMedal = ui("medal", a.transform).AddComponent<Image>();
+			a.silhouette = ui("silhouette", a.transform);
+			return a;
+		}
+
+		// sounds: one source per name the scripts play, music intro and loop
+		soundManager sound = add<soundManager>("sound");
+		sound.autoPlayMusic = false;
+		AudioSource source(string _name, float _seconds)
+		{
+			AudioSource s = add<AudioSource>(_name, sound.transform);
+			s.clip = AudioClip.Create(_name, (int)(_seconds * 44100), 1, 44100, false);
+			return s;
+		}
+		sound.serializedSounds = new[] { "mx_main_theme", "sfx_ambience_matchmakingscreen", "sfx_hub_fly-in", "sfx_transition_hub-globe", "sfx_matchmaking_found",
+			"sfx_window_fly-in", "sfx_window_fly-out", "sfx_tutorial_lock-on", "sfx_button_click_01", "sfx_button_click_02", "sfx_shop_buy_02", "sfx_shop_buy_03",
+			"sfx_shop_buy_04", "sfx_shop_unlock", "sfx_shop_transition_back", "sfx_shop_transition_forward" }.Select(n => new soundManager.soundData { source = source(n, 2) }).ToList();
+		sound.musicIntro = source("mx_hub_intro", 8);
+		sound.musicLoop = source("mx_hub_loop", 60);
+
+		// cover, login menus, news scroll
+		GameObject cover = ui("cover", canvas);
+		cover.AddComponent<Animator>();
+		cover.AddComponent<CanvasGroup>();
+		menu splash = scr("scr_splash", "head_login");
+		splash.disableOnStart = false;
+		loginManager login = splash.gameObject.AddComponent<loginManager>();
+		login.btnResume = btn("btn_resume", splash.transform, "btn_resume");
+		btn("btn_new_game", splash.transform, "btn_login");
+		btn("btn_email_login", splash.transform, "btn_login");
+		login.txtNameEntry = text("txt_name_entry", splash.transform);
+		menu loginMenu = scr("scr_login", "head_login");
+		InputField email = input("input_email", loginMenu.transform), password = input("input_password", loginMenu.transform);
+		Button btnLogin = btn("btn_login", loginMenu.transform, "btn_login");
+		menu nameMenu = scr("scr_name_entry", "head_name_entry");
+		screenNameEntry names = nameMenu.gameObject.AddComponent<screenNameEntry>();
+		names.nameEntry = input("input_name", nameMenu.transform);
+		names.nameEntry.onValueChanged.AddListener(_ => names.onValueChanged());
+		names.btnOkay = btn("btn_okay", nameMenu.transform, "btn_okay");
+		login.nameEntry = nameMenu;
+		menu news = scr("scr_news", "");
+		scroll notes = news.gameObject.AddComponent<scroll>();
+		notes.autoOpenScroll = true;
+		notes.title = "head_news";
+		notes.txtTitle = text("txt_title", news.transform);
+		notes.txtNotification = text("txt_news", news.transform);
+		notes.imgIcon = ui("icon", news.transform).AddComponent<Image>();
+		notes.animScroll = ui("scroll", news.transform).AddComponent<Animator>();
+
+		// hub and duel menus with their badges, the matchmaking wait and the incoming challenge
+		menu hubMenu = scr("scr_hub", "head_hub", true);
+		usernameDisplay hubName = ui("username", hubMenu.transform).AddComponent<usernameDisplay>();
+		hubName.txtUsername = text("txt_username", hubName.transform);
+		Button globeBtn = btn("btn_globe", hubMenu.transform, "btn_duel");
+		Animator badge(string _name) { return btn(_name, hubMenu.transform, _name).gameObject.AddComponent<Animator>(); }
+		Animator shopBadge = badge("btn_shop"), gardenBadge = badge("btn_garden"), questBadge = badge("btn_quests");
+		btn("btn_options", hubMenu.transform, "btn_options");
+		menu duelMenu = scr("scr_duel", "head_duel", true);
+		btn("btn_matchmaking", duelMenu.transform, "btn_matchmaking");
+		btn("btn_back", duelMenu.transform, "btn_back");
+		menu wait = scr("scr_wait_matchmaking", "head_wait_matchmaking");
+		countDown waitClock = clock("clock_matchmaking", wait.transform);
+		avatar enemy = picture("avatar_enemy", wait.transform);
+		btn("btn_cancel", wait.transform, "btn_cancel");
+		menu incoming = scr("question_incoming_challenge", "");
+		messageChallenge challenge = incoming.gameObject.AddComponent<messageChallenge>();
+		foreach (string f in new[] { "txtTitle", "txtMessage", "txtName", "txtLevel", "txtRank" })
+			typeof(messageChallenge).GetField(f).SetValue(challenge, text(f, incoming.transform));
+		challenge.avatarPicture = picture("avatar_challenger", incoming.transform);
+		countDown challengeClock = clock("clock_challenge", incoming.transform);
+		btn("btn_yes", incoming.transform, "btn_accept");
+		btn("btn_no", incoming.transform, "btn_deny");
+
+		// account, options (volume), countries with their panel prefab
+		menu account = scr("scr_account", "head_account", true);
+		InputField accName = input("input_account_name", account.transform), accEmail = input("input_account_email", account.transform), accPassword = input("input_account_password", account.transform);
+		usernameDisplay accDisplay = ui("username", account.transform).AddComponent<usernameDisplay>();
+		accDisplay.txtUsername = text("txt_account", accDisplay.transform);
+		btn("btn_save", account.transform, "btn_save");
+		menu options = scr("scr_options", "head_options", true);
+		optionsScreen optionsScr = options.gameObject.AddComponent<optionsScreen>();
+		optionsScr.sldVolume = ui("sld_volume", options.transform).AddComponent<Slider>();
+		optionsScr.sldVolume.onValueChanged.AddListener(_ => sound.setMasterVolumeFromUI(optionsScr.sldVolume));
+		foreach (string b in new[] { "btn_logout", "btn_share", "btn_invite" }) btn(b, options.transform, b);
+		menu countries = scr("scr_countries", "head_countries", true);
+		countryManager cm = ui("countries", countries.transform).AddComponent<countryManager>();
+		cm.panelParent = ui("list", cm.transform).transform;
+		Transform prefabs = obj("prefabs", canvas).transform;
+		prefabs.gameObject.SetActive(false);
+		countryPanel panel = ui("countryPanel", prefabs).AddComponent<countryPanel>();
+		panel.txtName = text("txt_country", panel.transform);
+		panel.rawFlag = ui("flag", panel.transform).AddComponent<flag>();
+		panel.rawFlag.image = panel.rawFlag.gameObject.AddComponent<RawImage>();
+		panel.rect = panel.GetComponent<RectTransform>();
+		cm.panelPrefab = panel.gameObject;
+
+		// messages and notifications on their screens
+		menu msgScreen = scr("message", "");
+		msgScreen.isMessage = true;
+		message msg = msgScreen.gameObject.AddComponent<message>();
+		msg.btnConfirm = btn("btn_yes", msgScreen.transform, "btn_yes");
+		msg.btnNo = btn("btn_no", msgScreen.transform, "btn_no");
+		msg.btnShop = btn("btn_shop", msgScreen.transform, "btn_shop");
+		msg.txtTitle = text("txt_title", msgScreen.transform);
+		msg.txtTitleSymbol = text("txt_title_symbol", msgScreen.transform);
+		msg.txtMessage = text("txt_message", msgScreen.transform);
+		msg.txtMessageItem = text("txt_message_item", msgScreen.transform);
+		msg.txtMessageSymbol = text("txt_message_symbol", msgScreen.transform);
+		msg.txtDescriptionSymbol = new[] { text("txt_price_symbol", msgScreen.transform), text("txt_price_item", msgScreen.transform) };
+		msg.imgSymbol = new[] { ui("img_symbol", msgScreen.transform).AddComponent<Image>(), ui("img_symbol_item", msgScreen.transform).AddComponent<Image>() };
+		msg.imgItem = new[] { ui("img_item", msgScreen.transform).AddComponent<Image>() };
+		menu noteScreen = scr("notification", "");
+		noteScreen.gameObject.AddComponent<notification>().txtNotification = text("txt_notification", noteScreen.transform);
+
+		// tutorials: the bubble screen, its arrow, the end button and one explanationManager per tutorial
+		menu tutMenu = scr("scr_tutorial", "");
+		tutorialScreen tutScr = tutMenu.gameObject.AddComponent<tutorialScreen>();
+		tutScr.txtBubble = text("txt_bubble", tutMenu.transform);
+		tutScr.bubble = ui("bubble", tutMenu.transform).GetComponent<RectTransform>();
+		tutScr.places = new[] { ui("place_top", tutMenu.transform).GetComponent<RectTransform>(), ui("place_bottom", tutMenu.transform).GetComponent<RectTransform>() };
+		tutorialArrow arrow = ui("arrow", ui("arrows", canvas).transform).AddComponent<tutorialArrow>();
+		arrow.gameObject.SetActive(false);
+		GameObject endTut = btn("btn_end_tutorial", canvas, "btn_cancel").gameObject;
+		endTut.SetActive(false);
+		T[] none<T>() { return new T[0]; }
+		explanationManager.phase phase(bool _instant, GameObject _arrowTo, params string[] _keys)
+		{
+			return new explanationManager.phase { instantTransition = _instant, userActionTime = none<float>(), phaseEndFadeOut = none<GameObject>(), phaseEndFadeIn = none<GameObject>(),
+				showMenu = new explanationManager.menus { menuToShow = nameMenu, menuLayer = 1 },
+				arrowTargets = _arrowTo == null ? none<explanationManager.arrowSetup>() : new[] { new explanationManager.arrowSetup { arrowTarget = _arrowTo, direction = tutorialArrow.arrowPosition.top } },
+				bubbles = _keys.Select(k => new explanationManager.bubble { locaKey = k, fadeOut = none<GameObject>(), fadeIn = none<GameObject>(), arrowTargets = none<explanationManager.arrowSetup>() }).ToArray() };
+		}
+		explanationManager tutorial(tutorialNames _type, Transform _on, params explanationManager.phase[] _phases)
+		{
+			explanationManager e = (_on ?? obj("tut_" + _type, canvas).transform).gameObject.AddComponent<explanationManager>();
+			e.tutType = _type;
+			e.TutorialName = "tutorial_" + _type;
+			e.tutorialScr = tutScr;
+			e.tutorialMenu = tutMenu;
+			e.btn_end_tutorial = endTut;
+			e.arrows = new[] { arrow };
+			e.disableOnStart = none<GameObject>();
+			e.phases = _phases;
+			e.optionsMenu = options;
+			e.accountMenu = account;
+			return e;
+		}
+		GameObject tutHubGo = obj("tut_hub", hubMenu.transform), tutDuelGo = obj("tut_duel", duelMenu.transform);
+		explanationManager[] tuts = {
+			tutorial(tutorialNames.login, splash.transform, phase(false, null, "tut_login_0", "tut_login_1"), phase(false, null, "tut_login_1")),
+			tutorial(tutorialNames.hub, tutHubGo.transform, phase(false, globeBtn.gameObject, "tut_hub_0"), phase(false, null, "tut_duel_0")),
+			tutorial(tutorialNames.duel, tutDuelGo.transform, phase(false, null, "tut_duel_0"), phase(false, null, "tut_duel_0")),
+			tutorial(tutorialNames.shop, null, phase(false, null, "tut_shop_0")),
+			tutorial(tutorialNames.upgrades, null, phase(false, null, "tut_upgrades_0")),
+			tutorial(tutorialNames.quests, null, phase(false, null, "tut_quests_0")),
+			tutorial(tutorialNames.statistics, countries.transform, phase(false, null, "tut_statistics_0")),
+			tutorial(tutorialNames.avatar, null, phase(false, null, "tut_avatar_0")),
+			tutorial(tutorialNames.options, null, phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0")) };
+		tuts[8].enabled = false;
+
+		// top bar: level emblem, experience, rank and currencies
+		playerStats bar = ui("topbar", canvas).AddComponent<playerStats>();
+		bar.anim = bar.gameObject.AddComponent<Animator>();
+		bar.level = ui("level", bar.transform).AddComponent<levelImage>();
+		bar.level.playerLevel = true;
+		bar.level.topBar = bar;
+		bar.level.imgEmblem = ui("emblem", bar.level.transform).AddComponent<Image>();
+		bar.level.txtLevel = text("txt_level", bar.level.transform);
+		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
+		bar.experienceBar = ui("experience", bar.transform).AddComponent<experienceBar>();
+		bar.experienceBar.bar = bar.experienceBar.gameObject.AddComponent<Slider>();
+		bar.txtRank = text("txt_rank", bar.transform);
+		bar.txtSoftCurrency = text("txt_soft", bar.transform);
+		bar.txtHardCurrency = text("txt_hard", bar.transform);
+
+		// the globe with its clouds and glow, the zoom positions
+		hubGlobe globe = add<hubGlobe>("globe");
+		globe.turnX = obj("turnX", globe.transform).transform;
+		globe.turnY = obj("turnY", globe.turnX).transform;
+		globe.globe = add<MeshRenderer>("earth", globe.turnY);
+		MeshRenderer clouds = add<MeshRenderer>("clouds", globe.transform), glow = add<MeshRenderer>("glow", globe.transform);
+		glow.material.SetFloat("_Progress2", 1);
+		Transform zoomIn = obj("zoomedInPos").transform, zoomOut = obj("zoomedOutPos").transform;
+		zoomIn.position = new Vector3(0, 0, -4);
+		zoomOut.position = new Vector3(0, 0, -12);
+
+		// the main camera holds menuManager and hubDummy
+		hubGo.AddComponent<Camera>();
+		menuManager manager = hubGo.AddComponent<menuManager>();
+		hubDummy hub = hubGo.AddComponent<hubDummy>();
+		manager.startMenu = new[] { splash };
+		manager.hDummy = hub;
+		manager.scrollNotes = notes;
+		manager.coverScreen = cover.GetComponent<Animator>();
+		manager.topBar = bar;
+		manager.messageScreen = msgScreen;
+		manager.notificationScreen = noteScreen;
+		manager.globe = (MeshRenderer)globe.globe;
+		manager.cManager = cm.gameObject;
+		menuManager.messages mess(string _name, message.buttonType _type, int _layer = 4)
+		{
+			return new menuManager.messages { name = _name, btnType = _type, messageLayer = _layer, specFunc = none<menuManager.specFunc>(), closeLayer = none<bool>(),
+				openMenu = none<menu>(), closeLayerNo = none<bool>(), openMenuNo = none<menu>() };
+		}
+		manager.message = Enumerable.Range(0, 60).Select(_ => mess("", message.buttonType.okay)).ToArray();
+		manager.message[0] = mess("noMatchFound", message.buttonType.yesNo);
+		manager.message[1] = mess("challengeDenied", message.buttonType.okay);
+		manager.message[2] = mess("withdrawChallenge", message.buttonType.yesNo);
+		manager.message[3] = mess("question_concede", message.buttonType.yesNo);
+		manager.message[23] = mess("question_cancel_tutorial", message.buttonType.yesNo);
+		manager.message[27] = mess("question_quit", message.buttonType.yesNo);
+		manager.message[31] = mess("gps", message.buttonType.okay);
+		manager.notification = new[] { "saved", "bought", "challenge_sent" }.Select(n => new menuManager.notifications { name = n, notificationLayer = 6 }).ToArray();
+		hub.manager = manager;
+		hub.hubMenu = hubMenu;
+		hub.duelMenu = duelMenu;
+		hub.splashMenu = splash;
+		hub.wait_matchmaking = wait;
+		hub.msg_incoming_challenge = challenge;
+		hub.matchmakingCounter = waitClock;
+		hub.challengeFriendCounter = challengeClock;
+		hub.matchmakingAvatar = enemy;
+		hub.zoomedInPos = zoomIn;
+		hub.zoomedOutPos = zoomOut;
+		hub.fadeStuff = new Renderer[] { clouds };
+		hub.glowStuff = new Renderer[] { glow };
+		hub.shopNotification = shopBadge;
+		hub.gardenNotification = gardenBadge;
+		hub.questNotification = questBadge;
+		hub.userDisp = accDisplay;
+		hub.hubDisplay = hubName;
+		hub.statsBar = bar;
+		hub.btn_login_login = btnLogin;
+		hub.input_email = email;
+		hub.input_password = password;
+		hub.input_username_account = accName;
+		hub.input_email_account = accEmail;
+		hub.input_password_account = accPassword;
+		hub.endTutorialButton = endTut;
+		hub.shop = new shopManager[0];
+		hub.tut_login = tuts[0]; hub.tut_hub = tuts[1]; hub.tut_duel = tuts[2]; hub.tut_shop = tuts[3]; hub.tut_upgrade = tuts[4];
+		hub.tut_quests = tuts[5]; hub.tut_statistics = tuts[6]; hub.tut_avatar = tuts[7]; hub.tut_options = tuts[8];
+		foreach (explanationManager e in tuts) e.manager = manager;
+		login.mManager = manager;
+		names.hDummy = hub;
+		notes.mManager = manager;
+		msg.mManager = manager;
+		hubShop(manager, hub, canvas);
+	}
+}

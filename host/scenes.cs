@@ -1,9 +1,0 @@
-using UnityEngine;
-
-public static partial class host
-{
-	static void hubScene() { }
-	static void ingameScene() { }
-	static void gardenScene() { }
-	static void globeScene() { }
-}

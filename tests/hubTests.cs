@@ -1,0 +1,442 @@
+// Jobs 1-9, 12, 13, 16-20 in the hub scene, then the rules they rest on: menu layers and messages, tutorial phases,
+// localization, GPS math, the countdown clock and APIWrapper's errors and retries.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class hubTests
+{
+	static T find<T>(string _name) where T : Component { return host.find(_name).GetComponent<T>(); }
+
+	static string debug(string _route) { return new HttpClient().GetStringAsync(host.server.baseUrl + "debug/" + _route).Result; }
+
+	static string show() { return play.type("show"); }
+
+	// the hub from its start (splash), as a new session
+	static void start()
+	{
+		hubDummy.doLogin = true;
+		play.scene("hub");
+		play.type("wait 0.5");
+	}
+
+	// a new player through the name entry; the hub tutorial skipped unless _tutorial
+	static string enter(bool _tutorial = false)
+	{
+		start();
+		string name = "hub" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		play.type("scr_splash startNewGame", "type input_name " + name, "scr_name_entry clickOnOkay", "scr_name_entry clickCloseButton", "wait 0.5");
+		if (!_tutorial) skipTutorial();
+		return name;
+	}
+
+	static void skipTutorial() { play.type("hub endTutorial", "question_cancel_tutorial buttonClick 0"); }
+
+	static string account(string _name, string _email, string _password)
+	{
+		return play.type("hub openMenu1 scr_account", "type input_account_name " + _name, "type input_account_email " + _email, "type input_account_password " + _password, "hub setUserInfo", "show");
+	}
+
+	[Fact]
+	public void newsFillTheScrollThatOpensOncePerNewsID()
+	{
+		int id = (int)(DateTime.UtcNow.Ticks / 10000000 % 1000000000);
+		debug("news?id=" + id + "&news=Pumpkins\\nahead");
+		start();
+		string s = show();
+		Assert.StartsWith("[scr_splash] headline=Login", s);
+		Assert.Contains("[scr_news] txt_title=News txt_news=Pumpkins" + Environment.NewLine.Replace("\n", "\\n") + "ahead", s);
+		play.type("wait 2", "scr_news clickOnScroll");
+		Assert.DoesNotContain("[scr_news]", show());
+		start();
+		Assert.DoesNotContain("[scr_news]", show());
+	}
+
+	[Fact]
+	public void aNewPlayerNamesHimselfAndEntersTheHub()
+	{
+		start();
+		play.type("scr_splash startNewGame", "type input_name ab");
+		Assert.False(find<Button>("btn_okay").interactable);
+		string name = "new" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		play.type("type input_name " + name);
+		Assert.True(find<Button>("btn_okay").interactable);
+		string s = play.type("scr_name_entry clickOnOkay", "scr_name_entry clickCloseButton", "wait 0.5", "show");
+		Assert.Contains("[scr_hub] headline=Steampumpkins txt_username=" + name, s);
+		Assert.True(find<playerStats>("topbar").isOpen);
+		Assert.Equal("0", find<Text>("txt_soft").text);
+		skipTutorial();
+		Assert.Equal("500/20/1,000", find<Text>("txt_soft").text + "/" + find<Text>("txt_hard").text + "/" + find<Text>("txt_rank").text);
+		Assert.Equal(name, PlayerPrefs.GetString("username"));
+	}
+
+	[Fact]
+	public void aReturningPlayerResumesByNameOrLogsInWithEmailAndPassword()
+	{
+		PlayerPrefs.DeleteKey("username");
+		start();
+		Assert.False(find<Button>("btn_resume").interactable);
+		string name = enter(), email = name + "@example.org";
+		account(name, email, "secret");
+		start();
+		Assert.True(find<Button>("btn_resume").interactable);
+		Assert.Contains("txt_username=" + name, play.type("hub login False", "wait 0.5", "show"));
+		play.type("hub logoutAndGoBackToSplash", "hub openMenu1 scr_login", "type input_email " + email);
+		Assert.False(find<Button>("btn_login").interactable);
+		play.type("type input_password wrong");
+		Assert.True(find<Button>("btn_login").interactable);
+		Assert.Contains("[error_login]", play.type("hub login True", "show"));
+		Assert.Contains("401 login04", find<Text>("txt_message").text);
+		Assert.Contains("[scr_hub]", play.type("error_login buttonClick 0", "type input_password secret", "hub login True", "show"));
+	}
+
+	[Fact]
+	public void theAccountRenamesAndSavesEmailOrShowsTheError()
+	{
+		string name = enter();
+		string s = account(name + "x", name + "@example.org", "pw");
+		Assert.Contains("[confirm_setMailPW]", s);
+		Assert.Equal(name + "x" + Environment.NewLine + name + "@example.org", find<Text>("txt_account").text);
+		Assert.Equal(name + "x", find<InputField>("input_account_name").text);
+		s = play.type("confirm_setMailPW buttonClick 0", "type input_account_name ab", "hub setUserInfo", "show");
+		Assert.Contains("[error_login]", s);
+		Assert.Contains("login02 name too short", s);
+		Assert.Equal(name + "x", find<InputField>("input_account_name").text);
+	}
+
+	[Fact]
+	public void logoutGoesBackToTheSplashAndStopsThePolls()
+	{
+		string name = enter();
+		string s = play.type("hub logoutAndGoBackToSplash", "show");
+		Assert.Contains("[scr_splash]", s);
+		Assert.DoesNotContain("[scr_hub]", s);
+		debug("challenge?to=" + name);
+		Assert.DoesNotContain("question_incoming_challenge", play.type("wait 2", "show"));
+		Assert.True(hubDummy.doLogin);
+	}
+
+	[Fact]
+	public void theGlobeZoomsInToTheDuelMenuAndBackOut()
+	{
+		enter();
+		hubDummy hub = find<hubDummy>("hub");
+		string s = play.type("hub globeClicked", "wait 3", "show");
+		Assert.Contains("[scr_duel]", s);
+		Assert.DoesNotContain("[scr_hub]", s);
+		Assert.True((hub.transform.position - hub.zoomedInPos.position).sqrMagnitude < 0.001f);
+		skipTutorial();
+		s = play.type("hub zoomOut", "hub openMenu0 scr_hub", "wait 3", "show");
+		Assert.Contains("[scr_hub]", s);
+		Assert.True((hub.transform.position - hub.zoomedOutPos.position).sqrMagnitude < 0.001f);
+		play.type("hub globeClicked", "wait 3", "hub snapZoomOut");
+		Assert.Equal(hub.zoomedOutPos.position, hub.transform.position);
+		Assert.True(host.find("clouds").activeSelf);
+	}
+
+	[Fact]
+	public void matchmakingWaitsThenOffersTheComputerOrLoadsTheMatch()
+	{
+		string name = enter();
+		string s = play.type("hub globeClicked", "wait 3", "hub startMatchmaking", "wait 2", "show");
+		Assert.Contains("[scr_wait_matchmaking]", s);
+		float left = find<countDown>("clock_matchmaking").getTime();
+		Assert.InRange(left, 10f, 15f);
+		Assert.Contains("[noMatchFound]", play.type("wait 14", "wait 1.5", "show"));
+		s = play.type("noMatchFound buttonClick 1", "show");
+		Assert.Contains("[scr_duel]", s);
+		Assert.DoesNotContain("[scr_wait_matchmaking]", s);
+		Assert.DoesNotContain("[scr_wait_matchmaking]", play.type("hub startMatchmaking", "hub stopMatchmaking", "show"));
+		play.type("hub startMatchmaking", "wait 1");
+		debug("match?to=" + name);
+		play.type("wait 4");
+		Assert.Equal("ingameClickdummy", SceneManager.GetActiveScene().name);
+		Assert.Equal(1, PlayerPrefs.GetInt("normalMatch"));
+	}
+
+	[Fact]
+	public void challengesAndFriendRequestsAskAndAnswerTheServer()
+	{
+		string name = enter();
+		debug("challenge?from=Rival&to=" + name);
+		string s = play.type("wait 1.5", "show");
+		Assert.Contains("[question_incoming_challenge] txtTitle=Challenge!", s);
+		Assert.Contains("txtName=Rival txtLevel=1 txtRank=1,000", s);
+		Assert.DoesNotContain("question_incoming_challenge", play.type("question_incoming_challenge buttonClick 1", "wait 1.5", "show"));
+		debug("friendRequest?from=Friend&to=" + name);
+		Assert.Contains("txtTitle=Friend request", play.type("wait 1.5", "show"));
+		Assert.DoesNotContain("question_incoming_challenge", play.type("question_incoming_challenge buttonClick 0", "wait 1.5", "show"));
+		debug("challenge?from=" + name + "&to=Rival&denied=1");
+		Assert.Contains("[challengeDenied]", play.type("wait 1.5", "show"));
+		s = play.type("challengeDenied buttonClick 0", "hub withdrawChallenge", "show");
+		Assert.Contains("[withdrawChallenge]", s);
+		Assert.DoesNotContain("withdrawChallenge", play.type("withdrawChallenge buttonClick 0", "show"));
+		debug("challenge?from=Rival&to=" + name);
+		play.type("wait 1.5", "question_incoming_challenge buttonClick 0", "wait 3");
+		Assert.Equal("ingameClickdummy", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void theBadgesFollowTheServersNotificationsAndTheUnlocks()
+	{
+		enter();
+		Assert.False(find<Animator>("btn_garden").GetBool("activate"));
+		Assert.False(find<Animator>("btn_shop").GetBool("activate"));
+		APIWrapper.post("garden/plant", new Dictionary<string, string> { { "pot", "0" }, { "plant", "0" } }, null);
+		debug("advance?seconds=200");
+		play.type("wait 10.5");
+		Assert.True(find<Animator>("btn_garden").GetBool("activate"));
+		Assert.False(find<Animator>("btn_quests").GetBool("activate"));
+	}
+
+	[Fact]
+	public void theHubTutorialAdvancesByClicksAndTellsTheServer()
+	{
+		enter(true);
+		Assert.Contains("[scr_tutorial] txt_bubble=Tap the globe to start a duel.", show());
+		Assert.True(host.find("btn_end_tutorial").activeSelf);
+		string s = play.type("scr_tutorial click", "show");
+		Assert.DoesNotContain("[scr_tutorial]", s);
+		Assert.True(host.find("arrow").activeSelf);
+		s = play.type("hub globeClicked", "tut_hub startNewPhase", "show");
+		Assert.Contains("txt_bubble=Aim your catapult and fire!", s);
+		play.type("wait 0.5", "scr_tutorial click");
+		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.hub]);
+		// the duel tutorial asks before it ends
+		s = play.type("wait 3", "key Escape", "show");
+		Assert.Contains("[question_cancel_tutorial]", s);
+		Assert.Contains("[scr_tutorial]", play.type("question_cancel_tutorial buttonClick 1", "show"));
+		Assert.False(find<menuManager>("hub").coverScreen.GetBool("blend"));
+		// the server kept the hub tutorial: logging in again does not start it
+		hubDummy.doLogin = true;
+		play.scene("hub");
+		Assert.DoesNotContain("[scr_tutorial]", play.type("hub login False", "wait 1", "show"));
+		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.hub]);
+	}
+
+	[Fact]
+	public void menusOpenOnLayersMessagesCallBackAndEscapeGoesBack()
+	{
+		start();
+		menuManager m = find<menuManager>("hub");
+		if (find<menu>("scr_news").isOpen) play.type("wait 2", "scr_news clickOnScroll");
+		Assert.Contains("[question_quit]", play.type("wait 0.5", "key Escape", "show"));
+		Assert.DoesNotContain("[question_quit]", play.type("question_quit buttonClick 1", "show"));
+		play.type("wait 0.5", "hub openMenu1 scr_login");
+		Assert.True(m.coverScreen.GetBool("blend"));
+		Assert.Equal(1, m.getHighestLayer());
+		play.type("wait 0.5", "key Escape");
+		Assert.Equal(0, m.getHighestLayer());
+		Assert.False(m.coverScreen.GetBool("blend"));
+		// the same layer holds one menu; a message's default callback runs its closeLayer and openMenu lists
+		menu login = find<menu>("scr_login"), names = find<menu>("scr_name_entry");
+		m.openMenu(1, login);
+		m.openMenu(1, names);
+		Assert.False(login.isOpen);
+		m.message[5].name = "gps";
+		m.message[5].closeLayer = new[] { false, true };
+		m.message[5].openMenu = new[] { null, null, login };
+		m.openMessage(5);
+		play.type("gps buttonClick 0");
+		Assert.False(names.isOpen);
+		Assert.Equal(login, m.getMenu(2));
+		// notifications close themselves
+		Assert.Contains("[notification] txt_notification=Saved", play.type("hub openNotification 0", "show"));
+		Assert.DoesNotContain("[notification]", play.type("wait 1.5", "show"));
+		// logged in, the back key on the hub menu logs out; on the duel menu it zooms out to the hub
+		enter();
+		Assert.True(find<playerStats>("topbar").isOpen);
+		Assert.Contains("[scr_hub]", play.type("hub globeClicked", "wait 3", "hub endTutorial", "question_cancel_tutorial buttonClick 0", "wait 0.5", "key Escape", "show"));
+		Assert.Contains("[scr_splash]", play.type("wait 0.5", "key Escape", "show"));
+	}
+
+	[Fact]
+	public void countryPanelsShowDefeatedCountriesAndTurnTheGlobe()
+	{
+		enter();
+		PlayerPrefs.SetString(dummyValues.returnPrefsKey("defeatedCountries"), "country_france");
+		play.type("hub openMenu1 scr_countries", "wait 0.2");
+		countryPanel[] panels = host.find("list").GetComponentsInChildren<countryPanel>();
+		Assert.Equal(mapData.getCountryCount(), panels.Length);
+		countryPanel france = Array.Find(panels, p => p.txtName.text == "France");
+		Assert.True(france.defeated);
+		Assert.Equal(1f, france.rawFlag.image.color.a);
+		Assert.Equal(0.5f, Array.Find(panels, p => p.txtName.text == "Germany").rawFlag.image.color.a);
+		france.OnPointerClick(null);
+		play.type("wait 3");
+		Assert.Equal(mapData.getCountry("country_france").highlightColor, find<hubGlobe>("globe").globe.material.GetColor("_HighlightColor"));
+		Assert.True((Quaternion.Euler(-mapData.getCountryGPS("country_france").x, 0, 0) * Vector3.forward - host.find("turnX").transform.localRotation * Vector3.forward).magnitude < 0.02f);
+		Assert.Equal("Berlin", mapData.getClosestCity(new Vector2(52.5f, 13.3f)).name);
+		Assert.Contains(mapData.getRandomCity(), mapData.instance.cities);
+	}
+
+	[Fact]
+	public void facebookAndTheAdStandInsAnswerNotLoggedInAndNoVideo()
+	{
+		enter();
+		int before = EngineLoop.exceptions;
+		play.type("hub shareFacebook", "hub inviteFacebook");
+		Assert.Equal(before, EngineLoop.exceptions);
+		Assert.True(Facebook.Unity.FB.IsInitialized);
+		Assert.False(adManager.isAvailable());
+		play.scene("ingameClickdummy");
+		adManager.playVideo(UnityEngine.Object.FindObjectOfType<ingameDummy>());
+		Assert.Contains("[notification]", show());
+	}
+
+	[Fact]
+	public void soundsPlayAndFadeAndTheVolumeIsKept()
+	{
+		start();
+		soundManager sound = UnityEngine.Object.FindObjectOfType<soundManager>();
+		Assert.True(sound.sounds["mx_main_theme"].source.isPlaying);
+		enter();
+		sound = UnityEngine.Object.FindObjectOfType<soundManager>();
+		Assert.False(sound.sounds["mx_main_theme"].source.isPlaying);
+		Assert.True(sound.musicIntro.isPlaying && sound.musicLoop.isPlaying);
+		play.type("hub openMenu1 scr_options");
+		Slider volume = find<Slider>("sld_volume");
+		Assert.Equal(1f, volume.value);
+		volume.value = 0.5f;
+		Assert.Equal(0.5f, sound.musicLoop.volume);
+		play.type("wait 0.5", "key Escape");
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("volume"));
+		play.type("wait 0.5");
+		play.type("hub globeClicked");
+		AudioSource ambience = sound.sounds["sfx_ambience_matchmakingscreen"].source;
+		Assert.True(sound.sounds["sfx_transition_hub-globe"].source.isPlaying);
+		Assert.InRange(ambience.volume, 0.1f, 0.3f);
+		play.type("wait 1");
+		Assert.Equal(0.5f, ambience.volume);
+		volume.value = 1;
+		PlayerPrefs.SetFloat("volume", 1);
+	}
+
+	[Fact]
+	public void languageFilesAreParsedAndMissingKeysShowTheirDefault()
+	{
+		start();
+		Assert.Contains("[scr_splash] headline=Login txt=Resume", show());
+		Assert.Equal("dflt", localization.getLocalizedString("no_such_key", "dflt"));
+		string data = Application.dataPath, dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "StreamingAssets", "lang"));
+		File.WriteAllText(Path.Combine(dir, "StreamingAssets", "lang", "Klingon.lang"), "# comment;x\n a ; one \\\\; two\\nthree \na;second\nb\n");
+		try
+		{
+			Application.dataPath = dir;
+			localization.loadLanguage("Klingon");
+			Assert.Equal("one ; two" + Environment.NewLine + "three", localization.getLocalizedString("a", ""));
+			Assert.False(localization.containsKey("# comment") || localization.containsKey("b"));
+			localization.loadLanguage("Vulcan");
+			Assert.False(localization.containsKey("a"));
+		}
+		finally
+		{
+			Application.dataPath = data;
+			localization.loadLanguage("default");
+		}
+		Assert.Equal("Login", localization.getLocalizedString("head_login", ""));
+	}
+
+	[Fact]
+	public void loadSceneFadesThroughTheLoadingScreen()
+	{
+		start();
+		Assert.Contains("Loading", play.type("hub loadScene ammofarm", "wait 0.5", "show"));
+		Assert.Equal("hub", SceneManager.GetActiveScene().name);
+		play.type("wait 1");
+		Assert.Equal("ammofarm", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void tutorialPhasesEndAfterTheirBubblesOncePerClick()
+	{
+		enter();
+		explanationManager shop = host.find("tut_shop").GetComponent<explanationManager>();
+		shop.startTutorial();
+		Assert.Contains("[scr_tutorial] txt_bubble=Buy new items in the shop.", play.type("wait 0.5", "show"));
+		Assert.Equal(shop, find<menuManager>("hub").currentTutorial);
+		play.type("scr_tutorial click");
+		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.shop]);
+		Assert.Null(find<menuManager>("hub").currentTutorial);
+		Assert.False(host.find("btn_end_tutorial").activeSelf);
+		// a second click within half a second is ignored
+		explanationManager duel = host.find("tut_duel").GetComponent<explanationManager>();
+		duel.startTutorial();
+		play.type("wait 0.5");
+		duel.checkPhase();
+		duel.checkPhase();
+		Assert.Equal(1, duel.actualPhase);
+	}
+
+	[Fact]
+	public void gpsDistanceAndBearing()
+	{
+		Vector2 berlin = new Vector2(52.52f, 13.4f), paris = new Vector2(48.86f, 2.35f);
+		Assert.InRange(GPSObject.distance(berlin, paris), 870f, 885f);
+		Assert.Equal(0f, GPSObject.distance(paris, paris));
+		Assert.InRange(GPSObject.distance(new Vector2(0, 0), new Vector2(0, 180)), 20010f, 20020f);
+		Assert.Equal(0f, GPSObject.getAngleTowardsGPS(new Vector2(0, 10), new Vector2(10, 10)), 3);
+		Assert.Equal(90f, GPSObject.getAngleTowardsGPS(new Vector2(0, 0), new Vector2(0, 10)), 3);
+		Assert.Equal(-90f, GPSObject.getAngleTowardsGPS(new Vector2(0, 10), new Vector2(0, 0)), 3);
+	}
+
+	class doneTarget : MonoBehaviour
+	{
+		public int done;
+		void countdownDone() { done++; }
+	}
+
+	[Fact]
+	public void theCountdownClockShowsMinutesAndSecondsAndCallsItsTargets()
+	{
+		start();
+		countDown c = new GameObject("clock").AddComponent<countDown>();
+		c.digitSprites = new RawImage[4];
+		for (int i = 0; i < 4; i++) c.digitSprites[i] = new GameObject("d" + i).AddComponent<RawImage>();
+		doneTarget target = c.gameObject.AddComponent<doneTarget>();
+		c.messageTargets = new MonoBehaviour[] { target };
+		float[] digits() { return Array.ConvertAll(c.digitSprites, d => (float)Math.Round((0.9f - d.uvRect.y) * 10, 2)); }
+		play.type("wait 0.1");
+		Assert.Equal(new float[] { 0, 1, 3, 0 }, digits());
+		c.setCountdown(59.5f, true);
+		Assert.Equal(new float[] { 0, 1, 0, 0 }, digits());
+		c.setCountdown(0.2f, false);
+		play.type("wait 0.5");
+		Assert.Equal(1, target.done);
+		Assert.Equal(0f, c.getTime());
+	}
+
+	[Fact]
+	public void apiErrorsReadTheServerMessageAndLostConnectionsRetryThenGiveUp()
+	{
+		start();
+		Assert.Equal("401 login04 wrong", APIWrapper.getError(JSONObject.Parse("{\"error\":{\"message\":\"login04 wrong\"}}"), 401));
+		Assert.Equal("0 No connection", APIWrapper.getError(null, 0));
+		Assert.Equal("500 No error", APIWrapper.getError(null, 500));
+		string api = UnityWebRequest.apiBase;
+		List<long> codes = new List<long>();
+		try
+		{
+			UnityWebRequest.apiBase = "http://127.0.0.1:9/";
+			APIWrapper.get("news", (c, j) => codes.Add(c));
+			play.type("wait 2.5");
+			UnityWebRequest.apiBase = api;
+			play.type("wait 1");
+			Assert.Equal(new long[] { 200 }, codes);
+			UnityWebRequest.apiBase = "http://127.0.0.1:9/";
+			APIWrapper.get("news", (c, j) => codes.Add(c));
+			play.type("wait 14");
+			Assert.Single(codes);
+			Assert.Contains("[error_noConnection]", play.type("wait 3", "show"));
+			Assert.Equal(new long[] { 200, 0 }, codes);
+		}
+		finally { UnityWebRequest.apiBase = api; }
+	}
+}

@@ -1,0 +1,165 @@
+// Jobs 10 (shop, avatar items), 11 (hard currency), 14 (item selection panel) and 15 (catapult upgrades) in the hub,
+// then the dummyValues rules they rest on. A sub-shop opens as shopMain's animation event (aeToggleMenu) would open it.
+using System;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+public class shopTests
+{
+	// a new player logged in through the name entry
+	static void enter()
+	{
+		hubDummy.doLogin = true;
+		play.scene("hub");
+		play.type("scr_splash startNewGame", "type input_name shopper" + Guid.NewGuid().ToString("N").Substring(0, 6), "scr_name_entry clickOnOkay", "wait 0.5");
+	}
+
+	static string shop(int _sub) { return play.type("hub openMenu1 scr_shop", "scr_shop clickOpenShopSub " + _sub, "scr_shop aeToggleMenu", "show"); }
+
+	static string buy(string _shop) { return play.type(_shop + " buyItem", "question_buy buttonClick 0", "wait 1.5", "show"); }
+
+	static T find<T>(string _name) where T : Component { return host.find(_name).GetComponent<T>(); }
+
+	static string bar() { return find<Text>("txt_soft").text + "/" + find<Text>("txt_hard").text; }
+
+	[Fact]
+	public void theBankSellsCoinsAfterAskingAndSendsThePoorToTheGems()
+	{
+		enter();
+		shop(1);
+		string s = play.type("item3 OnPointerClick", "show");
+		Assert.Contains("txt_title=Chest of coins txt_price=50 txt_effect=Effect: 8,000 txt=Not enough money", s);
+		s = play.type("scr_shop_currency buyItem", "show");
+		Assert.Contains("[notEnoughMoney]", s);
+		s = play.type("notEnoughMoney buttonClick 2", "show");
+		Assert.Contains("txt_category=Gems txt_title=Handful of gems", s);
+		play.type("scr_shop_currency openTab 0", "item1 OnPointerClick");
+		s = buy("scr_shop_currency");
+		Assert.Contains("[scr_buy_currency] txt_amount=+1,200", s);
+		Assert.Equal("1,700/10", bar());
+		Assert.Equal(1700, dummyValues.getPlayerCredit(currencies.soft));
+	}
+
+	[Fact]
+	public void avatarItemsDressThePreviewAndOnceBoughtTheHubAvatar()
+	{
+		enter();
+		shop(0);
+		play.type("item1 OnPointerClick");
+		Assert.Equal("iconAvatar_15", find<avatar>("avatar_preview").parts[(int)categoryNames.avatarHat].sprite.name);
+		Assert.True(find<shopManager>("scr_shop_avatar").btnBuy.interactable);
+		buy("scr_shop_avatar");
+		Assert.Equal("iconAvatar_15", find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
+		Assert.Equal("0,0,0,0,1,0,0,0", PlayerPrefs.GetString(dummyValues.returnPrefsKey("avatar")));
+		Assert.Equal("350/20", bar());
+		play.type("scr_shop_avatar openTab 1", "item1 OnPointerClick");
+		Assert.False(find<shopManager>("scr_shop_avatar").btnBuy.interactable);
+	}
+
+	[Fact]
+	public void aGemPackGoesToTheStoreWhichAnswersUnpaid()
+	{
+		enter();
+		shop(1);
+		string s = play.type("scr_shop_currency openTab 1", "item2 OnPointerClick", "scr_shop_currency buyItem", "question_buy buttonClick 0", "wait 0.5", "show");
+		Assert.Contains("[error_iap]", s);
+		Assert.Equal(20, dummyValues.getPlayerCredit(currencies.hard));
+		// only a paid purchase books the pack's gems
+		purchaseManager.instance.ProcessPurchase(new PurchaseEventArgs(new Product("android2")));
+		play.type("wait 0.5");
+		Assert.Equal(90, dummyValues.getPlayerCredit(currencies.hard));
+	}
+
+	[Fact]
+	public void theAmmoPanelUsesOwnedAmmoAndSendsToTheShopForOther()
+	{
+		enter();
+		dummyValues.playerStats.currentXP = 100;
+		string s = play.type("hub openMenu1 scr_select_ammo", "amount1 OnPointerClick", "show");
+		Assert.Contains("txt_title=Heavy pumpkin txt_price=30 txt_effect=Effect: 15 txt=Shop", s);
+		s = play.type("scr_select_ammo clickConfirmButton", "scr_shop aeToggleMenu", "show");
+		Assert.Contains("txt_category=Ammunition txt_title=Heavy pumpkin", s);
+		buy("scr_shop_catapult");
+		s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickCloseShop", "hub openMenu1 scr_select_ammo", "amount1 OnPointerClick", "show");
+		Assert.Contains("txt_title=Heavy pumpkin txt_price=30 txt_effect=Effect: 15 txt=Use", s);
+		s = play.type("scr_select_ammo clickConfirmButton", "show");
+		Assert.DoesNotContain("[scr_select_ammo]", s);
+		Assert.Equal(1, find<itemAmount>("btn_ammo").itemID);
+	}
+
+	[Fact]
+	public void boughtUpgradesShowInTheStatsAndOnTheCatapultAndUnlockTheNext()
+	{
+		enter();
+		Assert.Contains("txt_damage=+ 0 / 50%", shop(3));
+		play.type("upgrade0 OnPointerClick");
+		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy("scr_shop_catapult"));
+		Assert.False(find<shopManager>("scr_shop_catapult").btnBuy.interactable);
+		dummyValues.playerStats.currentXP = 300;
+		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "upgrade0 OnPointerClick", "show");
+		Assert.Contains("txt_damage=+ 10 / 50%", s);
+		Assert.True(dummyValues.isUnlocked(categoryNames.upgradeCatapultArm, 1));
+		play.scene("hub");
+		play.type("wait 0.2");
+		Assert.True(host.find("upgrade_arm").activeSelf && !host.find("upgrade_shovel").activeSelf);
+		Assert.Equal("arm0", find<MeshRenderer>("arm").material.name);
+	}
+
+	// the item table's rules, on an inventory of its own
+	static void inventory(int _xp, string _json)
+	{
+		dummyValues.playerStats.currentXP = _xp;
+		dummyValues.setInventory(JSONObject.Parse(_json));
+	}
+
+	[Fact]
+	public void levelsNeedFiftyTimesLevelTimesLevelMinusOneExperience()
+	{
+		Assert.Equal(new[] { 1, 1, 2, 2, 3, 5, 10 }, Array.ConvertAll(new[] { 0, 99, 100, 299, 300, 1000, 4500 }, dummyValues.getLevel));
+	}
+
+	[Fact]
+	public void buyAndUsePermissionsFollowOwnershipLevelAndMoney()
+	{
+		inventory(100, "{\"currencySoft\":{\"0\":250},\"currencyHard\":{\"0\":0},\"avatarHat\":{\"1\":1},\"itemSeeds\":{\"1\":2},\"upgradeCatapultArm\":{\"0\":1}}");
+		Assert.Equal(3, dummyValues.getBuyPermission(categoryNames.avatarHat, 1));		// owned once
+		Assert.Equal(3, dummyValues.getBuyPermission(categoryNames.avatarHat, 0));		// free, owned from the start
+		Assert.Equal(3, dummyValues.getBuyPermission(categoryNames.upgradeCatapultArm, 0));
+		Assert.Equal(0, dummyValues.getBuyPermission(categoryNames.itemSeeds, 1));		// counted: again and again
+		Assert.Equal(2, dummyValues.getBuyPermission(categoryNames.avatarHat, 2));		// level 3
+		Assert.Equal(1, dummyValues.getBuyPermission(categoryNames.avatarClothes, 1));	// 300 > 250
+		Assert.Equal(1, dummyValues.getBuyPermission(categoryNames.currencySoft, 0));	// paid in gems
+		Assert.Equal(0, dummyValues.getBuyPermission(categoryNames.currencyHard, 5));	// paid in the store
+		Assert.Equal(0, dummyValues.getUsePermission(categoryNames.itemSeeds, 1));
+		Assert.Equal(1, dummyValues.getUsePermission(categoryNames.itemSeeds, 2));
+		Assert.Equal(0, dummyValues.getUsePermission(categoryNames.itemAmmo, 0));		// free
+	}
+
+	[Fact]
+	public void setValueAddsToTheItemAndTheInventoryReplacesAmounts()
+	{
+		inventory(0, "{\"itemFuel\":{\"1\":2}}");
+		dummyValues.setValue(categoryNames.itemFuel, 1, dummyValues.itemData.amount, 3);
+		dummyValues.setValue(categoryNames.itemFuel, 1, dummyValues.itemData.amount, -1);
+		Assert.Equal(4, dummyValues.getValue(categoryNames.itemFuel, 1, dummyValues.itemData.amount));
+		Assert.Equal(0, dummyValues.getValue(categoryNames.itemFuel, 0, dummyValues.itemData.amount));
+		inventory(0, "{}");
+		Assert.Equal(0, dummyValues.getValue(categoryNames.itemFuel, 1, dummyValues.itemData.amount));
+	}
+
+	[Fact]
+	public void theAvatarStringKeepsEightIdsAndTheDevicesChoiceWins()
+	{
+		Assert.Equal(new[] { 1, 0, 2, 0, 0, 0, 0, 3 }, dummyValues.stringToAvatar("1,x,2,,0,0,0,3,9"));
+		dummyValues.playerStats.id = -7;
+		PlayerPrefs.DeleteKey(dummyValues.returnPrefsKey("avatar"));
+		dummyValues.updateUserStats(JSONObject.Parse("{\"id\":-7,\"avatar\":\"0,0,0,0,2,1,0,0\"}"));
+		Assert.Equal(2, dummyValues.getAvatarItemID(categoryNames.avatarHat));
+		dummyValues.playerStats.itemIDsAvatar[(int)categoryNames.avatarBeard] = 3;
+		dummyValues.setUserStats();
+		dummyValues.updateUserStats(JSONObject.Parse("{\"id\":-7,\"avatar\":\"0,0,0,0,0,0,0,0\"}"));
+		Assert.Equal(new[] { 0, 0, 0, 0, 2, 1, 3, 0 }, dummyValues.playerStats.itemIDsAvatar);
+	}
+}
