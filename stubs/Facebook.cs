@@ -7,15 +7,9 @@ namespace Facebook.Unity
 	public delegate void HideUnityDelegate(bool _isUnityShown);
 	public delegate void FacebookDelegate(IResult _result);
 
-	public interface IResult
-	{
-		string Error { get; }
-	}
+	public interface IResult { }
 
-	class result : IResult
-	{
-		public string Error { get { return "not logged in"; } }
-	}
+	class result : IResult { }
 
 	public static class FB
 	{

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Pending }
 	public enum PurchaseFailureReason { PaymentDeclined }
 	public enum InitializationFailureReason { PurchasingUnavailable }
 
@@ -81,8 +81,6 @@ namespace UnityEngine.Purchasing
 	public interface IStoreListener
 	{
 		void OnInitialized(IStoreController _controller, IExtensionProvider _extensions);
-		void OnInitializeFailed(InitializationFailureReason _error);
-		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs _args);
 		void OnPurchaseFailed(Product _product, PurchaseFailureReason _failureReason);
 	}
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
 	public class Animator : Behaviour
 	{
@@ -18,7 +18,6 @@ namespace UnityEngine
 		public void SetInteger(string _name, int _value) { parameters[_name] = _value; }
 		public int GetInteger(string _name) { return get<int>(_name); }
 		public void SetFloat(string _name, float _value) { parameters[_name] = _value; }
-		public float GetFloat(string _name) { return get<float>(_name); }
 	}
 
 	public class Animation : Behaviour
@@ -32,7 +31,6 @@ namespace UnityEngine
 	{
 		public float time, value, inTangent, outTangent;
 
-		public Keyframe(float _time, float _value) : this(_time, _value, 0, 0) { }
 		public Keyframe(float _time, float _value, float _inTangent, float _outTangent)
 		{
 			time = _time;

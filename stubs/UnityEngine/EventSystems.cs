@@ -27,13 +27,7 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem _eventSystem) { }
 	}
 
-	public struct RaycastResult
-	{
-		public GameObject gameObject;
-	}
+	public struct RaycastResult { }
 
-	public interface IPointerClickHandler
-	{
-		void OnPointerClick(PointerEventData _eventData);
-	}
+	public interface IPointerClickHandler { }
 }

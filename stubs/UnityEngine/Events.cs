@@ -10,7 +10,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction _call) { calls.Add(_call); }
-		public void RemoveListener(UnityAction _call) { calls.Remove(_call); }
 		public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
 	}
 
@@ -18,7 +17,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> _call) { calls.Add(_call); }
-		public void RemoveListener(UnityAction<T0> _call) { calls.Remove(_call); }
 		public void Invoke(T0 _arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(_arg0); }
 	}
 }

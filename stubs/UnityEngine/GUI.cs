@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout }
+	public enum FontStyle { Normal, Bold }
+	public enum TextAnchor { UpperLeft, UpperRight, LowerLeft, LowerRight }
+	public enum EventType { KeyDown, KeyUp, Repaint }
 
 	public class Event
 	{

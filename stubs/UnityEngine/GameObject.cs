@@ -16,16 +16,11 @@ namespace UnityEngine
 		internal bool dontDestroyOnLoad;
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string _name)
 		{
 			name = _name;
 			components.Add(new Transform { gameObject = this });
 			EngineLoop.objects.Add(this);
-		}
-		public GameObject(string _name, params Type[] _components) : this(_name)
-		{
-			foreach (Type t in _components) AddComponent(t);
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
@@ -41,12 +36,6 @@ namespace UnityEngine
 			if (was != activeInHierarchy) EngineLoop.activationChanged(this, !was);
 		}
 
-		public static GameObject Find(string _name)
-		{
-			foreach (GameObject go in EngineLoop.objects.ToArray())
-				if (go.activeInHierarchy && go.name == _name) return go;
-			return null;
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type _type) { return addComponent(_type, true); }
@@ -161,21 +150,11 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type _type) { return gameObject.GetComponent(_type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool _includeInactive) { return gameObject.GetComponentInChildren<T>(_includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool _includeInactive) { return gameObject.GetComponentsInChildren<T>(_includeInactive); }
 
-		public void SendMessage(string _methodName) { gameObject.SendMessage(_methodName); }
-		public void SendMessage(string _methodName, object _value) { gameObject.SendMessage(_methodName, _value); }
 		public void SendMessage(string _methodName, SendMessageOptions _options) { gameObject.SendMessage(_methodName, _options); }
-		public void SendMessage(string _methodName, object _value, SendMessageOptions _options) { gameObject.SendMessage(_methodName, _value, _options); }
-		public void BroadcastMessage(string _methodName) { gameObject.BroadcastMessage(_methodName); }
-		public void BroadcastMessage(string _methodName, object _value) { gameObject.BroadcastMessage(_methodName, _value); }
 		public void BroadcastMessage(string _methodName, SendMessageOptions _options) { gameObject.BroadcastMessage(_methodName, _options); }
-		public void BroadcastMessage(string _methodName, object _value, SendMessageOptions _options) { gameObject.BroadcastMessage(_methodName, _value, _options); }
 	}
 
 	public class Behaviour : Component

@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -60,13 +60,12 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static T Instantiate<T>(T _original) where T : Object { return (T)clone(_original, null, false, null, null); }
-		public static T Instantiate<T>(T _original, Transform _parent) where T : Object { return (T)clone(_original, _parent, false, null, null); }
-		public static T Instantiate<T>(T _original, Transform _parent, bool _worldPositionStays) where T : Object { return (T)clone(_original, _parent, _worldPositionStays, null, null); }
-		public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation) where T : Object { return (T)clone(_original, null, false, _position, _rotation); }
-		public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation, Transform _parent) where T : Object { return (T)clone(_original, _parent, false, _position, _rotation); }
+		public static T Instantiate<T>(T _original) where T : Object { return (T)clone(_original, null, null, null); }
+		public static T Instantiate<T>(T _original, Transform _parent) where T : Object { return (T)clone(_original, _parent, null, null); }
+		public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation) where T : Object { return (T)clone(_original, null, _position, _rotation); }
+		public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation, Transform _parent) where T : Object { return (T)clone(_original, _parent, _position, _rotation); }
 
-		static Object clone(Object _original, Transform _parent, bool _worldStays, Vector3? _position, Quaternion? _rotation)
+		static Object clone(Object _original, Transform _parent, Vector3? _position, Quaternion? _rotation)
 		{
 			GameObject src = _original is Component sc ? sc.gameObject : _original as GameObject;
 			if (src == null)
@@ -82,7 +81,7 @@ namespace UnityEngine
 			GameObject root = cloneTree(src, map, pairs);
 			root.name = src.name + "(Clone)";
 			foreach (Component c in pairs) copyFields(c, (Component)map[c], map);
-			if (_parent != null) root.transform.SetParent(_parent, _worldStays);
+			if (_parent != null) root.transform.SetParent(_parent, false);
 			if (_position.HasValue) root.transform.position = _position.Value;
 			if (_rotation.HasValue) root.transform.rotation = _rotation.Value;
 			root.SetActive(src.activeSelf);
@@ -185,7 +184,6 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 		public static ScriptableObject CreateInstance(Type _type)
 		{
 			ScriptableObject o = (ScriptableObject)Activator.CreateInstance(_type, true);

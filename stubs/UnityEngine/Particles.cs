@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (ParticleSystem): the system and its modules keep the values the scripts set and give them back; no particle is simulated or drawn.
 namespace UnityEngine
 {
-	public enum ParticleSystemSimulationSpace { Local, World, Custom }
+	public enum ParticleSystemSimulationSpace { Local }
 
 	public class ParticleSystem : Component
 	{

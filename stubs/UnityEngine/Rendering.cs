@@ -61,7 +61,6 @@ namespace UnityEngine
 		// out-of-range coordinates repeat, as with Unity's default wrap mode
 		int index(int _x, int _y) { return ((_y % height + height) % height) * width + (_x % width + width) % width; }
 		public void SetPixel(int _x, int _y, Color _color) { pixels[index(_x, _y)] = _color; }
-		public Color GetPixel(int _x, int _y) { return pixels[index(_x, _y)]; }
 		public void Apply() { }
 	}
 

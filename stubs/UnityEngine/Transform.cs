@@ -16,21 +16,8 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentField; } set { SetParent(value, true); } }
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int _index) { return children[_index]; }
 
-		public Transform Find(string _name)
-		{
-			Transform t = this;
-			foreach (string part in _name.Split('/'))
-			{
-				t = t.children.Find(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
-
-		public void SetParent(Transform _parent) { SetParent(_parent, true); }
 		public void SetParent(Transform _parent, bool _worldPositionStays)
 		{
 			Vector3 pos = position, scale = lossyScale;
@@ -74,8 +61,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 _p)
 		{
@@ -91,7 +76,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 _d) { return rotation * _d; }
 		public Vector3 InverseTransformDirection(Vector3 _d) { return Quaternion.Inverse(rotation) * _d; }
 
-		public void Rotate(Vector3 _eulers) { Rotate(_eulers, Space.Self); }
 		public void Rotate(Vector3 _eulers, Space _relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(_eulers);
@@ -113,10 +97,9 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 offsetMin, offsetMax;
 
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
 		// replaces the plain Transform of a game object, keeping its place in the hierarchy
