@@ -1,4 +1,5 @@
 // Scene building: what the scene files of the Unity project would hold, made in code (only what the scripts reference).
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,6 +26,11 @@ public static partial class host
 		return go;
 	}
 
+	public static T ui<T>(string _name, Transform _parent) where T : Component
+	{
+		return ui(_name, _parent).AddComponent<T>();
+	}
+
 	public static Text text(string _name, Transform _parent)
 	{
 		return ui(_name, _parent).AddComponent<Text>();
@@ -47,5 +53,36 @@ public static partial class host
 		m.headlineKey = _headlineKey;
 		m.txtHeadLine = text("headline", go.transform);
 		return m;
+	}
+
+	// the message screen that menuManager.openMessage fills, the notification screen, and a message table of _count empty entries
+	public static void messageScreens(menuManager _mm, Transform _parent, int _count)
+	{
+		menu m = newMenu("message", _parent);
+		m.isMessage = true;
+		message msg = m.gameObject.AddComponent<message>();
+		msg.mManager = _mm;
+		msg.btnConfirm = button("btn_yes", m.transform);
+		msg.btnNo = button("btn_no", m.transform);
+		msg.btnShop = button("btn_shop", m.transform);
+		msg.txtTitle = text("txt_title", m.transform);
+		msg.txtTitleSymbol = text("txt_title_symbol", m.transform);
+		msg.txtMessage = text("txt_message", m.transform);
+		msg.txtMessageItem = text("txt_message_item", m.transform);
+		msg.txtMessageSymbol = text("txt_message_symbol", m.transform);
+		msg.txtDescriptionSymbol = new[] { text("txt_price_symbol", m.transform), text("txt_price_item", m.transform) };
+		msg.imgSymbol = new[] { ui<Image>("img_symbol", m.transform), ui<Image>("img_symbol_item", m.transform) };
+		msg.imgItem = new[] { ui<Image>("img_item", m.transform) };
+		_mm.messageScreen = m;
+		_mm.notificationScreen = newMenu("notification", _parent);
+		_mm.notificationScreen.gameObject.AddComponent<notification>().txtNotification = text("txt_notification", _mm.notificationScreen.transform);
+		_mm.message = Enumerable.Range(0, _count).Select(_ => entry(string.Empty, message.buttonType.okay)).ToArray();
+	}
+
+	// an entry of menuManager's message table
+	public static menuManager.messages entry(string _name, message.buttonType _type, int _layer = 4)
+	{
+		return new menuManager.messages { name = _name, btnType = _type, messageLayer = _layer, specFunc = new menuManager.specFunc[0], closeLayer = new bool[0],
+			openMenu = new menu[0], closeLayerNo = new bool[0], openMenuNo = new menu[0] };
 	}
 }

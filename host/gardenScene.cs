@@ -110,7 +110,7 @@ public static partial class host
 		g.fuelTank.liquid = obj("liquid", g.fuelTank.transform).transform;
 
 		// UI: manager, cover, the garden menu (layer 0) with the top bar, the tools and the basket
-		Canvas canvas = ui("canvas", null).AddComponent<Canvas>();
+		Canvas canvas = ui<Canvas>("canvas", null);
 		menuManager mm = add<menuManager>("manager", canvas.transform);
 		g.mManager = mm;
 		GameObject cover = ui("cover", canvas.transform);
@@ -119,17 +119,16 @@ public static partial class host
 		menu main = newMenu("scr_ammofarm", canvas.transform, "head_garden");
 		main.disableOnStart = false;
 		mm.startMenu = new[] { main };
-		Image image(string _name, Transform _parent) { return ui(_name, _parent).AddComponent<Image>(); }
 
-		playerStats bar = ui("topBar", main.transform).AddComponent<playerStats>();
+		playerStats bar = ui<playerStats>("topBar", main.transform);
 		bar.anim = bar.gameObject.AddComponent<Animator>();
-		bar.level = ui("level", bar.transform).AddComponent<levelImage>();
+		bar.level = ui<levelImage>("level", bar.transform);
 		bar.level.topBar = bar;
-		bar.level.imgEmblem = image("emblem", bar.level.transform);
+		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
 		bar.level.txtLevel = text("level", bar.level.transform);
 		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
-		bar.experienceBar = ui("experience", bar.transform).AddComponent<experienceBar>();
-		bar.experienceBar.bar = ui("bar", bar.experienceBar.transform).AddComponent<Slider>();
+		bar.experienceBar = ui<experienceBar>("experience", bar.transform);
+		bar.experienceBar.bar = ui<Slider>("bar", bar.experienceBar.transform);
 		bar.txtRank = text("rank", bar.transform);
 		bar.txtSoftCurrency = text("soft", bar.transform);
 		bar.txtHardCurrency = text("hard", bar.transform);
@@ -143,7 +142,7 @@ public static partial class host
 			go.AddComponent<Image>();
 			go.AddComponent<toggleButton>().group = tools;
 			buttonConfig cfg = go.AddComponent<buttonConfig>();
-			cfg.icon = image("icon", go.transform);
+			cfg.icon = ui<Image>("icon", go.transform);
 			if (_category != categoryNames.none) cfg.amountText = text("txt_" + _name, go.transform);
 			itemAmount a = go.AddComponent<itemAmount>();
 			a.spriteType = spriteTypes.iconItemTools;
@@ -159,51 +158,28 @@ public static partial class host
 		g.waterBtn = g.waterBtnState.GetComponent<toggleButton>();
 		g.seedBtn = g.seedBtnState.GetComponent<toggleButton>();
 		g.soilBtn = g.soilBtnState.GetComponent<toggleButton>();
-		g.harvestBtnEffect = ui("harvestEffect", g.harvestBtn.transform).AddComponent<spriteParticleSystem>();
+		g.harvestBtnEffect = ui<spriteParticleSystem>("harvestEffect", g.harvestBtn.transform);
 		g.harvestBtnEffect.canvas = canvas;
 		g.harvestBtnEffect.burst = 10;
 		g.basketButton = ui("btn_basket", main.transform).GetComponent<RectTransform>();
 		g.basketButton.position = new Vector3(1800f, 100f, 0f);
 
-		// message screen with the garden's messages: 3 not enough money, 6 buy a pot
-		menu msgMenu = newMenu("message", canvas.transform);
-		message msg = msgMenu.gameObject.AddComponent<message>();
-		msg.btnConfirm = button("btn_confirm", msgMenu.transform);
-		msg.btnNo = button("btn_no", msgMenu.transform);
-		msg.btnShop = button("btn_shop", msgMenu.transform);
-		msg.txtTitle = text("title", msgMenu.transform);
-		msg.txtTitleSymbol = text("title_symbol", msgMenu.transform);
-		msg.txtMessage = text("text", msgMenu.transform);
-		msg.txtMessageItem = text("text_item", msgMenu.transform);
-		msg.txtMessageSymbol = text("text_symbol", msgMenu.transform);
-		msg.txtDescriptionSymbol = new[] { text("price", msgMenu.transform), text("price_item", msgMenu.transform) };
-		msg.imgSymbol = new[] { image("symbol", msgMenu.transform), image("symbol_item", msgMenu.transform) };
-		msg.imgItem = new[] { image("item", msgMenu.transform) };
-		msg.mManager = mm;
-		mm.messageScreen = msgMenu;
-		mm.message = new menuManager.messages[7];
-		for (int i = 0; i < mm.message.Length; i++)
-			mm.message[i] = new menuManager.messages { messageLayer = 1, specFunc = new menuManager.specFunc[0], closeLayer = new bool[0], openMenu = new menu[0], closeLayerNo = new bool[0], openMenuNo = new menu[0] };
-		mm.message[3].name = "notEnoughMoney";
-		mm.message[3].btnType = message.buttonType.ShopNo;
+		// message and notification screens with the garden's messages: 3 not enough money, 6 buy a pot
+		messageScreens(mm, canvas.transform, 7);
+		mm.message[3] = entry("notEnoughMoney", message.buttonType.ShopNo, 1);
 		mm.message[3].isRed = true;
 		mm.message[3].shopName = shopMain.shopNames.currency;
-		mm.message[6].name = "question_buy_pot";
-		mm.message[6].btnType = message.buttonType.yesNo;
-
-		menu note = newMenu("notification", canvas.transform);
-		note.gameObject.AddComponent<notification>().txtNotification = text("text", note.transform);
-		mm.notificationScreen = note;
+		mm.message[6] = entry("question_buy_pot", message.buttonType.yesNo, 1);
 		mm.notification = new menuManager.notifications[0];
 
 		// pot info
 		menu info = newMenu("scr_pot_info", canvas.transform);
 		potInfo pi = info.gameObject.AddComponent<potInfo>();
-		pi.imgPlant = image("plant_image", info.transform);
+		pi.imgPlant = ui<Image>("plant_image", info.transform);
 		pi.txtPlant = text("plant", info.transform);
 		pi.txtState = text("state", info.transform);
 		pi.txtTime = text("time", info.transform);
-		pi.imgFertilizer = image("fertilizer_image", info.transform);
+		pi.imgFertilizer = ui<Image>("fertilizer_image", info.transform);
 		pi.txtFertilizer = text("fertilizer", info.transform);
 		pi.txtFertilizerTime = text("fertilizer_time", info.transform);
 		g.potInfo = info;
@@ -216,10 +192,10 @@ public static partial class host
 		ch.txtName = text("name", chMenu.transform);
 		ch.txtLevel = text("level", chMenu.transform);
 		ch.txtRank = text("rank", chMenu.transform);
-		ch.avatarPicture = ui("avatar", chMenu.transform).AddComponent<avatar>();
+		ch.avatarPicture = ui<avatar>("avatar", chMenu.transform);
 		ch.avatarPicture.parts = new Image[8];
-		for (int i = 0; i < 8; i++) ch.avatarPicture.parts[i] = image("part" + i, ch.avatarPicture.transform);
-		ch.avatarPicture.imgMedal = image("medal", ch.avatarPicture.transform);
+		for (int i = 0; i < 8; i++) ch.avatarPicture.parts[i] = ui<Image>("part" + i, ch.avatarPicture.transform);
+		ch.avatarPicture.imgMedal = ui<Image>("medal", ch.avatarPicture.transform);
 		ch.avatarPicture.silhouette = ui("silhouette", ch.avatarPicture.transform);
 		g.msg_incoming_challenge = ch;
 

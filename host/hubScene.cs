@@ -16,7 +16,7 @@ public static partial class host
 			text("txt", b.transform).gameObject.AddComponent<localization>().textKey = _key;
 			return b;
 		}
-		InputField input(string _name, Transform _parent) { return ui(_name, _parent).AddComponent<InputField>(); }
+		InputField input(string _name, Transform _parent) { return ui<InputField>(_name, _parent); }
 		menu scr(string _name, string _key, bool _topbar = false)
 		{
 			menu m = newMenu(_name, canvas, _key);
@@ -25,17 +25,17 @@ public static partial class host
 		}
 		countDown clock(string _name, Transform _parent)
 		{
-			countDown c = ui(_name, _parent).AddComponent<countDown>();
+			countDown c = ui<countDown>(_name, _parent);
 			c.seconds = 0;
 			c.messageTargets = new MonoBehaviour[0];
-			c.digitSprites = Enumerable.Range(0, 4).Select(i => ui("digit" + i, c.transform).AddComponent<RawImage>()).ToArray();
+			c.digitSprites = Enumerable.Range(0, 4).Select(i => ui<RawImage>("digit" + i, c.transform)).ToArray();
 			return c;
 		}
 		avatar picture(string _name, Transform _parent)
 		{
-			avatar a = ui(_name, _parent).AddComponent<avatar>();
+			avatar a = ui<avatar>(_name, _parent);
 			a.parts = Enumerable.Range(0, 8).Select(i => ui(((categoryNames)i).ToString(), a.transform).AddComponent<Image>()).ToArray();
-			a.imgMedal = ui("medal", a.transform).AddComponent<Image>();
+			a.imgMedal = ui<Image>("medal", a.transform);
 			a.silhouette = ui("silhouette", a.transform);
 			return a;
 		}
@@ -81,12 +81,12 @@ public static partial class host
 		notes.title = "head_news";
 		notes.txtTitle = text("txt_title", news.transform);
 		notes.txtNotification = text("txt_news", news.transform);
-		notes.imgIcon = ui("icon", news.transform).AddComponent<Image>();
-		notes.animScroll = ui("scroll", news.transform).AddComponent<Animator>();
+		notes.imgIcon = ui<Image>("icon", news.transform);
+		notes.animScroll = ui<Animator>("scroll", news.transform);
 
 		// hub and duel menus with their badges, the matchmaking wait and the incoming challenge
 		menu hubMenu = scr("scr_hub", "head_hub", true);
-		usernameDisplay hubName = ui("username", hubMenu.transform).AddComponent<usernameDisplay>();
+		usernameDisplay hubName = ui<usernameDisplay>("username", hubMenu.transform);
 		hubName.txtUsername = text("txt_username", hubName.transform);
 		Button globeBtn = btn("btn_globe", hubMenu.transform, "btn_duel");
 		Animator badge(string _name) { return btn(_name, hubMenu.transform, _name).gameObject.AddComponent<Animator>(); }
@@ -111,43 +111,25 @@ public static partial class host
 		// account, options (volume), countries with their panel prefab
 		menu account = scr("scr_account", "head_account", true);
 		InputField accName = input("input_account_name", account.transform), accEmail = input("input_account_email", account.transform), accPassword = input("input_account_password", account.transform);
-		usernameDisplay accDisplay = ui("username", account.transform).AddComponent<usernameDisplay>();
+		usernameDisplay accDisplay = ui<usernameDisplay>("username", account.transform);
 		accDisplay.txtUsername = text("txt_account", accDisplay.transform);
 		btn("btn_save", account.transform, "btn_save");
 		menu options = scr("scr_options", "head_options", true);
 		optionsScreen optionsScr = options.gameObject.AddComponent<optionsScreen>();
-		optionsScr.sldVolume = ui("sld_volume", options.transform).AddComponent<Slider>();
+		optionsScr.sldVolume = ui<Slider>("sld_volume", options.transform);
 		optionsScr.sldVolume.onValueChanged.AddListener(_ => sound.setMasterVolumeFromUI(optionsScr.sldVolume));
 		foreach (string b in new[] { "btn_logout", "btn_share", "btn_invite" }) btn(b, options.transform, b);
 		menu countries = scr("scr_countries", "head_countries", true);
-		countryManager cm = ui("countries", countries.transform).AddComponent<countryManager>();
+		countryManager cm = ui<countryManager>("countries", countries.transform);
 		cm.panelParent = ui("list", cm.transform).transform;
 		Transform prefabs = obj("prefabs", canvas).transform;
 		prefabs.gameObject.SetActive(false);
-		countryPanel panel = ui("countryPanel", prefabs).AddComponent<countryPanel>();
+		countryPanel panel = ui<countryPanel>("countryPanel", prefabs);
 		panel.txtName = text("txt_country", panel.transform);
-		panel.rawFlag = ui("flag", panel.transform).AddComponent<flag>();
+		panel.rawFlag = ui<flag>("flag", panel.transform);
 		panel.rawFlag.image = panel.rawFlag.gameObject.AddComponent<RawImage>();
 		panel.rect = panel.GetComponent<RectTransform>();
 		cm.panelPrefab = panel.gameObject;
-
-		// messages and notifications on their screens
-		menu msgScreen = scr("message", "");
-		msgScreen.isMessage = true;
-		message msg = msgScreen.gameObject.AddComponent<message>();
-		msg.btnConfirm = btn("btn_yes", msgScreen.transform, "btn_yes");
-		msg.btnNo = btn("btn_no", msgScreen.transform, "btn_no");
-		msg.btnShop = btn("btn_shop", msgScreen.transform, "btn_shop");
-		msg.txtTitle = text("txt_title", msgScreen.transform);
-		msg.txtTitleSymbol = text("txt_title_symbol", msgScreen.transform);
-		msg.txtMessage = text("txt_message", msgScreen.transform);
-		msg.txtMessageItem = text("txt_message_item", msgScreen.transform);
-		msg.txtMessageSymbol = text("txt_message_symbol", msgScreen.transform);
-		msg.txtDescriptionSymbol = new[] { text("txt_price_symbol", msgScreen.transform), text("txt_price_item", msgScreen.transform) };
-		msg.imgSymbol = new[] { ui("img_symbol", msgScreen.transform).AddComponent<Image>(), ui("img_symbol_item", msgScreen.transform).AddComponent<Image>() };
-		msg.imgItem = new[] { ui("img_item", msgScreen.transform).AddComponent<Image>() };
-		menu noteScreen = scr("notification", "");
-		noteScreen.gameObject.AddComponent<notification>().txtNotification = text("txt_notification", noteScreen.transform);
 
 		// tutorials: the bubble screen, its arrow, the end button and one explanationManager per tutorial
 		menu tutMenu = scr("scr_tutorial", "");
@@ -196,15 +178,15 @@ public static partial class host
 		tuts[8].enabled = false;
 
 		// top bar: level emblem, experience, rank and currencies
-		playerStats bar = ui("topbar", canvas).AddComponent<playerStats>();
+		playerStats bar = ui<playerStats>("topbar", canvas);
 		bar.anim = bar.gameObject.AddComponent<Animator>();
-		bar.level = ui("level", bar.transform).AddComponent<levelImage>();
+		bar.level = ui<levelImage>("level", bar.transform);
 		bar.level.playerLevel = true;
 		bar.level.topBar = bar;
-		bar.level.imgEmblem = ui("emblem", bar.level.transform).AddComponent<Image>();
+		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
 		bar.level.txtLevel = text("txt_level", bar.level.transform);
 		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
-		bar.experienceBar = ui("experience", bar.transform).AddComponent<experienceBar>();
+		bar.experienceBar = ui<experienceBar>("experience", bar.transform);
 		bar.experienceBar.bar = bar.experienceBar.gameObject.AddComponent<Slider>();
 		bar.txtRank = text("txt_rank", bar.transform);
 		bar.txtSoftCurrency = text("txt_soft", bar.transform);
@@ -230,23 +212,16 @@ public static partial class host
 		manager.scrollNotes = notes;
 		manager.coverScreen = cover.GetComponent<Animator>();
 		manager.topBar = bar;
-		manager.messageScreen = msgScreen;
-		manager.notificationScreen = noteScreen;
 		manager.globe = (MeshRenderer)globe.globe;
 		manager.cManager = cm.gameObject;
-		menuManager.messages mess(string _name, message.buttonType _type, int _layer = 4)
-		{
-			return new menuManager.messages { name = _name, btnType = _type, messageLayer = _layer, specFunc = none<menuManager.specFunc>(), closeLayer = none<bool>(),
-				openMenu = none<menu>(), closeLayerNo = none<bool>(), openMenuNo = none<menu>() };
-		}
-		manager.message = Enumerable.Range(0, 60).Select(_ => mess("", message.buttonType.okay)).ToArray();
-		manager.message[0] = mess("noMatchFound", message.buttonType.yesNo);
-		manager.message[1] = mess("challengeDenied", message.buttonType.okay);
-		manager.message[2] = mess("withdrawChallenge", message.buttonType.yesNo);
-		manager.message[3] = mess("question_concede", message.buttonType.yesNo);
-		manager.message[23] = mess("question_cancel_tutorial", message.buttonType.yesNo);
-		manager.message[27] = mess("question_quit", message.buttonType.yesNo);
-		manager.message[31] = mess("gps", message.buttonType.okay);
+		messageScreens(manager, canvas, 60);
+		manager.message[0] = entry("noMatchFound", message.buttonType.yesNo);
+		manager.message[1] = entry("challengeDenied", message.buttonType.okay);
+		manager.message[2] = entry("withdrawChallenge", message.buttonType.yesNo);
+		manager.message[3] = entry("question_concede", message.buttonType.yesNo);
+		manager.message[23] = entry("question_cancel_tutorial", message.buttonType.yesNo);
+		manager.message[27] = entry("question_quit", message.buttonType.yesNo);
+		manager.message[31] = entry("gps", message.buttonType.okay);
 		manager.notification = new[] { "saved", "bought", "challenge_sent" }.Select(n => new menuManager.notifications { name = n, notificationLayer = 6 }).ToArray();
 		hub.manager = manager;
 		hub.hubMenu = hubMenu;
@@ -281,7 +256,6 @@ public static partial class host
 		login.mManager = manager;
 		names.hDummy = hub;
 		notes.mManager = manager;
-		msg.mManager = manager;
 		hubShop(manager, hub, canvas);
 	}
 }

@@ -9,14 +9,12 @@ public static partial class host
 {
 	static void hubShop(menuManager _manager, hubDummy _hub, Transform _canvas)
 	{
-		Image img(string _name, Transform _parent) => ui(_name, _parent).AddComponent<Image>();
+		Image img(string _name, Transform _parent) => ui<Image>(_name, _parent);
 		T with<T>(GameObject _go) where T : Component => _go.AddComponent<T>();
 
 		// messages 40 (buy this item?) and 41 (not enough money: to the bank), on the messages' layer
-		_manager.message[40].name = "question_buy";
-		_manager.message[40].btnType = message.buttonType.yesNo;
-		_manager.message[41].name = "notEnoughMoney";
-		_manager.message[41].btnType = message.buttonType.ShopNo;
+		_manager.message[40] = entry("question_buy", message.buttonType.yesNo);
+		_manager.message[41] = entry("notEnoughMoney", message.buttonType.ShopNo);
 
 		// the pool and its inactive templates (objectManager.objectNames order)
 		objectManager pool = add<objectManager>("objectManager", _canvas);

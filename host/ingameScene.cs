@@ -5,14 +5,6 @@ using UnityEngine.UI;
 
 public static partial class host
 {
-	// a component on a new UI object
-	static T igAdd<T>(string _name, Transform _parent) where T : Component
-	{
-		return ui(_name, _parent).AddComponent<T>();
-	}
-
-	static Image igImage(string _name, Transform _parent) { return igAdd<Image>(_name, _parent); }
-
 	static void ingameScene()
 	{
 		// camera with the effects the scene keeps on it
@@ -61,7 +53,7 @@ public static partial class host
 		Transform canvas = ui("canvas", null).transform;
 		canvas.gameObject.AddComponent<Canvas>();
 		menuManager mm = canvas.gameObject.AddComponent<menuManager>();
-		mm.coverScreen = ui("cover", canvas).AddComponent<Animator>();
+		mm.coverScreen = ui<Animator>("cover", canvas);
 		mm.coverScreen.gameObject.AddComponent<CanvasGroup>();
 		mm.coverScreen.gameObject.AddComponent<animatorUnscaledTime>();
 		mm.topBar = igTopBar(canvas);
@@ -72,34 +64,28 @@ public static partial class host
 		items ammoButton = button("btn_ammo", hud.transform).gameObject.AddComponent<items>();
 		ammoButton.category = categoryNames.itemAmmo;
 		roundButton fire = button("btn_shoot", hud.transform).gameObject.AddComponent<roundButton>();
-		fire.imgReleased = igImage("released", fire.transform);
-		fire.imgPressed = igImage("pressed", fire.transform);
-		fire.imgIcon = igImage("icon", fire.transform);
-		fire.imgShadow = igImage("shadow", fire.transform);
+		fire.imgReleased = ui<Image>("released", fire.transform);
+		fire.imgPressed = ui<Image>("pressed", fire.transform);
+		fire.imgIcon = ui<Image>("icon", fire.transform);
+		fire.imgShadow = ui<Image>("shadow", fire.transform);
 		fire.sprReleased = fire.sprPressed = new[] { spriteManager.returnSprite(spriteTypes.miscButtons, 0), spriteManager.returnSprite(spriteTypes.miscButtons, 1), spriteManager.returnSprite(spriteTypes.miscButtons, 2) };
-		countDown clock = igAdd<countDown>("clock", hud.transform);
+		countDown clock = ui<countDown>("clock", hud.transform);
 		clock.messageTargets = new MonoBehaviour[0];
 		clock.digitSprites = new RawImage[4];
-		for (int i = 0; i < 4; i++) clock.digitSprites[i] = igAdd<RawImage>("digit" + i, clock.transform);
-		animationCountdownTimer timer = ui("countdownTimer", hud.transform).AddComponent<Animator>().gameObject.AddComponent<animationCountdownTimer>();
+		for (int i = 0; i < 4; i++) clock.digitSprites[i] = ui<RawImage>("digit" + i, clock.transform);
+		animationCountdownTimer timer = ui<Animator>("countdownTimer", hud.transform).gameObject.AddComponent<animationCountdownTimer>();
 		timer.parameter = new[] { new animationCountdownTimer.aniParameter { name = "hurry", time = 10 }, new animationCountdownTimer.aniParameter { name = "last", time = 3 } };
-		selfhitNotification selfhit = igAdd<selfhitNotification>("selfhit", hud.transform);
+		selfhitNotification selfhit = ui<selfhitNotification>("selfhit", hud.transform);
 		selfhit.animator = selfhit.gameObject.AddComponent<Animator>();
-		igAdd<tutorialArrow>("arrow", ui("arrows", hud.transform).transform).gameObject.SetActive(false);
-		damageCounter counter = igAdd<damageCounter>("damageCounter", prefabs);
+		ui<tutorialArrow>("arrow", ui("arrows", hud.transform).transform).gameObject.SetActive(false);
+		damageCounter counter = ui<damageCounter>("damageCounter", prefabs);
 		counter.text = counter.gameObject.AddComponent<Text>();
-		spriteMaterialAnimation glow = igImage("glow", hud.transform).gameObject.AddComponent<spriteMaterialAnimation>();
+		spriteMaterialAnimation glow = ui<Image>("glow", hud.transform).gameObject.AddComponent<spriteMaterialAnimation>();
 		glow.tintColor = new Color(1, 1, 1, 1);
 
 		// concede question (message 3) and the ad notifications
-		mm.messageScreen = igMessage(canvas, mm);
-		mm.message = new menuManager.messages[4];
-		for (int i = 0; i < 4; i++) mm.message[i] = new menuManager.messages { specFunc = new menuManager.specFunc[0], closeLayer = new bool[0], openMenu = new menu[0], closeLayerNo = new bool[0], openMenuNo = new menu[0] };
-		mm.message[3].name = "question_concede";
-		mm.message[3].btnType = message.buttonType.yesNo;
-		mm.message[3].messageLayer = (int)menuOrder.uImessage;
-		mm.notificationScreen = newMenu("notification", canvas);
-		mm.notificationScreen.gameObject.AddComponent<notification>().txtNotification = text("text", mm.notificationScreen.transform);
+		messageScreens(mm, canvas, 4);
+		mm.message[3] = entry("question_concede", message.buttonType.yesNo, (int)menuOrder.uImessage);
 		mm.notification = new[] { new menuManager.notifications { name = "videoWatched", notificationLayer = 3, closeAfter = 1.5f }, new menuManager.notifications { name = "noVideo", notificationLayer = 3, closeAfter = 1.5f } };
 
 		// result screen
@@ -111,14 +97,14 @@ public static partial class host
 		animationClickTrigger clicks = results.gameObject.AddComponent<animationClickTrigger>();
 		clicks.animators = new[] { rs.anim };
 		clicks.parameter = new[] { new animationClickTrigger.aniParameter { name = "next", type = animationClickTrigger.types.Trigger } };
-		rs.panel = igAdd<rewardPanel>("panel", results.transform);
-		rs.panel.image = igImage("icon", rs.panel.transform);
+		rs.panel = ui<rewardPanel>("panel", results.transform);
+		rs.panel.image = ui<Image>("icon", rs.panel.transform);
 		rs.panel.textInfo = text("value", rs.panel.transform);
-		rs.effect = igAdd<rewardEffect>("effect", results.transform);
+		rs.effect = ui<rewardEffect>("effect", results.transform);
 		rs.effect.resultScreen = rs;
 		rs.effect.target = mm.topBar.level.transform;
 		rs.sparkels = ui("sparkles", results.transform);
-		spriteParticleSystem sparkle = igAdd<spriteParticleSystem>("sparkle", rs.sparkels.transform);
+		spriteParticleSystem sparkle = ui<spriteParticleSystem>("sparkle", rs.sparkels.transform);
 		sparkle.canvas = canvas.GetComponent<Canvas>();
 		sparkle.sprite = spriteManager.returnSprite(spriteTypes.miscIcons, 0);
 		spriteParticleRandomizer flicker = rs.sparkels.AddComponent<spriteParticleRandomizer>();
@@ -134,12 +120,12 @@ public static partial class host
 		rws.icon.AddComponent<Animator>();
 		rws.icon.AddComponent<animatorParameter>();
 		rws.icon.AddComponent<flyFromUItoUI>();
-		rws.animChest = ui("chest", rewards.transform).AddComponent<Animator>();
+		rws.animChest = ui<Animator>("chest", rewards.transform);
 		rws.objManager = add<objectManager>("rewardItems", canvas);
 		rws.objManager.prefabs = new GameObject[7];
-		rewardItem item = igAdd<rewardItem>("rewardItem", prefabs);
-		item.itemIcon = igImage("icon", item.transform);
-		item.itemBackground = igImage("background", item.transform);
+		rewardItem item = ui<rewardItem>("rewardItem", prefabs);
+		item.itemIcon = ui<Image>("icon", item.transform);
+		item.itemBackground = ui<Image>("background", item.transform);
 		item.itemAmount = text("amount", item.transform);
 		item.animItem = item.gameObject.AddComponent<Animator>();
 		rws.objManager.prefabs[(int)objectManager.objectNames.rewardItems] = item.gameObject;
@@ -156,7 +142,7 @@ public static partial class host
 		sc.mManager = mm;
 		sc.txtTitle = text("title", sc.transform);
 		sc.txtNotification = text("text", sc.transform);
-		sc.imgIcon = igImage("icon", sc.transform);
+		sc.imgIcon = ui<Image>("icon", sc.transform);
 		sc.animScroll = sc.GetComponent<Animator>();
 		sc.autoOpenScroll = true;
 		sc.scrollSprite = scroll.scrollSprites.level10;
@@ -165,7 +151,7 @@ public static partial class host
 		medal.manager = mm;
 		medal.txtTitle = text("title", medal.transform);
 		medal.txtNotification = text("text", medal.transform);
-		medal.imgRewardIcon = igImage("medal", medal.transform);
+		medal.imgRewardIcon = ui<Image>("medal", medal.transform);
 		medal.animScroll = medal.GetComponent<Animator>();
 
 		// the duel
@@ -195,39 +181,19 @@ public static partial class host
 	// the top bar: level emblem, experience bar, rank and currencies
 	static playerStats igTopBar(Transform _canvas)
 	{
-		playerStats bar = igAdd<playerStats>("topbar", _canvas);
+		playerStats bar = ui<playerStats>("topbar", _canvas);
 		bar.anim = bar.gameObject.AddComponent<Animator>();
-		bar.level = igAdd<levelImage>("level", bar.transform);
+		bar.level = ui<levelImage>("level", bar.transform);
 		bar.level.playerLevel = true;
 		bar.level.topBar = bar;
-		bar.level.imgEmblem = igImage("emblem", bar.level.transform);
+		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
 		bar.level.txtLevel = text("txt_level", bar.level.transform);
 		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
-		bar.experienceBar = igAdd<experienceBar>("experience", bar.transform);
-		bar.experienceBar.bar = igAdd<Slider>("bar", bar.experienceBar.transform);
+		bar.experienceBar = ui<experienceBar>("experience", bar.transform);
+		bar.experienceBar.bar = ui<Slider>("bar", bar.experienceBar.transform);
 		bar.txtRank = text("txt_rank", bar.transform);
 		bar.txtSoftCurrency = text("txt_soft", bar.transform);
 		bar.txtHardCurrency = text("txt_hard", bar.transform);
 		return bar;
-	}
-
-	// the message menu as menuManager.openMessage fills it
-	static menu igMessage(Transform _canvas, menuManager _mm)
-	{
-		menu m = newMenu("message", _canvas);
-		message msg = m.gameObject.AddComponent<message>();
-		msg.mManager = _mm;
-		msg.btnConfirm = button("btn_yes", m.transform);
-		msg.btnNo = button("btn_no", m.transform);
-		msg.btnShop = button("btn_shop", m.transform);
-		msg.txtTitle = text("title", m.transform);
-		msg.txtTitleSymbol = text("titleSymbol", m.transform);
-		msg.txtMessage = text("text", m.transform);
-		msg.txtMessageItem = text("textItem", m.transform);
-		msg.txtMessageSymbol = text("textSymbol", m.transform);
-		msg.txtDescriptionSymbol = new[] { text("description", m.transform), text("descriptionItem", m.transform) };
-		msg.imgSymbol = new[] { igImage("symbol", m.transform), igImage("symbolItem", m.transform) };
-		msg.imgItem = new[] { igImage("item", m.transform) };
-		return m;
 	}
 }

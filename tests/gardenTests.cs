@@ -96,14 +96,14 @@ public class gardenTests
 	{
 		enter();
 		tap(1, 0);
-		Assert.Contains("[question_buy_pot] title=Buy a pot?", play.type("show"));
+		Assert.Contains("[question_buy_pot] txt_title=Buy a pot?", play.type("show"));
 		play.type("question_buy_pot buttonClick 0", "wait 1");
 		Assert.False(pot(1, 0).transparent);
 		tap(1, 1);
 		play.type("question_buy_pot buttonClick 0", "wait 1");
 		Assert.Equal(0, dummyValues.getPlayerCredit(currencies.soft));
 		tap(1, 2);
-		Assert.Contains("[notEnoughMoney] title=Not enough money", play.type("show"));
+		Assert.Contains("[notEnoughMoney] txt_title=Not enough money", play.type("show"));
 		Assert.True(pot(1, 2).transparent);
 	}
 

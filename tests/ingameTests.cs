@@ -31,8 +31,8 @@ public class ingameTests
 		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
 		Assert.Contains("=+30", play.type("wait 1.2", "ingame shoot", "wait 2.2", "show"));
 
-		Assert.Contains("[notification] text=No video available right now", play.type("ingame playVideo", "show"));
-		Assert.Contains("[question_concede] title=Concede?", play.type("wait 2", "key Escape", "show"));
+		Assert.Contains("[notification] txt_notification=No video available right now", play.type("ingame playVideo", "show"));
+		Assert.Contains("[question_concede] txt_title=Concede?", play.type("wait 2", "key Escape", "show"));
 		play.type("question_concede buttonClick 0", "wait 3");
 		Assert.True(duel.matchOver);
 		Assert.Equal("hub", SceneManager.GetActiveScene().name);
