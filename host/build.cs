@@ -85,4 +85,23 @@ public static partial class host
 		return new menuManager.messages { name = _name, btnType = _type, messageLayer = _layer, specFunc = new menuManager.specFunc[0], closeLayer = new bool[0],
 			openMenu = new menu[0], closeLayerNo = new bool[0], openMenuNo = new menu[0] };
 	}
+
+	// the top bar (playerStats): level emblem, experience bar, rank and currencies
+	public static playerStats topBar(Transform _parent)
+	{
+		playerStats bar = ui<playerStats>("topbar", _parent);
+		bar.anim = bar.gameObject.AddComponent<Animator>();
+		bar.level = ui<levelImage>("level", bar.transform);
+		bar.level.playerLevel = true;
+		bar.level.topBar = bar;
+		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
+		bar.level.txtLevel = text("txt_level", bar.level.transform);
+		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
+		bar.experienceBar = ui<experienceBar>("experience", bar.transform);
+		bar.experienceBar.bar = ui<Slider>("bar", bar.experienceBar.transform);
+		bar.txtRank = text("txt_rank", bar.transform);
+		bar.txtSoftCurrency = text("txt_soft", bar.transform);
+		bar.txtHardCurrency = text("txt_hard", bar.transform);
+		return bar;
+	}
 }

@@ -120,18 +120,7 @@ public static partial class host
 		main.disableOnStart = false;
 		mm.startMenu = new[] { main };
 
-		playerStats bar = ui<playerStats>("topBar", main.transform);
-		bar.anim = bar.gameObject.AddComponent<Animator>();
-		bar.level = ui<levelImage>("level", bar.transform);
-		bar.level.topBar = bar;
-		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
-		bar.level.txtLevel = text("level", bar.level.transform);
-		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
-		bar.experienceBar = ui<experienceBar>("experience", bar.transform);
-		bar.experienceBar.bar = ui<Slider>("bar", bar.experienceBar.transform);
-		bar.txtRank = text("rank", bar.transform);
-		bar.txtSoftCurrency = text("soft", bar.transform);
-		bar.txtHardCurrency = text("hard", bar.transform);
+		playerStats bar = topBar(main.transform);
 		mm.topBar = g.statsBar = bar;
 
 		ToggleGroup tools = main.gameObject.AddComponent<ToggleGroup>();

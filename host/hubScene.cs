@@ -178,19 +178,7 @@ public static partial class host
 		tuts[8].enabled = false;
 
 		// top bar: level emblem, experience, rank and currencies
-		playerStats bar = ui<playerStats>("topbar", canvas);
-		bar.anim = bar.gameObject.AddComponent<Animator>();
-		bar.level = ui<levelImage>("level", bar.transform);
-		bar.level.playerLevel = true;
-		bar.level.topBar = bar;
-		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
-		bar.level.txtLevel = text("txt_level", bar.level.transform);
-		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
-		bar.experienceBar = ui<experienceBar>("experience", bar.transform);
-		bar.experienceBar.bar = bar.experienceBar.gameObject.AddComponent<Slider>();
-		bar.txtRank = text("txt_rank", bar.transform);
-		bar.txtSoftCurrency = text("txt_soft", bar.transform);
-		bar.txtHardCurrency = text("txt_hard", bar.transform);
+		playerStats bar = topBar(canvas);
 
 		// the globe with its clouds and glow, the zoom positions
 		hubGlobe globe = add<hubGlobe>("globe");

@@ -56,7 +56,7 @@ public static partial class host
 		mm.coverScreen = ui<Animator>("cover", canvas);
 		mm.coverScreen.gameObject.AddComponent<CanvasGroup>();
 		mm.coverScreen.gameObject.AddComponent<animatorUnscaledTime>();
-		mm.topBar = igTopBar(canvas);
+		mm.topBar = topBar(canvas);
 
 		menu hud = newMenu("scr_ingame", canvas);
 		hud.disableOnStart = false;
@@ -176,24 +176,5 @@ public static partial class host
 		for (int i = 0; i < 6; i++) duel.ammo[i] = new ammoStats.ammoStat { range = 500 + 250 * i, revealRange = 1000 };
 		duel.notificationAdFailed = 1;
 		timer.m_ingame = selfhit.dummy = duel;
-	}
-
-	// the top bar: level emblem, experience bar, rank and currencies
-	static playerStats igTopBar(Transform _canvas)
-	{
-		playerStats bar = ui<playerStats>("topbar", _canvas);
-		bar.anim = bar.gameObject.AddComponent<Animator>();
-		bar.level = ui<levelImage>("level", bar.transform);
-		bar.level.playerLevel = true;
-		bar.level.topBar = bar;
-		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
-		bar.level.txtLevel = text("txt_level", bar.level.transform);
-		bar.level.anim = bar.level.gameObject.AddComponent<Animator>();
-		bar.experienceBar = ui<experienceBar>("experience", bar.transform);
-		bar.experienceBar.bar = ui<Slider>("bar", bar.experienceBar.transform);
-		bar.txtRank = text("txt_rank", bar.transform);
-		bar.txtSoftCurrency = text("txt_soft", bar.transform);
-		bar.txtHardCurrency = text("txt_hard", bar.transform);
-		return bar;
 	}
 }
