@@ -104,4 +104,25 @@ public static partial class host
 		bar.txtHardCurrency = text("txt_hard", bar.transform);
 		return bar;
 	}
+
+	// an avatar picture: the eight parts, the medal and the silhouette
+	public static avatar picture(string _name, Transform _parent)
+	{
+		avatar a = ui<avatar>(_name, _parent);
+		a.parts = Enumerable.Range(0, 8).Select(i => ui<Image>(((categoryNames)i).ToString(), a.transform)).ToArray();
+		a.imgMedal = ui<Image>("medal", a.transform);
+		a.silhouette = ui("silhouette", a.transform);
+		return a;
+	}
+
+	// the incoming challenge or friend request on its menu
+	public static messageChallenge challengeMessage(Transform _parent)
+	{
+		menu m = newMenu("question_incoming_challenge", _parent);
+		messageChallenge c = m.gameObject.AddComponent<messageChallenge>();
+		foreach (string f in new[] { "txtTitle", "txtMessage", "txtName", "txtLevel", "txtRank" })
+			typeof(messageChallenge).GetField(f).SetValue(c, text(f, m.transform));
+		c.avatarPicture = picture("avatar_challenger", m.transform);
+		return c;
+	}
 }

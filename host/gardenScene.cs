@@ -174,18 +174,7 @@ public static partial class host
 		g.potInfo = info;
 
 		// incoming challenge or friend request (layer 5)
-		menu chMenu = newMenu("question_incoming_challenge", canvas.transform);
-		messageChallenge ch = chMenu.gameObject.AddComponent<messageChallenge>();
-		ch.txtTitle = text("title", chMenu.transform);
-		ch.txtMessage = text("text", chMenu.transform);
-		ch.txtName = text("name", chMenu.transform);
-		ch.txtLevel = text("level", chMenu.transform);
-		ch.txtRank = text("rank", chMenu.transform);
-		ch.avatarPicture = ui<avatar>("avatar", chMenu.transform);
-		ch.avatarPicture.parts = new Image[8];
-		for (int i = 0; i < 8; i++) ch.avatarPicture.parts[i] = ui<Image>("part" + i, ch.avatarPicture.transform);
-		ch.avatarPicture.imgMedal = ui<Image>("medal", ch.avatarPicture.transform);
-		ch.avatarPicture.silhouette = ui("silhouette", ch.avatarPicture.transform);
+		messageChallenge ch = challengeMessage(canvas.transform);
 		g.msg_incoming_challenge = ch;
 
 		// the shop, where "not enough money" leads

@@ -31,14 +31,6 @@ public static partial class host
 			c.digitSprites = Enumerable.Range(0, 4).Select(i => ui<RawImage>("digit" + i, c.transform)).ToArray();
 			return c;
 		}
-		avatar picture(string _name, Transform _parent)
-		{
-			avatar a = ui<avatar>(_name, _parent);
-			a.parts = Enumerable.Range(0, 8).Select(i => ui(((categoryNames)i).ToString(), a.transform).AddComponent<Image>()).ToArray();
-			a.imgMedal = ui<Image>("medal", a.transform);
-			a.silhouette = ui("silhouette", a.transform);
-			return a;
-		}
 
 		// sounds: one source per name the scripts play, music intro and loop
 		soundManager sound = add<soundManager>("sound");
@@ -99,14 +91,11 @@ public static partial class host
 		countDown waitClock = clock("clock_matchmaking", wait.transform);
 		avatar enemy = picture("avatar_enemy", wait.transform);
 		btn("btn_cancel", wait.transform, "btn_cancel");
-		menu incoming = scr("question_incoming_challenge", "");
-		messageChallenge challenge = incoming.gameObject.AddComponent<messageChallenge>();
-		foreach (string f in new[] { "txtTitle", "txtMessage", "txtName", "txtLevel", "txtRank" })
-			typeof(messageChallenge).GetField(f).SetValue(challenge, text(f, incoming.transform));
-		challenge.avatarPicture = picture("avatar_challenger", incoming.transform);
-		countDown challengeClock = clock("clock_challenge", incoming.transform);
-		btn("btn_yes", incoming.transform, "btn_accept");
-		btn("btn_no", incoming.transform, "btn_deny");
+		messageChallenge challenge = challengeMessage(canvas);
+		Transform incoming = challenge.transform;
+		countDown challengeClock = clock("clock_challenge", incoming);
+		btn("btn_yes", incoming, "btn_accept");
+		btn("btn_no", incoming, "btn_deny");
 
 		// account, options (volume), countries with their panel prefab
 		menu account = scr("scr_account", "head_account", true);

@@ -62,7 +62,7 @@ public static partial class host
 		c.layoutGroup = with<GridLayoutGroup>(c.groupItems.gameObject);
 		pool.prefabs = new[] { itemButton<itemShop>("item"), upgrade, category, category, itemButton<itemAmount>("amount"), category };
 
-		// builders: info field, round button, avatar picture
+		// builders: info field, round button
 		infoField info(Transform _parent)
 		{
 			infoField f = with<infoField>(ui("info", _parent));
@@ -87,15 +87,6 @@ public static partial class host
 			r.disabled = img("disabled", b.transform);
 			r.txtBtn = text("txt", b.transform);
 			return r;
-		}
-		avatar picture(string _name, Transform _parent)
-		{
-			avatar a = with<avatar>(ui(_name, _parent));
-			a.parts = new Image[8];
-			for (int i = 0; i < 8; i++) a.parts[i] = img(((categoryNames)i).ToString(), a.transform);
-			a.imgMedal = img("medal", a.transform);
-			a.silhouette = ui("silhouette", a.transform);
-			return a;
 		}
 
 		// the shop menu (layer 1) and the currency animation (layer 3)

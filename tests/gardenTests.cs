@@ -120,7 +120,7 @@ public class gardenTests
 	{
 		string name = enter();
 		server("challenge?from=Rival&to=" + name);
-		Assert.Contains("[question_incoming_challenge] title=Challenge! text=Somebody challenges you to a duel. Do you accept? name=Rival", play.type("wait 1.5", "show"));
+		Assert.Contains("[question_incoming_challenge] txtTitle=Challenge! txtMessage=Somebody challenges you to a duel. Do you accept? txtName=Rival", play.type("wait 1.5", "show"));
 		play.type("question_incoming_challenge buttonClick 1", "wait 1.5");
 		Assert.DoesNotContain("question_incoming_challenge", play.type("show"));
 		server("challenge?from=Rival&to=" + name);
