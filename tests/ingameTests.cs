@@ -116,6 +116,7 @@ public class ingameTests
 		string[] taken = Directory.GetFiles(shots).Where(f => Path.GetFileNameWithoutExtension(f).Length == 3).OrderBy(f => f).ToArray();
 		Assert.Equal(files + 1, Directory.GetFiles(shots).Length);
 		File.Delete(taken.Last());
+		if (files == 0) Directory.Delete(shots);
 		Assert.Contains("30.00", GUI.labels);
 
 		screenshake.doScreenshake(0.5f, 0.3f);
