@@ -32,7 +32,8 @@ public static class errorMessageManager
 	// msg_confirm_<type>_head / _text
 	public static void showConfirm(menuManager _manager, confirmType _type)
 	{
-		show(_manager, "confirm_" + _type, "msg_confirm_" + _type + "_text", false);
+		string key = "msg_confirm_" + _type + "_text";
+		show(_manager, "confirm_" + _type, localization.getLocalizedString(key, key), false);
 	}
 
 	// msg_error_noConnection_head / _text, on the scene's menuManager
