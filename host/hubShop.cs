@@ -9,8 +9,6 @@ public static partial class host
 {
 	static void hubShop(menuManager _manager, hubDummy _hub, Transform _canvas)
 	{
-		Image img(string _name, Transform _parent) => ui<Image>(_name, _parent);
-		T with<T>(GameObject _go) where T : Component => _go.AddComponent<T>();
 
 		// messages 40 (buy this item?) and 41 (not enough money: to the bank), on the messages' layer
 		_manager.message[40] = entry("question_buy", message.buttonType.yesNo);
@@ -23,53 +21,53 @@ public static partial class host
 		GameObject itemButton<T>(string _name) where T : items
 		{
 			GameObject go = ui(_name, templates);
-			with<toggleButton>(go);
-			with<T>(go);
-			buttonConfig b = with<buttonConfig>(go);
-			b.icon = img("icon", go.transform);
-			b.currencyImage = img("currency", go.transform);
+			go.AddComponent<toggleButton>();
+			go.AddComponent<T>();
+			buttonConfig b = go.AddComponent<buttonConfig>();
+			b.icon = ui<Image>("icon", go.transform);
+			b.currencyImage = ui<Image>("currency", go.transform);
 			b.priceText = text("txt_price", go.transform);
-			b.lockImage = img("lock", go.transform);
+			b.lockImage = ui<Image>("lock", go.transform);
 			b.lockText = text("txt_lock", go.transform);
 			b.amountText = text("txt_amount", go.transform);
-			b.stamp = img("stamp", go.transform);
+			b.stamp = ui<Image>("stamp", go.transform);
 			return go;
 		}
 		GameObject upgrade = ui("upgrade", templates);
-		with<toggleButton>(upgrade);
-		itemUpgrade u = with<itemUpgrade>(upgrade);
-		u.anim = with<Animator>(upgrade);
-		u.itemImage = img("icon", upgrade.transform);
+		upgrade.AddComponent<toggleButton>();
+		itemUpgrade u = upgrade.AddComponent<itemUpgrade>();
+		u.anim = upgrade.AddComponent<Animator>();
+		u.itemImage = ui<Image>("icon", upgrade.transform);
 		u.progressImages = new upgradeStates[3];
 		for (int i = 0; i < 3; i++)
 		{
-			u.progressImages[i] = with<upgradeStates>(ui("step" + i, upgrade.transform));
-			u.progressImages[i].fill = img("fill", u.progressImages[i].transform);
+			u.progressImages[i] = ui<upgradeStates>("step" + i, upgrade.transform);
+			u.progressImages[i].fill = ui<Image>("fill", u.progressImages[i].transform);
 		}
-		u.currencyFrame = img("frame", upgrade.transform);
-		u.currencyImage = img("currency", upgrade.transform);
+		u.currencyFrame = ui<Image>("frame", upgrade.transform);
+		u.currencyImage = ui<Image>("currency", upgrade.transform);
 		u.currencyText = text("txt_price", upgrade.transform);
-		u.stamp = img("stamp", upgrade.transform);
-		u.lockImage = img("lock", upgrade.transform);
-		with<spriteMaterialAnimation>(u.lockImage.gameObject);
+		u.stamp = ui<Image>("stamp", upgrade.transform);
+		u.lockImage = ui<Image>("lock", upgrade.transform);
+		u.lockImage.gameObject.AddComponent<spriteMaterialAnimation>();
 		u.lockText = text("txt_lock", upgrade.transform);
-		u.unlockableImage = img("unlockable", upgrade.transform);
+		u.unlockableImage = ui<Image>("unlockable", upgrade.transform);
 		GameObject category = ui("category", templates);
-		categories c = with<categories>(category);
+		categories c = category.AddComponent<categories>();
 		c.headline = ui("headline", category.transform);
 		c.textHeadline = text("txt_headline", c.headline.transform);
-		c.groupItems = with<ToggleGroup>(ui("items", category.transform));
-		c.layoutGroup = with<GridLayoutGroup>(c.groupItems.gameObject);
+		c.groupItems = ui<ToggleGroup>("items", category.transform);
+		c.layoutGroup = c.groupItems.gameObject.AddComponent<GridLayoutGroup>();
 		pool.prefabs = new[] { itemButton<itemShop>("item"), upgrade, category, category, itemButton<itemAmount>("amount"), category };
 
 		// builders: info field, round button
 		infoField info(Transform _parent)
 		{
-			infoField f = with<infoField>(ui("info", _parent));
+			infoField f = ui<infoField>("info", _parent);
 			f.txtCategory = text("txt_category", f.transform);
 			f.txtTitle = text("txt_title", f.transform);
-			f.itemImage = img("img_item", f.transform);
-			f.currencyImage = img("img_currency", f.transform);
+			f.itemImage = ui<Image>("img_item", f.transform);
+			f.currencyImage = ui<Image>("img_currency", f.transform);
 			f.txtPrice = text("txt_price", f.transform);
 			f.txtEffect = text("txt_effect", f.transform);
 			return f;
@@ -77,14 +75,14 @@ public static partial class host
 		itemsButtonRC rc(string _name, Transform _parent, string _key, buttonSymbols _symbol)
 		{
 			Button b = button(_name, _parent);
-			itemsButtonRC r = with<itemsButtonRC>(b.gameObject);
+			itemsButtonRC r = b.gameObject.AddComponent<itemsButtonRC>();
 			r.locaKey = _key;
 			r.spriteValue = _symbol;
 			r.background_icon = b.GetComponent<Image>();
-			r.icon = img("icon", b.transform);
-			r.released = img("released", b.transform);
-			r.pressed = img("pressed", b.transform);
-			r.disabled = img("disabled", b.transform);
+			r.icon = ui<Image>("icon", b.transform);
+			r.released = ui<Image>("released", b.transform);
+			r.pressed = ui<Image>("pressed", b.transform);
+			r.disabled = ui<Image>("disabled", b.transform);
 			r.txtBtn = text("txt", b.transform);
 			return r;
 		}
@@ -92,14 +90,14 @@ public static partial class host
 		// the shop menu (layer 1) and the currency animation (layer 3)
 		menu main = newMenu("scr_shop", _canvas, "head_shop");
 		main.showTopbar = true;
-		shopMain shop = with<shopMain>(main.gameObject);
+		shopMain shop = main.gameObject.AddComponent<shopMain>();
 		shop.mManager = _manager;
 		shop.hDummy = _hub;
 		shop.anim = main.GetComponent<Animator>();
-		shop.animNotification = with<Animator>(ui("badge_upgrades", main.transform));
+		shop.animNotification = ui<Animator>("badge_upgrades", main.transform);
 		menu anim = newMenu("scr_buy_currency", _canvas);
-		buyCurrency currency = with<buyCurrency>(anim.gameObject);
-		currency.icon = img("icon", anim.transform);
+		buyCurrency currency = anim.gameObject.AddComponent<buyCurrency>();
+		currency.icon = ui<Image>("icon", anim.transform);
 		currency.txtAmount = text("txt_amount", anim.transform);
 
 		// the sub-shops (layer 2): tabs of categories, the list, the info field and the buy button
@@ -110,7 +108,7 @@ public static partial class host
 		shopManager sub(string _name, bool _info, params shopManager.tab[] _tabs)
 		{
 			menu m = newMenu(_name, _canvas, "head_" + _name.Substring(4));
-			shopManager s = with<shopManager>(m.gameObject);
+			shopManager s = m.gameObject.AddComponent<shopManager>();
 			s.objectManager = pool;
 			s.mManager = _manager;
 			s.scrShop = shop;
@@ -119,14 +117,14 @@ public static partial class host
 			s.buyHardcurrency = true;
 			s.buttonsToRefresh = new itemAmount[0];
 			s.currencyAnimations = currency;
-			s.scrollView = with<ScrollRect>(ui("scroll", m.transform));
+			s.scrollView = ui<ScrollRect>("scroll", m.transform);
 			s.targetContainer = ui("content", s.scrollView.transform);
-			with<ToggleGroup>(s.targetContainer);
+			s.targetContainer.AddComponent<ToggleGroup>();
 			s.infoField = _info ? info(m.transform) : null;
 			s.rcBtnBuy = rc("btn_buy", m.transform, "btn_buy", buttonSymbols.buy);
 			s.btnBuy = s.rcBtnBuy.GetComponent<Button>();
 			s.tabs = _tabs;
-			s.shopTabs = Array.ConvertAll(_tabs, t => with<toggleButton>(ui("tab_" + t.name, m.transform)));
+			s.shopTabs = Array.ConvertAll(_tabs, t => ui<toggleButton>("tab_" + t.name, m.transform));
 			return s;
 		}
 		shopManager avatarShop = sub("scr_shop_avatar", false, tab("clothes", false, categoryNames.avatarHat, categoryNames.avatarGlasses, categoryNames.avatarBeard, categoryNames.avatarClothes),
@@ -141,23 +139,23 @@ public static partial class host
 		shopManager workshop = sub("scr_shop_catapult", true, tab("upgrades", true, categoryNames.upgradeCatapultArm, categoryNames.upgradeCatapultShovel,
 			categoryNames.upgradeCatapultCrank, categoryNames.upgradeCatapultFrame, categoryNames.upgradeCatapultBase), tab("ammo", false, categoryNames.itemAmmo));
 		// the upgrade tabs (0 workshop, 1 garden) carry the unlock badges that hubDummy.unlocks counts
-		workshop.tabs[0].animNotification = with<Animator>(ui("badge", workshop.shopTabs[0].transform));
-		garden.tabs[1].animNotification = with<Animator>(ui("badge", garden.shopTabs[1].transform));
+		workshop.tabs[0].animNotification = ui<Animator>("badge", workshop.shopTabs[0].transform);
+		garden.tabs[1].animNotification = ui<Animator>("badge", garden.shopTabs[1].transform);
 		_hub.shop = new[] { avatarShop, bank, garden, workshop };
 		shop.shops = Array.ConvertAll(_hub.shop, s => s.GetComponent<menu>());
 
 		// the workshop's catapult stats
-		catapultUpgradeManager stats = with<catapultUpgradeManager>(workshop.gameObject);
+		catapultUpgradeManager stats = workshop.gameObject.AddComponent<catapultUpgradeManager>();
 		foreach (string f in new[] { "txt_damage", "txt_areaDamage", "txt_critDamage", "txt_armor", "txt_health" })
 			typeof(catapultUpgradeManager).GetField(f).SetValue(stats, text(f, workshop.transform));
 
 		// the ammo selection panel (layer 1) for the duel menu's ammo button; ammo not owned leads to the workshop's ammo tab
 		menu panel = newMenu("scr_select_ammo", _canvas, "cat_itemAmmo");
-		contentManager content = with<contentManager>(panel.gameObject);
+		contentManager content = panel.gameObject.AddComponent<contentManager>();
 		content.autoSelectMenu = contentManager.selectionTypeMenu.connectedButton;
 		content.objectManager = pool;
 		content.targetContainer = ui("content", panel.transform);
-		with<ToggleGroup>(content.targetContainer);
+		content.targetContainer.AddComponent<ToggleGroup>();
 		content.connectedButton = Object.Instantiate(pool.prefabs[4], _hub.duelMenu.transform).GetComponent<itemAmount>();
 		content.connectedButton.name = "btn_ammo";
 		content.connectedButton.category = categoryNames.itemAmmo;
