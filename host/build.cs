@@ -1,6 +1,7 @@
 // Scene building: what the scene files of the Unity project would hold, made in code (only what the scripts reference).
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class host
@@ -36,11 +37,15 @@ public static partial class host
 		return ui(_name, _parent).AddComponent<Text>();
 	}
 
-	public static Button button(string _name, Transform _parent)
+	// a button with its label (a localization key, if any) and the persistent calls of its onClick
+	public static Button button(string _name, Transform _parent, string _key = null, params UnityAction[] _onClick)
 	{
 		GameObject go = ui(_name, _parent);
 		go.AddComponent<Image>();
-		return go.AddComponent<Button>();
+		if (_key != null) text("txt", go.transform).gameObject.AddComponent<localization>().textKey = _key;
+		Button b = go.AddComponent<Button>();
+		foreach (UnityAction call in _onClick) b.onClick.AddListener(call);
+		return b;
 	}
 
 	// a menu as menuManager opens it: animator, canvas group and a headline
@@ -62,9 +67,9 @@ public static partial class host
 		m.isMessage = true;
 		message msg = m.gameObject.AddComponent<message>();
 		msg.mManager = _mm;
-		msg.btnConfirm = button("btn_yes", m.transform);
-		msg.btnNo = button("btn_no", m.transform);
-		msg.btnShop = button("btn_shop", m.transform);
+		msg.btnConfirm = button("btn_yes", m.transform, null, () => msg.buttonClick(0));
+		msg.btnNo = button("btn_no", m.transform, null, () => msg.buttonClick(1));
+		msg.btnShop = button("btn_shop", m.transform, null, () => msg.buttonClick(2));
 		msg.txtTitle = text("txt_title", m.transform);
 		msg.txtTitleSymbol = text("txt_title_symbol", m.transform);
 		msg.txtMessage = text("txt_message", m.transform);
@@ -123,6 +128,8 @@ public static partial class host
 		foreach (string f in new[] { "txtTitle", "txtMessage", "txtName", "txtLevel", "txtRank" })
 			typeof(messageChallenge).GetField(f).SetValue(c, text(f, m.transform));
 		c.avatarPicture = picture("avatar_challenger", m.transform);
+		button("btn_yes", m.transform, "btn_accept", () => c.buttonClick(0));
+		button("btn_no", m.transform, "btn_deny", () => c.buttonClick(1));
 		return c;
 	}
 }

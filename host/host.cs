@@ -34,7 +34,7 @@ public static partial class host
 			SceneManager.addScene("globeClickdummy", globeScene);
 		}
 		SceneManager.LoadScene(_scene);
-		EngineLoop.frame(frameTime);
+		frames(frameTime);
 	}
 
 	public static void stop()
@@ -50,18 +50,37 @@ public static partial class host
 		if (p.Length == 0) return;
 		switch (p[0])
 		{
+			case "press": press(p[1]); break;
 			case "type": find(p[1]).GetComponent<InputField>().text = p.Length > 2 ? p[2] : string.Empty; break;
 			case "key": Input.pressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); break;
 			case "mouse": Input.mousePosition = new Vector3(num(p[1]), num(p[2]), 0); break;
 			case "click": Input.click(); break;
 			case "drag": Input.holdMouse = true; Input.click(); EngineLoop.frame(frameTime); Input.mousePosition = new Vector3(num(p[1]), num(p[2]), 0); EngineLoop.frame(frameTime); Input.holdMouse = false; break;
 			case "gui": GUI.press(_line.Trim().Substring(4)); break;
-			case "wait": EngineLoop.run(num(p[1]), frameTime); if (server != null) server.offset += TimeSpan.FromSeconds(num(p[1])); return;
+			case "wait": frames(num(p[1])); return;
 			case "show": Console.Write(show()); return;
 			case "quit": stop(); return;
 			default: call(find(p[0]), p[1], p.Length > 2 ? p[2] : null); break;
 		}
-		EngineLoop.run(0.2f, frameTime);
+		frames(0.2f);
+	}
+
+	// the frames for _seconds; the server stand-in's clock moves on with each
+	static void frames(float _seconds)
+	{
+		for (float t = 0; t < _seconds - 1e-4f && !EngineLoop.hasQuit; t += frameTime)
+		{
+			if (server != null) server.offset += TimeSpan.FromSeconds(frameTime);
+			EngineLoop.frame(frameTime);
+		}
+	}
+
+	// a click as the event system sends it: to the pointer click handlers (a Button's onClick only while interactable) of the topmost active object of that name, the last made
+	static void press(string _name)
+	{
+		GameObject go = Resources.FindObjectsOfTypeAll<GameObject>().LastOrDefault(g => g.name == _name && g.activeInHierarchy);
+		if (go == null) find(_name);
+		else foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData(EventSystem.current));
 	}
 
 	static float num(string _s) { return float.Parse(_s, CultureInfo.InvariantCulture); }
@@ -98,16 +117,19 @@ public static partial class host
 		throw new ArgumentException("no method " + _method + " on " + _go.name);
 	}
 
-	// the open menus with the texts of the active Text components under them, and what OnGUI draws
+	// the open menus and the open top bar (unless a menu holds it) with the texts of the active Text components under them, the badges that are on, and what OnGUI draws
 	public static string show()
 	{
 		string s = string.Empty;
-		foreach (menu m in Object.FindObjectsOfType<menu>().Where(x => x.isOpen))
+		foreach (Component c in Object.FindObjectsOfType<menu>().Where(x => x.isOpen).Cast<Component>()
+			.Concat(Object.FindObjectsOfType<playerStats>().Where(b => b.isOpen && b.transform.parent.GetComponent<menu>() == null)))
 		{
-			s += "[" + m.name + "]";
-			foreach (Text t in m.GetComponentsInChildren<Text>()) if (t.enabled && t.text.Length > 0) s += " " + t.name + "=" + t.text.Replace("\n", "\\n");
+			s += "[" + c.name + "]";
+			foreach (Text t in c.GetComponentsInChildren<Text>()) if (t.enabled && t.text.Length > 0) s += " " + t.name + "=" + t.text.Replace("\n", "\\n");
 			s += "\n";
 		}
+		string[] badges = Object.FindObjectsOfType<Animator>().Where(a => a.GetBool("activate")).Select(a => a.name).ToArray();
+		if (badges.Length > 0) s += "badges: " + string.Join(" ", badges) + "\n";
 		if (GUI.labels.Count > 0) s += "gui: " + string.Join(" | ", GUI.labels) + "\n";
 		return s;
 	}

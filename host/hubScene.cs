@@ -1,6 +1,7 @@
 // Hub scene (build index 0): the login, hub and duel menus, messages, top bar, tutorials, globe, countries and sounds; the shop part is hubShop().
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class host
@@ -9,13 +10,12 @@ public static partial class host
 	{
 		Transform canvas = ui("canvas", null).transform;
 		canvas.gameObject.AddComponent<Canvas>();
+		// the main camera holds menuManager and hubDummy
 		GameObject hubGo = obj("hub");
-		Button btn(string _name, Transform _parent, string _key)
-		{
-			Button b = button(_name, _parent);
-			text("txt", b.transform).gameObject.AddComponent<localization>().textKey = _key;
-			return b;
-		}
+		hubGo.AddComponent<Camera>();
+		menuManager manager = hubGo.AddComponent<menuManager>();
+		hubDummy hub = hubGo.AddComponent<hubDummy>();
+		Button btn(string _name, Transform _parent, string _key, params UnityAction[] _onClick) { return button(_name, _parent, _key, _onClick); }
 		InputField input(string _name, Transform _parent) { return ui<InputField>(_name, _parent); }
 		menu scr(string _name, string _key, bool _topbar = false)
 		{
@@ -54,18 +54,18 @@ public static partial class host
 		menu splash = scr("scr_splash", "head_login");
 		splash.disableOnStart = false;
 		loginManager login = splash.gameObject.AddComponent<loginManager>();
-		login.btnResume = btn("btn_resume", splash.transform, "btn_resume");
-		btn("btn_new_game", splash.transform, "btn_login");
-		btn("btn_email_login", splash.transform, "btn_login");
-		login.txtNameEntry = text("txt_name_entry", splash.transform);
+		login.btnResume = btn("btn_resume", splash.transform, "btn_resume", () => hub.login(false));
+		btn("btn_new_game", splash.transform, "btn_login", login.startNewGame);
 		menu loginMenu = scr("scr_login", "head_login");
+		btn("btn_email_login", splash.transform, "btn_login", () => manager.openMenu1(loginMenu));
+		login.txtNameEntry = text("txt_name_entry", splash.transform);
 		InputField email = input("input_email", loginMenu.transform), password = input("input_password", loginMenu.transform);
-		Button btnLogin = btn("btn_login", loginMenu.transform, "btn_login");
+		Button btnLogin = btn("btn_login", loginMenu.transform, "btn_login", () => hub.login(true));
 		menu nameMenu = scr("scr_name_entry", "head_name_entry");
 		screenNameEntry names = nameMenu.gameObject.AddComponent<screenNameEntry>();
 		names.nameEntry = input("input_name", nameMenu.transform);
 		names.nameEntry.onValueChanged.AddListener(_ => names.onValueChanged());
-		names.btnOkay = btn("btn_okay", nameMenu.transform, "btn_okay");
+		names.btnOkay = btn("btn_okay", nameMenu.transform, "btn_okay", names.clickOnOkay, nameMenu.clickCloseButton);
 		login.nameEntry = nameMenu;
 		menu news = scr("scr_news", "");
 		scroll notes = news.gameObject.AddComponent<scroll>();
@@ -80,34 +80,35 @@ public static partial class host
 		menu hubMenu = scr("scr_hub", "head_hub", true);
 		usernameDisplay hubName = ui<usernameDisplay>("username", hubMenu.transform);
 		hubName.txtUsername = text("txt_username", hubName.transform);
-		Button globeBtn = btn("btn_globe", hubMenu.transform, "btn_duel");
+		Button globeBtn = btn("btn_globe", hubMenu.transform, "btn_duel", hub.globeClicked);
 		Animator badge(string _name) { return btn(_name, hubMenu.transform, _name).gameObject.AddComponent<Animator>(); }
 		Animator shopBadge = badge("btn_shop"), gardenBadge = badge("btn_garden"), questBadge = badge("btn_quests");
-		btn("btn_options", hubMenu.transform, "btn_options");
+		gardenBadge.GetComponent<Button>().onClick.AddListener(() => manager.loadScene("ammofarm"));
+		Button optionsBtn = btn("btn_options", hubMenu.transform, "btn_options");
 		menu duelMenu = scr("scr_duel", "head_duel", true);
-		btn("btn_matchmaking", duelMenu.transform, "btn_matchmaking");
-		btn("btn_back", duelMenu.transform, "btn_back");
+		btn("btn_matchmaking", duelMenu.transform, "btn_matchmaking", hub.startMatchmaking);
+		btn("btn_back", duelMenu.transform, "btn_back", hub.zoomOut, () => manager.openMenu0(hubMenu));
 		menu wait = scr("scr_wait_matchmaking", "head_wait_matchmaking");
 		countDown waitClock = clock("clock_matchmaking", wait.transform);
 		avatar enemy = picture("avatar_enemy", wait.transform);
-		btn("btn_cancel", wait.transform, "btn_cancel");
+		btn("btn_cancel", wait.transform, "btn_cancel", hub.stopMatchmaking);
 		messageChallenge challenge = challengeMessage(canvas);
-		Transform incoming = challenge.transform;
-		countDown challengeClock = clock("clock_challenge", incoming);
-		btn("btn_yes", incoming, "btn_accept");
-		btn("btn_no", incoming, "btn_deny");
+		countDown challengeClock = clock("clock_challenge", challenge.transform);
 
 		// account, options (volume), countries with their panel prefab
 		menu account = scr("scr_account", "head_account", true);
 		InputField accName = input("input_account_name", account.transform), accEmail = input("input_account_email", account.transform), accPassword = input("input_account_password", account.transform);
 		usernameDisplay accDisplay = ui<usernameDisplay>("username", account.transform);
 		accDisplay.txtUsername = text("txt_account", accDisplay.transform);
-		btn("btn_save", account.transform, "btn_save");
+		btn("btn_save", account.transform, "btn_save", hub.setUserInfo);
 		menu options = scr("scr_options", "head_options", true);
+		optionsBtn.onClick.AddListener(() => manager.openMenu1(options));
 		optionsScreen optionsScr = options.gameObject.AddComponent<optionsScreen>();
 		optionsScr.sldVolume = ui<Slider>("sld_volume", options.transform);
 		optionsScr.sldVolume.onValueChanged.AddListener(_ => sound.setMasterVolumeFromUI(optionsScr.sldVolume));
-		foreach (string b in new[] { "btn_logout", "btn_share", "btn_invite" }) btn(b, options.transform, b);
+		btn("btn_logout", options.transform, "btn_logout", hub.logoutAndGoBackToSplash);
+		btn("btn_share", options.transform, "btn_share", hub.shareFacebook);
+		btn("btn_invite", options.transform, "btn_invite", hub.inviteFacebook);
 		menu countries = scr("scr_countries", "head_countries", true);
 		countryManager cm = ui<countryManager>("countries", countries.transform);
 		cm.panelParent = ui("list", cm.transform).transform;
@@ -124,11 +125,11 @@ public static partial class host
 		menu tutMenu = scr("scr_tutorial", "");
 		tutorialScreen tutScr = tutMenu.gameObject.AddComponent<tutorialScreen>();
 		tutScr.txtBubble = text("txt_bubble", tutMenu.transform);
-		tutScr.bubble = ui("bubble", tutMenu.transform).GetComponent<RectTransform>();
+		tutScr.bubble = button("bubble", tutMenu.transform, null, tutScr.click).GetComponent<RectTransform>();
 		tutScr.places = new[] { ui("place_top", tutMenu.transform).GetComponent<RectTransform>(), ui("place_bottom", tutMenu.transform).GetComponent<RectTransform>() };
 		tutorialArrow arrow = ui("arrow", ui("arrows", canvas).transform).AddComponent<tutorialArrow>();
 		arrow.gameObject.SetActive(false);
-		GameObject endTut = btn("btn_end_tutorial", canvas, "btn_cancel").gameObject;
+		GameObject endTut = btn("btn_end_tutorial", canvas, "btn_cancel", hub.endTutorial).gameObject;
 		endTut.SetActive(false);
 		T[] none<T>() { return new T[0]; }
 		explanationManager.phase phase(bool _instant, GameObject _arrowTo, params string[] _keys)
@@ -165,6 +166,10 @@ public static partial class host
 			tutorial(tutorialNames.avatar, null, phase(false, null, "tut_avatar_0")),
 			tutorial(tutorialNames.options, null, phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0")) };
 		tuts[8].enabled = false;
+		// the hub tutorial's own globe button over the hub's, from the end of its first phase to the end of its second
+		GameObject tutGlobe = btn("btn_globe", tutHubGo.transform, "btn_duel", hub.globeClicked, tuts[1].startNewPhase).gameObject;
+		tutGlobe.SetActive(false);
+		tuts[1].phases[0].phaseEndFadeIn = tuts[1].phases[1].phaseEndFadeOut = new[] { tutGlobe };
 
 		// top bar: level emblem, experience, rank and currencies
 		playerStats bar = topBar(canvas);
@@ -180,10 +185,6 @@ public static partial class host
 		zoomIn.position = new Vector3(0, 0, -4);
 		zoomOut.position = new Vector3(0, 0, -12);
 
-		// the main camera holds menuManager and hubDummy
-		hubGo.AddComponent<Camera>();
-		menuManager manager = hubGo.AddComponent<menuManager>();
-		hubDummy hub = hubGo.AddComponent<hubDummy>();
 		manager.startMenu = new[] { splash };
 		manager.hDummy = hub;
 		manager.scrollNotes = notes;

@@ -2,6 +2,8 @@
 // the ammo selection panel and the catapult model.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -72,9 +74,9 @@ public static partial class host
 			f.txtEffect = text("txt_effect", f.transform);
 			return f;
 		}
-		itemsButtonRC rc(string _name, Transform _parent, string _key, buttonSymbols _symbol)
+		itemsButtonRC rc(string _name, Transform _parent, string _key, buttonSymbols _symbol, UnityAction _onClick)
 		{
-			Button b = button(_name, _parent);
+			Button b = button(_name, _parent, null, _onClick);
 			itemsButtonRC r = b.gameObject.AddComponent<itemsButtonRC>();
 			r.locaKey = _key;
 			r.spriteValue = _symbol;
@@ -95,6 +97,7 @@ public static partial class host
 		shop.hDummy = _hub;
 		shop.anim = main.GetComponent<Animator>();
 		shop.animNotification = ui<Animator>("badge_upgrades", main.transform);
+		_hub.shopNotification.GetComponent<Button>().onClick.AddListener(() => _manager.openMenu1(main));
 		menu anim = newMenu("scr_buy_currency", _canvas);
 		buyCurrency currency = anim.gameObject.AddComponent<buyCurrency>();
 		currency.icon = ui<Image>("icon", anim.transform);
@@ -121,10 +124,17 @@ public static partial class host
 			s.targetContainer = ui("content", s.scrollView.transform);
 			s.targetContainer.AddComponent<ToggleGroup>();
 			s.infoField = _info ? info(m.transform) : null;
-			s.rcBtnBuy = rc("btn_buy", m.transform, "btn_buy", buttonSymbols.buy);
+			s.rcBtnBuy = rc("btn_buy", m.transform, "btn_buy", buttonSymbols.buy, s.buyItem);
 			s.btnBuy = s.rcBtnBuy.GetComponent<Button>();
 			s.tabs = _tabs;
 			s.shopTabs = Array.ConvertAll(_tabs, t => ui<toggleButton>("tab_" + t.name, m.transform));
+			for (int i = 0; i < _tabs.Length; i++)
+			{
+				int n = i;
+				EventTrigger.Entry click = new EventTrigger.Entry();
+				click.callback.AddListener(_ => s.openTab(n));
+				s.shopTabs[i].gameObject.AddComponent<EventTrigger>().triggers.Add(click);
+			}
 			return s;
 		}
 		shopManager avatarShop = sub("scr_shop_avatar", false, tab("clothes", false, categoryNames.avatarHat, categoryNames.avatarGlasses, categoryNames.avatarBeard, categoryNames.avatarClothes),
@@ -160,7 +170,7 @@ public static partial class host
 		content.connectedButton.name = "btn_ammo";
 		content.connectedButton.category = categoryNames.itemAmmo;
 		content.infoField = info(panel.transform);
-		content.rcButton = rc("btn_use", panel.transform, "btn_use", buttonSymbols.confirm);
+		content.rcButton = rc("btn_use", panel.transform, "btn_use", buttonSymbols.confirm, content.clickConfirmButton);
 		content.confirmButton = content.rcButton.GetComponent<Button>();
 		content.mManager = _manager;
 		content.menuShop = main;

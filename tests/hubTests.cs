@@ -62,17 +62,13 @@ public class hubTests
 	public void aNewPlayerNamesHimselfAndEntersTheHub()
 	{
 		start();
-		play.type("scr_splash startNewGame", "type input_name ab");
-		Assert.False(find<Button>("btn_okay").interactable);
+		Assert.Contains("[scr_name_entry]", play.type("press btn_new_game", "type input_name ab", "press btn_okay", "wait 0.5", "show"));
 		string name = "new" + Guid.NewGuid().ToString("N").Substring(0, 8);
-		play.type("type input_name " + name);
-		Assert.True(find<Button>("btn_okay").interactable);
-		string s = play.type("scr_name_entry clickOnOkay", "scr_name_entry clickCloseButton", "wait 0.5", "show");
+		string s = play.type("type input_name " + name, "press btn_okay", "wait 0.5", "show");
 		Assert.Contains("[scr_hub] headline=Steampumpkins txt_username=" + name, s);
-		Assert.True(find<playerStats>("topbar").isOpen);
-		Assert.Equal("0", find<Text>("txt_soft").text);
+		Assert.Contains("[topbar] txt_level=1 txt_rank=0 txt_soft=0", s);
 		skipTutorial();
-		Assert.Equal("500/20/1,000", find<Text>("txt_soft").text + "/" + find<Text>("txt_hard").text + "/" + find<Text>("txt_rank").text);
+		Assert.Contains("[topbar] txt_level=1 txt_rank=1,000 txt_soft=500 txt_hard=20", show());
 		Assert.Equal(name, PlayerPrefs.GetString("username"));
 	}
 
@@ -81,19 +77,16 @@ public class hubTests
 	{
 		PlayerPrefs.DeleteKey("username");
 		start();
-		Assert.False(find<Button>("btn_resume").interactable);
+		Assert.Contains("[scr_splash]", play.type("press btn_resume", "wait 0.5", "show"));
 		string name = enter(), email = name + "@example.org";
 		account(name, email, "secret");
 		start();
-		Assert.True(find<Button>("btn_resume").interactable);
-		Assert.Contains("txt_username=" + name, play.type("hub login False", "wait 0.5", "show"));
+		Assert.Contains("txt_username=" + name, play.type("press btn_resume", "wait 0.5", "show"));
 		play.type("hub logoutAndGoBackToSplash", "hub openMenu1 scr_login", "type input_email " + email);
-		Assert.False(find<Button>("btn_login").interactable);
-		play.type("type input_password wrong");
-		Assert.True(find<Button>("btn_login").interactable);
-		Assert.Contains("[error_login]", play.type("hub login True", "show"));
+		Assert.DoesNotContain("[error_login]", play.type("press btn_login", "wait 0.5", "show"));
+		Assert.Contains("[error_login]", play.type("type input_password wrong", "press btn_login", "show"));
 		Assert.Contains("401 login04", find<Text>("txt_message").text);
-		Assert.Contains("[scr_hub]", play.type("error_login buttonClick 0", "type input_password secret", "hub login True", "show"));
+		Assert.Contains("[scr_hub]", play.type("press btn_yes", "type input_password secret", "press btn_login", "show"));
 	}
 
 	[Fact]
@@ -148,7 +141,7 @@ public class hubTests
 		Assert.Contains("[scr_wait_matchmaking]", s);
 		float left = find<countDown>("clock_matchmaking").getTime();
 		Assert.InRange(left, 10f, 15f);
-		Assert.Contains("[noMatchFound]", play.type("wait 14", "wait 1.5", "show"));
+		Assert.Contains("[noMatchFound]", play.type("wait 15", "show"));
 		s = play.type("noMatchFound buttonClick 1", "show");
 		Assert.Contains("[scr_duel]", s);
 		Assert.DoesNotContain("[scr_wait_matchmaking]", s);
@@ -186,13 +179,10 @@ public class hubTests
 	public void theBadgesFollowTheServersNotificationsAndTheUnlocks()
 	{
 		enter();
-		Assert.False(find<Animator>("btn_garden").GetBool("activate"));
-		Assert.False(find<Animator>("btn_shop").GetBool("activate"));
+		Assert.DoesNotContain("badges:", show());
 		APIWrapper.post("garden/plant", new Dictionary<string, string> { { "pot", "0" }, { "plant", "0" } }, null);
 		debug("advance?seconds=200");
-		play.type("wait 10.5");
-		Assert.True(find<Animator>("btn_garden").GetBool("activate"));
-		Assert.False(find<Animator>("btn_quests").GetBool("activate"));
+		Assert.Contains("badges: btn_garden" + Environment.NewLine, play.type("wait 10.5", "show"));
 	}
 
 	[Fact]
@@ -204,7 +194,7 @@ public class hubTests
 		string s = play.type("scr_tutorial click", "show");
 		Assert.DoesNotContain("[scr_tutorial]", s);
 		Assert.True(host.find("arrow").activeSelf);
-		s = play.type("hub globeClicked", "tut_hub startNewPhase", "show");
+		s = play.type("press btn_globe", "show");
 		Assert.Contains("txt_bubble=Aim your catapult and fire!", s);
 		play.type("wait 0.5", "scr_tutorial click");
 		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.hub]);

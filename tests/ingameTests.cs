@@ -97,10 +97,10 @@ public class ingameTests
 		play.type("gui Ziel setzen");
 		Assert.NotEqual(pin, g.pinTo.transform.parent.localEulerAngles);
 		Assert.True(g.pinTo.anim.isPlaying);
-		play.type("gui Feuer");
+		play.type("gui Feuer", "gui Feuer");
 		Assert.True(g.catapult.isPlaying);
 		Assert.NotNull(host.find("projectile(Clone)"));
-		play.type("wait 6");
+		play.type("wait 3");
 		Assert.True(find<impactDecal>("impactDecal(Clone)").anim.isPlaying);
 		Assert.DoesNotContain(Object.FindObjectsOfType<projectile>(), p => p.gameObject.activeInHierarchy);
 	}

@@ -18,7 +18,7 @@ public class shopTests
 
 	static string shop(int _sub) { return play.type("hub openMenu1 scr_shop", "scr_shop clickOpenShopSub " + _sub, "scr_shop aeToggleMenu", "show"); }
 
-	static string buy(string _shop) { return play.type(_shop + " buyItem", "question_buy buttonClick 0", "wait 1.5", "show"); }
+	static string buy() { return play.type("press btn_buy", "press btn_yes", "wait 1.5", "show"); }
 
 	static T find<T>(string _name) where T : Component { return host.find(_name).GetComponent<T>(); }
 
@@ -31,12 +31,12 @@ public class shopTests
 		shop(1);
 		string s = play.type("item3 OnPointerClick", "show");
 		Assert.Contains("txt_title=Chest of coins txt_price=50 txt_effect=Effect: 8,000 txt=Not enough money", s);
-		s = play.type("scr_shop_currency buyItem", "show");
+		s = play.type("press btn_buy", "show");
 		Assert.Contains("[notEnoughMoney]", s);
 		s = play.type("notEnoughMoney buttonClick 2", "show");
 		Assert.Contains("txt_category=Gems txt_title=Handful of gems", s);
-		play.type("scr_shop_currency openTab 0", "item1 OnPointerClick");
-		s = buy("scr_shop_currency");
+		play.type("press tab_coins", "item1 OnPointerClick");
+		s = buy();
 		Assert.Contains("[scr_buy_currency] txt_amount=+1,200", s);
 		Assert.Equal("1,700/10", bar());
 		Assert.Equal(1700, dummyValues.getPlayerCredit(currencies.soft));
@@ -50,11 +50,11 @@ public class shopTests
 		play.type("item1 OnPointerClick");
 		Assert.Equal("iconAvatar_15", find<avatar>("avatar_preview").parts[(int)categoryNames.avatarHat].sprite.name);
 		Assert.True(find<shopManager>("scr_shop_avatar").btnBuy.interactable);
-		buy("scr_shop_avatar");
+		buy();
 		Assert.Equal("iconAvatar_15", find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
 		Assert.Equal("0,0,0,0,1,0,0,0", PlayerPrefs.GetString(dummyValues.returnPrefsKey("avatar")));
 		Assert.Equal("350/20", bar());
-		play.type("scr_shop_avatar openTab 1", "item1 OnPointerClick");
+		play.type("press tab_pictures", "item1 OnPointerClick");
 		Assert.False(find<shopManager>("scr_shop_avatar").btnBuy.interactable);
 	}
 
@@ -63,7 +63,7 @@ public class shopTests
 	{
 		enter();
 		shop(1);
-		string s = play.type("scr_shop_currency openTab 1", "item2 OnPointerClick", "scr_shop_currency buyItem", "question_buy buttonClick 0", "wait 0.5", "show");
+		string s = play.type("press tab_gems", "item2 OnPointerClick", "press btn_buy", "press btn_yes", "wait 0.5", "show");
 		Assert.Contains("[error_iap]", s);
 		Assert.Equal(20, dummyValues.getPlayerCredit(currencies.hard));
 		// only a paid purchase books the pack's gems
@@ -79,12 +79,12 @@ public class shopTests
 		dummyValues.playerStats.currentXP = 100;
 		string s = play.type("hub openMenu1 scr_select_ammo", "amount1 OnPointerClick", "show");
 		Assert.Contains("txt_title=Heavy pumpkin txt_price=30 txt_effect=Effect: 15 txt=Shop", s);
-		s = play.type("scr_select_ammo clickConfirmButton", "scr_shop aeToggleMenu", "show");
+		s = play.type("press btn_use", "scr_shop aeToggleMenu", "show");
 		Assert.Contains("txt_category=Ammunition txt_title=Heavy pumpkin", s);
-		buy("scr_shop_catapult");
+		buy();
 		s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickCloseShop", "hub openMenu1 scr_select_ammo", "amount1 OnPointerClick", "show");
 		Assert.Contains("txt_title=Heavy pumpkin txt_price=30 txt_effect=Effect: 15 txt=Use", s);
-		s = play.type("scr_select_ammo clickConfirmButton", "show");
+		s = play.type("press btn_use", "show");
 		Assert.DoesNotContain("[scr_select_ammo]", s);
 		Assert.Equal(1, find<itemAmount>("btn_ammo").itemID);
 	}
@@ -95,7 +95,7 @@ public class shopTests
 		enter();
 		Assert.Contains("txt_damage=+ 0 / 50%", shop(3));
 		play.type("upgrade0 OnPointerClick");
-		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy("scr_shop_catapult"));
+		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy());
 		Assert.False(find<shopManager>("scr_shop_catapult").btnBuy.interactable);
 		dummyValues.playerStats.currentXP = 300;
 		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "upgrade0 OnPointerClick", "show");

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems): nothing is drawn, so a raycast finds no UI under the pointer; the host clicks through OnPointerClick or SendMessage.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -29,5 +30,17 @@ namespace UnityEngine.EventSystems
 
 	public struct RaycastResult { }
 
-	public interface IPointerClickHandler { }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData _eventData); }
+
+	// the calls a scene hangs on an object's pointer events; here only the click
+	public enum EventTriggerType { PointerClick }
+
+	public class EventTrigger : MonoBehaviour, IPointerClickHandler
+	{
+		public class TriggerEvent : UnityEvent<PointerEventData> { }
+		public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+		public List<Entry> triggers = new List<Entry>();
+
+		public void OnPointerClick(PointerEventData _eventData) { foreach (Entry e in triggers) if (e.eventID == EventTriggerType.PointerClick) e.callback.Invoke(_eventData); }
+	}
 }

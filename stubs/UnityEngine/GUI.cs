@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (immediate mode GUI): nothing is drawn; Event.current gives the host's key presses (KeyDown, then KeyUp the next frame); the labels and buttons drawn in the last frame are listed in GUI.labels, and GUI.press(label) makes the next GUI.Button with that label return true once.
+// Stand-in for the Unity engine (immediate mode GUI): nothing is drawn; Event.current gives the host's key presses (KeyDown, then KeyUp the next frame); the labels and buttons drawn in the last frame are listed in GUI.labels, and GUI.press(label) makes the next GUI.Button with that label return true once, or drops the press if that button is drawn disabled.
 using System;
 using System.Collections.Generic;
 
@@ -106,9 +106,9 @@ namespace UnityEngine
 		public static bool Button(Rect _position, string _text)
 		{
 			draw(_text);
-			if (!enabled || pressed != _text) return false;
+			if (pressed != _text) return false;
 			pressed = null;
-			return true;
+			return enabled;
 		}
 	}
 }
