@@ -102,6 +102,7 @@ public static partial class host
 		InputField accName = input("input_account_name", account.transform), accEmail = input("input_account_email", account.transform), accPassword = input("input_account_password", account.transform);
 		usernameDisplay accDisplay = ui<usernameDisplay>("username", account.transform);
 		accDisplay.txtUsername = text("txt_account", accDisplay.transform);
+		accDisplay.withEmail = true;
 		btn("btn_save", account.transform, "btn_save");
 		menu options = scr("scr_options", "head_options", true);
 		optionsScreen optionsScr = options.gameObject.AddComponent<optionsScreen>();

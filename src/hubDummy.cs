@@ -787,6 +787,8 @@ public class hubDummy : MonoBehaviour
 			PlayerPrefs.SetString("username", _message.GetString("name"));
 			dummyValues.updateUserStats(_message);
 			refreshMenuWithUserInfo();
+			hubDisplay.showUsername();
+			userDisp.showUsername(true);
 		}
 	}
 

@@ -100,8 +100,11 @@ public class hubTests
 	public void theAccountRenamesAndSavesEmailOrShowsTheError()
 	{
 		string name = enter();
+		play.type("hub openMenu1 scr_account");
+		Assert.Equal(name + Environment.NewLine, find<Text>("txt_account").text);
 		string s = account(name + "x", name + "@example.org", "pw");
 		Assert.Contains("[confirm_setMailPW]", s);
+		Assert.Contains("txt_username=" + name + "x", s);
 		Assert.Equal(name + "x" + Environment.NewLine + name + "@example.org", find<Text>("txt_account").text);
 		Assert.Equal(name + "x", find<InputField>("input_account_name").text);
 		s = play.type("confirm_setMailPW buttonClick 0", "type input_account_name ab", "hub setUserInfo", "show");
