@@ -132,6 +132,7 @@ public static partial class host
 		avatarShop.isAvatarShop = true;
 		avatarShop.avatarPicture = picture("avatar_preview", avatarShop.transform);
 		avatarShop.hubAvatarPicture = picture("avatar_hub", _hub.hubMenu.transform);
+		avatarShop.hubAvatarPicture.player = true;
 		shopManager bank = sub("scr_shop_currency", true, tab("coins", false, categoryNames.currencySoft), tab("gems", false, categoryNames.currencyHard));
 		shopManager garden = sub("scr_shop_garden", true, tab("items", false, categoryNames.itemSeeds, categoryNames.itemFertilizer, categoryNames.itemFuel),
 			tab("upgrades", true, categoryNames.upgradeAmmofarmRow, categoryNames.upgradeAmmofarmVessel));

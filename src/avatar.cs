@@ -3,6 +3,8 @@ using UnityEngine.UI;
 
 // an avatar picture: one image per avatar part (categoryNames 0..7) and the country medal
 public class avatar : MonoBehaviour {
+	public bool player;	// the player's own picture (the hub's): shows the player's items and medal when its menu opens
+
 	[Header("References")]
 	public Image[] parts;
 	public Image imgMedal;
@@ -10,6 +12,13 @@ public class avatar : MonoBehaviour {
 
 	[System.NonSerialized]
 	public int[] itemIDs = { -1, -1, -1, -1, -1, -1, -1, -1 };	// item shown per part
+
+	void onOpen () {
+		if (player) {
+			updateAvatar(true);
+			setMedal(dummyValues.returnCountryMedal());
+		}
+	}
 
 	public void setMedal (int _medal) {
 		imgMedal.sprite = spriteManager.returnSprite(spriteTypes.miscAchievementsMedals, _medal);

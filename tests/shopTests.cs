@@ -46,6 +46,8 @@ public class shopTests
 	public void avatarItemsDressThePreviewAndOnceBoughtTheHubAvatar()
 	{
 		enter();
+		Assert.Equal("iconAvatar_14", find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
+		Assert.Equal("miscAchievementsMedals_0", find<avatar>("avatar_hub").imgMedal.sprite.name);
 		shop(0);
 		play.type("item1 OnPointerClick");
 		Assert.Equal("iconAvatar_15", find<avatar>("avatar_preview").parts[(int)categoryNames.avatarHat].sprite.name);
