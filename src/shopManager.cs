@@ -169,10 +169,7 @@ public class shopManager : MonoBehaviour
                     else if (tabs[_tab].isUpgrade)
                     {
                         infoField.updateInfo(selectedUpgrade.category, selectedUpgrade.upgrade, false);
-                        if (btnBuy != null)
-                        {
-                            btnBuy.interactable = dummyValues.getBuyPermission(selectedUpgrade.category, selectedUpgrade.upgrade) == 0;
-                        }
+                        setStateBuyBtn(true, dummyValues.getBuyPermission(selectedUpgrade.category, selectedUpgrade.upgrade));
                     }
                     else
                     {

@@ -96,12 +96,13 @@ public class shopTests
 	{
 		enter();
 		Assert.Contains("txt_damage=+ 0 / 50%", shop(3));
-		play.type("upgrade0 OnPointerClick");
 		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy("scr_shop_catapult"));
 		Assert.False(find<shopManager>("scr_shop_catapult").btnBuy.interactable);
 		dummyValues.playerStats.currentXP = 300;
-		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "upgrade0 OnPointerClick", "show");
+		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "show");
+		Assert.Contains("Effect: 15 txt=Not enough money", s);
 		Assert.Contains("txt_damage=+ 10 / 50%", s);
+		play.type("upgrade0 OnPointerClick");
 		Assert.True(dummyValues.isUnlocked(categoryNames.upgradeCatapultArm, 1));
 		play.scene("hub");
 		play.type("wait 0.2");
