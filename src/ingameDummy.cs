@@ -64,7 +64,10 @@ public class ingameDummy : MonoBehaviour {
 	void onImpact(GameObject _decal, Vector2 _gps)
 	{
 		int damage = dummyValues.getValue (categoryNames.itemAmmo, ammoButton.itemID, dummyValues.itemData.effect);
-		Instantiate (damageNumberPrefab, globe.turnY).init (_gps, damage);
+		if (_gps != gpsPlayer)
+			Instantiate (damageNumberPrefab, globe.turnY).init (_gps, damage);
+		else // a self shot (repair, shield): the self-hit notification instead
+			hud.BroadcastMessage ("aeSetTrigger", SendMessageOptions.DontRequireReceiver);
 		Instantiate (damageCounterPrefab, hud).setDamage (damage, ammoButton.itemID == (int)ammoStats.ammoIDs.REPAIR);
 	}
 

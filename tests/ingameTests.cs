@@ -27,9 +27,9 @@ public class ingameTests
 		Assert.Equal("-10", find<damageNumber>("damageNumber(Clone)").text.text);
 
 		duel.ammoButton.itemID = (int)ammoStats.ammoIDs.REPAIR;
-		play.type("selfhit aeSetTrigger");
-		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
 		Assert.Contains("=+30", play.type("wait 1.2", "ingame shoot", "wait 2.2", "show"));
+		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
+		Assert.Empty(Object.FindObjectsOfType<damageNumber>());
 
 		Assert.Contains("[notification] txt_notification=No video available right now", play.type("ingame playVideo", "show"));
 		Assert.Contains("[question_concede] txt_title=Concede?", play.type("wait 2", "key Escape", "show"));
