@@ -77,7 +77,7 @@ public class ingameDummy : MonoBehaviour {
 		matchOver = true;
 		dummyValues.playerStats.currentXP += _experience;
 		results.valueExperience = _experience;
-		results.extRefreshPanels ();
+		results.testAnimation ();
 		mManager.openMenu (1, results.GetComponent<menu> ());
 	}
 

@@ -164,7 +164,6 @@ public class ingameTests
 		play.type("ingame showResults 0", "wait 1");
 		Assert.NotEmpty(host.find("sparkle").GetComponentsInChildren<spriteParticle>());
 		resultScreenTr rs = find<resultScreenTr>("scr_results");
-		rs.testAnimation();
 		rs.GetComponent<animationClickTrigger>().alowClick();
 		play.type("click");
 		Assert.True(rs.anim.GetBool("next"));
