@@ -150,6 +150,7 @@ public static partial class host
 		g.harvestBtnEffect = ui<spriteParticleSystem>("harvestEffect", g.harvestBtn.transform);
 		g.harvestBtnEffect.canvas = canvas;
 		g.harvestBtnEffect.burst = 10;
+		g.harvestBtnEffect.gameObject.AddComponent<spriteParticleModule>();
 		g.basketButton = ui("btn_basket", main.transform).GetComponent<RectTransform>();
 		g.basketButton.position = new Vector3(1800f, 100f, 0f);
 

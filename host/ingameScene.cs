@@ -107,6 +107,7 @@ public static partial class host
 		spriteParticleSystem sparkle = ui<spriteParticleSystem>("sparkle", rs.sparkels.transform);
 		sparkle.canvas = canvas.GetComponent<Canvas>();
 		sparkle.sprite = spriteManager.returnSprite(spriteTypes.miscIcons, 0);
+		sparkle.gameObject.AddComponent<spriteParticleModule>();
 		spriteParticleRandomizer flicker = rs.sparkels.AddComponent<spriteParticleRandomizer>();
 		flicker.systems = new[] { sparkle };
 		flicker.randomOn = 1;

@@ -162,7 +162,9 @@ public class ingameTests
 		Assert.Empty(Object.FindObjectsOfType<destroyAfter>());
 
 		play.type("ingame showResults 0", "wait 1");
-		Assert.NotEmpty(host.find("sparkle").GetComponentsInChildren<spriteParticle>());
+		spriteParticle[] ps = host.find("sparkle").GetComponentsInChildren<spriteParticle>();
+		Assert.DoesNotContain(ps, p => p.velocity == Vector3.zero);
+		Assert.Contains(ps, p => p.sprite.color.a < 1 && p.transform.position != p.startPos);
 		resultScreenTr rs = find<resultScreenTr>("scr_results");
 		rs.GetComponent<animationClickTrigger>().alowClick();
 		play.type("click");
