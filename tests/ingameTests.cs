@@ -27,9 +27,9 @@ public class ingameTests
 		Assert.Equal("-10", find<damageNumber>("damageNumber(Clone)").text.text);
 
 		duel.ammoButton.itemID = (int)ammoStats.ammoIDs.REPAIR;
-		play.type("selfhit aeSetTrigger");
-		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
 		Assert.Contains("=+30", play.type("wait 1.2", "ingame shoot", "wait 2.2", "show"));
+		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
+		Assert.Empty(Object.FindObjectsOfType<damageNumber>());
 
 		Assert.Contains("[notification] txt_notification=No video available right now", play.type("ingame playVideo", "show"));
 		Assert.Contains("[question_concede] txt_title=Concede?", play.type("wait 2", "key Escape", "show"));
@@ -162,9 +162,10 @@ public class ingameTests
 		Assert.Empty(Object.FindObjectsOfType<destroyAfter>());
 
 		play.type("ingame showResults 0", "wait 1");
-		Assert.NotEmpty(host.find("sparkle").GetComponentsInChildren<spriteParticle>());
+		spriteParticle[] ps = host.find("sparkle").GetComponentsInChildren<spriteParticle>();
+		Assert.DoesNotContain(ps, p => p.velocity == Vector3.zero);
+		Assert.Contains(ps, p => p.sprite.color.a < 1 && p.transform.position != p.startPos);
 		resultScreenTr rs = find<resultScreenTr>("scr_results");
-		rs.testAnimation();
 		rs.GetComponent<animationClickTrigger>().alowClick();
 		play.type("click");
 		Assert.True(rs.anim.GetBool("next"));

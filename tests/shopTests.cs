@@ -46,6 +46,8 @@ public class shopTests
 	public void avatarItemsDressThePreviewAndOnceBoughtTheHubAvatar()
 	{
 		enter();
+		Assert.Equal("iconAvatar_14", find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
+		Assert.Equal("miscAchievementsMedals_0", find<avatar>("avatar_hub").imgMedal.sprite.name);
 		shop(0);
 		play.type("item1 OnPointerClick");
 		Assert.Equal("iconAvatar_15", find<avatar>("avatar_preview").parts[(int)categoryNames.avatarHat].sprite.name);
@@ -94,12 +96,13 @@ public class shopTests
 	{
 		enter();
 		Assert.Contains("txt_damage=+ 0 / 50%", shop(3));
-		play.type("upgrade0 OnPointerClick");
 		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy());
 		Assert.False(find<shopManager>("scr_shop_catapult").btnBuy.interactable);
 		dummyValues.playerStats.currentXP = 300;
-		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "upgrade0 OnPointerClick", "show");
+		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "show");
+		Assert.Contains("Effect: 15 txt=Not enough money", s);
 		Assert.Contains("txt_damage=+ 10 / 50%", s);
+		play.type("upgrade0 OnPointerClick");
 		Assert.True(dummyValues.isUnlocked(categoryNames.upgradeCatapultArm, 1));
 		play.scene("hub");
 		play.type("wait 0.2");
