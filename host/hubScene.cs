@@ -10,11 +10,9 @@ public static partial class host
 	{
 		Transform canvas = ui("canvas", null).transform;
 		canvas.gameObject.AddComponent<Canvas>();
-		// the main camera holds menuManager and hubDummy
 		GameObject hubGo = obj("hub");
-		hubGo.AddComponent<Camera>();
-		menuManager manager = hubGo.AddComponent<menuManager>();
-		hubDummy hub = hubGo.AddComponent<hubDummy>();
+		menuManager manager = null;	// the main camera's scripts, added last (their Start opens menus after the menus' own); the buttons call them
+		hubDummy hub = null;
 		Button btn(string _name, Transform _parent, string _key, params UnityAction[] _onClick) { return button(_name, _parent, _key, _onClick); }
 		InputField input(string _name, Transform _parent) { return ui<InputField>(_name, _parent); }
 		menu scr(string _name, string _key, bool _topbar = false)
@@ -80,18 +78,18 @@ public static partial class host
 		menu hubMenu = scr("scr_hub", "head_hub", true);
 		usernameDisplay hubName = ui<usernameDisplay>("username", hubMenu.transform);
 		hubName.txtUsername = text("txt_username", hubName.transform);
-		Button globeBtn = btn("btn_globe", hubMenu.transform, "btn_duel", hub.globeClicked);
+		Button globeBtn = btn("btn_globe", hubMenu.transform, "btn_duel", () => hub.globeClicked());
 		Animator badge(string _name) { return btn(_name, hubMenu.transform, _name).gameObject.AddComponent<Animator>(); }
 		Animator shopBadge = badge("btn_shop"), gardenBadge = badge("btn_garden"), questBadge = badge("btn_quests");
 		gardenBadge.GetComponent<Button>().onClick.AddListener(() => manager.loadScene("ammofarm"));
 		Button optionsBtn = btn("btn_options", hubMenu.transform, "btn_options");
 		menu duelMenu = scr("scr_duel", "head_duel", true);
-		btn("btn_matchmaking", duelMenu.transform, "btn_matchmaking", hub.startMatchmaking);
-		btn("btn_back", duelMenu.transform, "btn_back", hub.zoomOut, () => manager.openMenu0(hubMenu));
+		btn("btn_matchmaking", duelMenu.transform, "btn_matchmaking", () => hub.startMatchmaking());
+		btn("btn_back", duelMenu.transform, "btn_back", () => hub.zoomOut(), () => manager.openMenu0(hubMenu));
 		menu wait = scr("scr_wait_matchmaking", "head_wait_matchmaking");
 		countDown waitClock = clock("clock_matchmaking", wait.transform);
 		avatar enemy = picture("avatar_enemy", wait.transform);
-		btn("btn_cancel", wait.transform, "btn_cancel", hub.stopMatchmaking);
+		btn("btn_cancel", wait.transform, "btn_cancel", () => hub.stopMatchmaking());
 		messageChallenge challenge = challengeMessage(canvas);
 		countDown challengeClock = clock("clock_challenge", challenge.transform);
 
@@ -101,15 +99,15 @@ public static partial class host
 		usernameDisplay accDisplay = ui<usernameDisplay>("username", account.transform);
 		accDisplay.txtUsername = text("txt_account", accDisplay.transform);
 		accDisplay.withEmail = true;
-		btn("btn_save", account.transform, "btn_save", hub.setUserInfo);
+		btn("btn_save", account.transform, "btn_save", () => hub.setUserInfo());
 		menu options = scr("scr_options", "head_options", true);
 		optionsBtn.onClick.AddListener(() => manager.openMenu1(options));
 		optionsScreen optionsScr = options.gameObject.AddComponent<optionsScreen>();
 		optionsScr.sldVolume = ui<Slider>("sld_volume", options.transform);
 		optionsScr.sldVolume.onValueChanged.AddListener(_ => sound.setMasterVolumeFromUI(optionsScr.sldVolume));
-		btn("btn_logout", options.transform, "btn_logout", hub.logoutAndGoBackToSplash);
-		btn("btn_share", options.transform, "btn_share", hub.shareFacebook);
-		btn("btn_invite", options.transform, "btn_invite", hub.inviteFacebook);
+		btn("btn_logout", options.transform, "btn_logout", () => hub.logoutAndGoBackToSplash());
+		btn("btn_share", options.transform, "btn_share", () => hub.shareFacebook());
+		btn("btn_invite", options.transform, "btn_invite", () => hub.inviteFacebook());
 		menu countries = scr("scr_countries", "head_countries", true);
 		countryManager cm = ui<countryManager>("countries", countries.transform);
 		cm.panelParent = ui("list", cm.transform).transform;
@@ -130,7 +128,7 @@ public static partial class host
 		tutScr.places = new[] { ui("place_top", tutMenu.transform).GetComponent<RectTransform>(), ui("place_bottom", tutMenu.transform).GetComponent<RectTransform>() };
 		tutorialArrow arrow = ui("arrow", ui("arrows", canvas).transform).AddComponent<tutorialArrow>();
 		arrow.gameObject.SetActive(false);
-		GameObject endTut = btn("btn_end_tutorial", canvas, "btn_cancel", hub.endTutorial).gameObject;
+		GameObject endTut = btn("btn_end_tutorial", canvas, "btn_cancel", () => hub.endTutorial()).gameObject;
 		endTut.SetActive(false);
 		T[] none<T>() { return new T[0]; }
 		explanationManager.phase phase(bool _instant, GameObject _arrowTo, params string[] _keys)
@@ -168,7 +166,7 @@ public static partial class host
 			tutorial(tutorialNames.options, null, phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0")) };
 		tuts[8].enabled = false;
 		// the hub tutorial's own globe button over the hub's, from the end of its first phase to the end of its second
-		GameObject tutGlobe = btn("btn_globe", tutHubGo.transform, "btn_duel", hub.globeClicked, tuts[1].startNewPhase).gameObject;
+		GameObject tutGlobe = btn("btn_globe", tutHubGo.transform, "btn_duel", () => hub.globeClicked(), tuts[1].startNewPhase).gameObject;
 		tutGlobe.SetActive(false);
 		tuts[1].phases[0].phaseEndFadeIn = tuts[1].phases[1].phaseEndFadeOut = new[] { tutGlobe };
 
@@ -186,6 +184,10 @@ public static partial class host
 		zoomIn.position = new Vector3(0, 0, -4);
 		zoomOut.position = new Vector3(0, 0, -12);
 
+		// the main camera holds menuManager and hubDummy
+		hubGo.AddComponent<Camera>();
+		manager = hubGo.AddComponent<menuManager>();
+		hub = hubGo.AddComponent<hubDummy>();
 		manager.startMenu = new[] { splash };
 		manager.hDummy = hub;
 		manager.scrollNotes = notes;

@@ -63,8 +63,8 @@ public static partial class host
 		mm.startMenu = new[] { hud };
 		items ammoButton = button("btn_ammo", hud.transform).gameObject.AddComponent<items>();
 		ammoButton.category = categoryNames.itemAmmo;
-		ingameDummy duel = add<ingameDummy>("ingame");
-		roundButton fire = button("btn_shoot", hud.transform, null, duel.shoot).gameObject.AddComponent<roundButton>();
+		ingameDummy duel = null;	// added last, as the scene holds it; the buttons call it
+		roundButton fire = button("btn_shoot", hud.transform, null, () => duel.shoot()).gameObject.AddComponent<roundButton>();
 		fire.imgReleased = ui<Image>("released", fire.transform);
 		fire.imgPressed = ui<Image>("pressed", fire.transform);
 		fire.imgIcon = ui<Image>("icon", fire.transform);
@@ -112,7 +112,7 @@ public static partial class host
 		spriteParticleRandomizer flicker = rs.sparkels.AddComponent<spriteParticleRandomizer>();
 		flicker.systems = new[] { sparkle };
 		flicker.randomOn = 1;
-		button("btn_video", results.transform, null, duel.playVideo);
+		button("btn_video", results.transform, null, () => duel.playVideo());
 
 		// quest reward screen with its pool of reward items and the chest
 		menu rewards = newMenu("scr_rewards", canvas, "head_rewards");
@@ -157,6 +157,7 @@ public static partial class host
 		medal.animScroll = medal.GetComponent<Animator>();
 
 		// the duel
+		duel = add<ingameDummy>("ingame");
 		duel.mManager = mm;
 		duel.tutManager = duel.gameObject.AddComponent<tutorialManager>();
 		duel.tutManager.mManager = mm;
