@@ -125,4 +125,132 @@ public static partial class host
 		c.avatarPicture = picture("avatar_challenger", m.transform);
 		return c;
 	}
+
+	// the item pool and its inactive templates (objectManager.objectNames order)
+	public static objectManager itemPool(Transform _canvas)
+	{
+		objectManager pool = add<objectManager>("objectManager", _canvas);
+		Transform templates = obj("templates", _canvas).transform;
+		templates.gameObject.SetActive(false);
+		GameObject itemButton<T>(string _name) where T : items
+		{
+			GameObject go = ui(_name, templates);
+			go.AddComponent<toggleButton>();
+			go.AddComponent<T>();
+			buttonConfig b = go.AddComponent<buttonConfig>();
+			b.icon = ui<Image>("icon", go.transform);
+			b.currencyImage = ui<Image>("currency", go.transform);
+			b.priceText = text("txt_price", go.transform);
+			b.lockImage = ui<Image>("lock", go.transform);
+			b.lockText = text("txt_lock", go.transform);
+			b.amountText = text("txt_amount", go.transform);
+			b.stamp = ui<Image>("stamp", go.transform);
+			return go;
+		}
+		GameObject upgrade = ui("upgrade", templates);
+		upgrade.AddComponent<toggleButton>();
+		itemUpgrade u = upgrade.AddComponent<itemUpgrade>();
+		u.anim = upgrade.AddComponent<Animator>();
+		u.itemImage = ui<Image>("icon", upgrade.transform);
+		u.progressImages = new upgradeStates[3];
+		for (int i = 0; i < 3; i++)
+		{
+			u.progressImages[i] = ui<upgradeStates>("step" + i, upgrade.transform);
+			u.progressImages[i].fill = ui<Image>("fill", u.progressImages[i].transform);
+		}
+		u.currencyFrame = ui<Image>("frame", upgrade.transform);
+		u.currencyImage = ui<Image>("currency", upgrade.transform);
+		u.currencyText = text("txt_price", upgrade.transform);
+		u.stamp = ui<Image>("stamp", upgrade.transform);
+		u.lockImage = ui<Image>("lock", upgrade.transform);
+		u.lockImage.gameObject.AddComponent<spriteMaterialAnimation>();
+		u.lockText = text("txt_lock", upgrade.transform);
+		u.unlockableImage = ui<Image>("unlockable", upgrade.transform);
+		GameObject category = ui("category", templates);
+		categories c = category.AddComponent<categories>();
+		c.headline = ui("headline", category.transform);
+		c.textHeadline = text("txt_headline", c.headline.transform);
+		c.groupItems = ui<ToggleGroup>("items", category.transform);
+		c.layoutGroup = c.groupItems.gameObject.AddComponent<GridLayoutGroup>();
+		pool.prefabs = new[] { itemButton<itemShop>("item"), upgrade, category, category, itemButton<itemAmount>("amount"), category };
+		return pool;
+	}
+
+	// builders: info field, round button
+	public static infoField info(Transform _parent)
+	{
+		infoField f = ui<infoField>("info", _parent);
+		f.txtCategory = text("txt_category", f.transform);
+		f.txtTitle = text("txt_title", f.transform);
+		f.itemImage = ui<Image>("img_item", f.transform);
+		f.currencyImage = ui<Image>("img_currency", f.transform);
+		f.txtPrice = text("txt_price", f.transform);
+		f.txtEffect = text("txt_effect", f.transform);
+		return f;
+	}
+
+	public static itemsButtonRC rc(string _name, Transform _parent, string _key, buttonSymbols _symbol)
+	{
+		Button b = button(_name, _parent);
+		itemsButtonRC r = b.gameObject.AddComponent<itemsButtonRC>();
+		r.locaKey = _key;
+		r.spriteValue = _symbol;
+		r.background_icon = b.GetComponent<Image>();
+		r.icon = ui<Image>("icon", b.transform);
+		r.released = ui<Image>("released", b.transform);
+		r.pressed = ui<Image>("pressed", b.transform);
+		r.disabled = ui<Image>("disabled", b.transform);
+		r.txtBtn = text("txt", b.transform);
+		return r;
+	}
+
+	// a sub-shop of _shop (layer 2): tabs of categories, the list, the info field and the buy button; buying asks messages 40 and 41
+	// and shows the bought currency in _currency (none in the garden)
+	public static shopManager.tab tab(string _name, bool _upgrade, params categoryNames[] _cats)
+	{
+		return new shopManager.tab { name = _name, isUpgrade = _upgrade, categories = System.Array.ConvertAll(_cats, x => new shopManager.tabCats { category = x }) };
+	}
+
+	public static shopManager sub(string _name, bool _info, shopMain _shop, objectManager _pool, buyCurrency _currency, params shopManager.tab[] _tabs)
+	{
+		menu m = newMenu(_name, _shop.transform.parent, "head_" + _name.Substring(4));
+		shopManager s = m.gameObject.AddComponent<shopManager>();
+		s.objectManager = _pool;
+		s.mManager = _shop.mManager;
+		s.scrShop = _shop;
+		s.buyMessageID = 40;
+		s.moneyMessageID = 41;
+		s.buyHardcurrency = true;
+		s.buttonsToRefresh = new itemAmount[0];
+		s.currencyAnimations = _currency;
+		s.scrollView = ui<ScrollRect>("scroll", m.transform);
+		s.targetContainer = ui("content", s.scrollView.transform);
+		s.targetContainer.AddComponent<ToggleGroup>();
+		s.infoField = _info ? info(m.transform) : null;
+		s.rcBtnBuy = rc("btn_buy", m.transform, "btn_buy", buttonSymbols.buy);
+		s.btnBuy = s.rcBtnBuy.GetComponent<Button>();
+		s.tabs = _tabs;
+		s.shopTabs = System.Array.ConvertAll(_tabs, t => ui<toggleButton>("tab_" + t.name, m.transform));
+		return s;
+	}
+
+	// the ammo selection panel (layer 1) over the pool's items; its connected ammo button (under _buttonParent) shows and keeps the choice
+	public static contentManager ammoPanel(string _name, Transform _canvas, objectManager _pool, Transform _buttonParent, menuManager _manager)
+	{
+		menu panel = newMenu(_name, _canvas, "cat_itemAmmo");
+		contentManager content = panel.gameObject.AddComponent<contentManager>();
+		content.autoSelectMenu = contentManager.selectionTypeMenu.connectedButton;
+		content.objectManager = _pool;
+		content.targetContainer = ui("content", panel.transform);
+		content.targetContainer.AddComponent<ToggleGroup>();
+		content.connectedButton = Object.Instantiate(_pool.prefabs[4], _buttonParent).GetComponent<itemAmount>();
+		content.connectedButton.name = "btn_ammo";
+		content.connectedButton.category = categoryNames.itemAmmo;
+		content.infoField = info(panel.transform);
+		content.rcButton = rc("btn_use", panel.transform, "btn_use", buttonSymbols.confirm);
+		content.confirmButton = content.rcButton.GetComponent<Button>();
+		content.mManager = _manager;
+		content.categories = new[] { new contentManager.categoryValues { category = categoryNames.itemAmmo } };
+		return content;
+	}
 }
