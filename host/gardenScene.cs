@@ -153,12 +153,14 @@ public static partial class host
 		g.basketButton = ui("btn_basket", main.transform).GetComponent<RectTransform>();
 		g.basketButton.position = new Vector3(1800f, 100f, 0f);
 
-		// message and notification screens with the garden's messages: 3 not enough money, 6 buy a pot
-		messageScreens(mm, canvas.transform, 7);
+		// message and notification screens with the garden's messages: 3 not enough money, 6 buy a pot, 40 and 41 the bank's (as the hub's)
+		messageScreens(mm, canvas.transform, 42);
 		mm.message[3] = entry("notEnoughMoney", message.buttonType.ShopNo, 1);
 		mm.message[3].isRed = true;
 		mm.message[3].shopName = shopMain.shopNames.currency;
 		mm.message[6] = entry("question_buy_pot", message.buttonType.yesNo, 1);
+		mm.message[40] = entry("question_buy", message.buttonType.yesNo);
+		mm.message[41] = entry("notEnoughMoney", message.buttonType.ShopNo);
 		mm.notification = new menuManager.notifications[0];
 
 		// pot info
@@ -177,11 +179,13 @@ public static partial class host
 		messageChallenge ch = challengeMessage(canvas.transform);
 		g.msg_incoming_challenge = ch;
 
-		// the shop, where "not enough money" leads
+		// the shop, where "not enough money" leads: its bank (the sub-shop shopMain.shopNames.currency) with coins and gems
 		menu shopMenu = newMenu("scr_shop", canvas.transform, "head_shop");
 		g.shop = shopMenu.gameObject.AddComponent<shopMain>();
 		g.shop.mManager = mm;
 		g.shop.anim = shopMenu.GetComponent<Animator>();
 		g.shop.shops = new menu[4];
+		g.shop.shops[(int)shopMain.shopNames.currency] = sub("scr_shop_currency", true, g.shop, itemPool(canvas.transform), null,
+			tab("coins", false, categoryNames.currencySoft), tab("gems", false, categoryNames.currencyHard)).GetComponent<menu>();
 	}
 }
