@@ -61,8 +61,8 @@ public static partial class host
 		menu hud = newMenu("scr_ingame", canvas);
 		hud.disableOnStart = false;
 		mm.startMenu = new[] { hud };
-		items ammoButton = button("btn_ammo", hud.transform).gameObject.AddComponent<items>();
-		ammoButton.category = categoryNames.itemAmmo;
+		// the ammunition menu (layer 1) that the ammo button opens; its choice is the ammo `shoot` fires
+		itemAmount ammoButton = ammoPanel("scr_ingame_munition", canvas, itemPool(canvas), hud.transform, mm).connectedButton;
 		roundButton fire = button("btn_shoot", hud.transform).gameObject.AddComponent<roundButton>();
 		fire.imgReleased = ui<Image>("released", fire.transform);
 		fire.imgPressed = ui<Image>("pressed", fire.transform);

@@ -26,8 +26,13 @@ public class ingameTests
 		Assert.Equal(duel.globe.turnY, decal.transform.parent);
 		Assert.Equal("-10", find<damageNumber>("damageNumber(Clone)").text.text);
 
-		duel.ammoButton.itemID = (int)ammoStats.ammoIDs.REPAIR;
-		play.type("selfhit aeSetTrigger");
+		// the ammunition menu: an owned repair kit is chosen, then fired; Escape closes the menu
+		dummyValues.setValue(categoryNames.itemAmmo, (int)ammoStats.ammoIDs.REPAIR, dummyValues.itemData.amount, 1);
+		Assert.Contains("txt_title=Repair kit", play.type("canvas openMenu1 scr_ingame_munition", "amount3 OnPointerClick", "show"));
+		Assert.True(find<contentManager>("scr_ingame_munition").confirmButton.interactable);
+		play.type("scr_ingame_munition clickConfirmButton", "selfhit aeSetTrigger");
+		Assert.Equal((int)ammoStats.ammoIDs.REPAIR, duel.ammoButton.itemID);
+		Assert.DoesNotContain("[scr_ingame_munition]", play.type("canvas openMenu1 scr_ingame_munition", "wait 0.5", "key Escape", "show"));
 		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
 		Assert.Contains("=+30", play.type("wait 1.2", "ingame shoot", "wait 2.2", "show"));
 
