@@ -70,7 +70,8 @@ public class explanationManager : MonoBehaviour {
 	#endregion
 
 	void Update() {
-		if (startTutTimer > 0 && tutorialActive) {
+		// while another running tutorial holds the tutorial screen, this one waits for it (the duel tutorial for the hub tutorial's last bubble)
+		if (startTutTimer > 0 && tutorialActive && (tutorialScr.expManager == null || tutorialScr.expManager == this || !tutorialScr.expManager.tutorialActive)) {
 			startTutTimer -= Time.deltaTime;
 			if (startTutTimer <= 0 && tutorialMenu != null) {
 				tutorialMenu.manager = manager;

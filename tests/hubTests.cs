@@ -206,10 +206,15 @@ public class hubTests
 		Assert.True(host.find("arrow").activeSelf);
 		s = play.type("hub globeClicked", "tut_hub startNewPhase", "show");
 		Assert.Contains("txt_bubble=Aim your catapult and fire!", s);
-		play.type("wait 0.5", "scr_tutorial click");
+		// the player waits for the duel menu: the bubble stays the hub tutorial's, whose click ends it; then the duel tutorial starts
+		Assert.Contains("[scr_duel]", play.type("wait 3", "show"));
+		play.type("scr_tutorial click");
 		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.hub]);
+		s = play.type("wait 0.5", "show");
+		Assert.Equal(tutorialNames.duel, find<tutorialScreen>("scr_tutorial").expManager.tutType);
+		Assert.Contains("[scr_tutorial] txt_bubble=Aim your catapult and fire!", s);
 		// the duel tutorial asks before it ends
-		s = play.type("wait 3", "key Escape", "show");
+		s = play.type("key Escape", "show");
 		Assert.Contains("[question_cancel_tutorial]", s);
 		Assert.Contains("[scr_tutorial]", play.type("question_cancel_tutorial buttonClick 1", "show"));
 		Assert.False(find<menuManager>("hub").coverScreen.GetBool("blend"));
