@@ -26,7 +26,12 @@ public class ingameTests
 		Assert.Equal(duel.globe.turnY, decal.transform.parent);
 		Assert.Equal("-10", find<damageNumber>("damageNumber(Clone)").text.text);
 
-		duel.ammoButton.itemID = (int)ammoStats.ammoIDs.REPAIR;
+		// the ammunition menu: an owned repair kit is chosen, then fired; Escape closes the menu
+		dummyValues.setValue(categoryNames.itemAmmo, (int)ammoStats.ammoIDs.REPAIR, dummyValues.itemData.amount, 1);
+		Assert.Contains("txt_title=Repair kit", play.type("press btn_ammo", "press amount3", "show"));
+		play.type("press btn_use");
+		Assert.Equal((int)ammoStats.ammoIDs.REPAIR, duel.ammoButton.itemID);
+		Assert.DoesNotContain("[scr_ingame_munition]", play.type("press btn_ammo", "wait 0.5", "key Escape", "show"));
 		Assert.Contains("=+30", play.type("wait 1.2", "ingame shoot", "wait 2.2", "show"));
 		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
 		Assert.Empty(Object.FindObjectsOfType<damageNumber>());
