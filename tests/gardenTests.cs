@@ -106,10 +106,10 @@ public class gardenTests
 		Assert.Contains("[notEnoughMoney] txt_title=Not enough money", play.type("show"));
 		Assert.True(pot(1, 2).transparent);
 		// its shop button leads to the bank's coins and gems tabs, and back to the garden
-		string s = play.type("notEnoughMoney buttonClick 2", "scr_shop aeToggleMenu", "show");
+		string s = play.type("press btn_shop", "scr_shop aeToggleMenu", "show");
 		Assert.Contains("[scr_shop_currency] headline=Bank", s);
 		Assert.Contains("txt_category=Coins", s);
-		Assert.Contains("txt_category=Gems", play.type("scr_shop_currency openTab 1", "show"));
+		Assert.Contains("txt_category=Gems", play.type("press tab_gems", "show"));
 		Assert.DoesNotContain("[scr_shop", play.type("scr_shop_currency closeSub", "scr_shop aeToggleMenu", "scr_shop clickCloseShop", "show"));
 	}
 
