@@ -165,8 +165,9 @@ public static partial class host
 			tutorial(tutorialNames.avatar, null, phase(false, null, "tut_avatar_0")),
 			tutorial(tutorialNames.options, null, phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0"), phase(false, null, "tut_options_0")) };
 		tuts[8].enabled = false;
-		// the hub tutorial's own globe button over the hub's, from the end of its first phase to the end of its second
-		GameObject tutGlobe = btn("btn_globe", tutHubGo.transform, "btn_duel", () => hub.globeClicked(), tuts[1].startNewPhase).gameObject;
+		// the hub tutorial's own globe button over the hub's, from the end of its first phase: the tap zooms in and ends the tutorial
+		// (its second phase passes at once), before the duel menu opens and starts the duel tutorial
+		GameObject tutGlobe = btn("btn_globe", tutHubGo.transform, "btn_duel", () => hub.globeClicked(), tuts[1].startNewPhase, tuts[1].checkPhase).gameObject;
 		tutGlobe.SetActive(false);
 		tuts[1].phases[0].phaseEndFadeIn = tuts[1].phases[1].phaseEndFadeOut = new[] { tutGlobe };
 

@@ -70,8 +70,7 @@ public class explanationManager : MonoBehaviour {
 	#endregion
 
 	void Update() {
-		// while another running tutorial holds the tutorial screen, this one waits for it (the duel tutorial for the hub tutorial's last bubble)
-		if (startTutTimer > 0 && tutorialActive && (tutorialScr.expManager == null || tutorialScr.expManager == this || !tutorialScr.expManager.tutorialActive)) {
+		if (startTutTimer > 0 && tutorialActive) {
 			startTutTimer -= Time.deltaTime;
 			if (startTutTimer <= 0 && tutorialMenu != null) {
 				tutorialMenu.manager = manager;

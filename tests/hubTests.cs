@@ -197,13 +197,11 @@ public class hubTests
 		string s = play.type("press bubble", "show");
 		Assert.DoesNotContain("[scr_tutorial]", s);
 		Assert.True(host.find("arrow").activeSelf);
-		s = play.type("press btn_globe", "show");
-		Assert.Contains("txt_bubble=Aim your catapult and fire!", s);
-		// the player waits for the duel menu: the bubble stays the hub tutorial's, whose click ends it; then the duel tutorial starts
-		Assert.Contains("[scr_duel]", play.type("wait 3", "show"));
-		play.type("press bubble");
+		// the globe tap ends the hub tutorial; the player waits for the duel menu, which starts the duel tutorial
+		play.type("wait 0.6", "press btn_globe");
 		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.hub]);
-		s = play.type("wait 0.5", "show");
+		s = play.type("wait 3", "show");
+		Assert.Contains("[scr_duel]", s);
 		Assert.Equal(tutorialNames.duel, find<tutorialScreen>("scr_tutorial").expManager.tutType);
 		Assert.Contains("[scr_tutorial] txt_bubble=Aim your catapult and fire!", s);
 		// the duel tutorial asks before it ends
