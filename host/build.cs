@@ -184,7 +184,7 @@ public static partial class host
 		return pool;
 	}
 
-	// builders: info field, round button
+	// an item's info field
 	public static infoField info(Transform _parent)
 	{
 		infoField f = ui<infoField>("info", _parent);
@@ -197,6 +197,7 @@ public static partial class host
 		return f;
 	}
 
+	// a round button with its persistent call
 	public static itemsButtonRC rc(string _name, Transform _parent, string _key, buttonSymbols _symbol, UnityAction _onClick)
 	{
 		Button b = button(_name, _parent, null, _onClick);
@@ -212,13 +213,14 @@ public static partial class host
 		return r;
 	}
 
-	// a sub-shop of _shop (layer 2): tabs of categories, the list, the info field and the buy button; buying asks messages 40 and 41
-	// and shows the bought currency in _currency (none in the garden)
+	// a tab of a sub-shop with its categories
 	public static shopManager.tab tab(string _name, bool _upgrade, params categoryNames[] _cats)
 	{
 		return new shopManager.tab { name = _name, isUpgrade = _upgrade, categories = System.Array.ConvertAll(_cats, x => new shopManager.tabCats { category = x }) };
 	}
 
+	// a sub-shop of _shop (layer 2): tabs of categories, the list, the info field and the buy button; buying asks messages 40 and 41
+	// and shows the bought currency in _currency (none in the garden)
 	public static shopManager sub(string _name, bool _info, shopMain _shop, objectManager _pool, buyCurrency _currency, params shopManager.tab[] _tabs)
 	{
 		menu m = newMenu(_name, _shop.transform.parent, "head_" + _name.Substring(4));

@@ -79,7 +79,7 @@ public static partial class host
 	static void press(string _name)
 	{
 		GameObject go = Resources.FindObjectsOfTypeAll<GameObject>().LastOrDefault(g => g.name == _name && g.activeInHierarchy);
-		if (go == null) find(_name);
+		if (go == null) find(_name);	// throws for a name no object has; an inactive object takes no click
 		else foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData(EventSystem.current));
 	}
 

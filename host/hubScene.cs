@@ -1,7 +1,6 @@
 // Hub scene (build index 0): the login, hub and duel menus, messages, top bar, tutorials, globe, countries and sounds; the shop part is hubShop().
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class host
@@ -13,7 +12,6 @@ public static partial class host
 		GameObject hubGo = obj("hub");
 		menuManager manager = null;	// the main camera's scripts, added last (their Start opens menus after the menus' own); the buttons call them
 		hubDummy hub = null;
-		Button btn(string _name, Transform _parent, string _key, params UnityAction[] _onClick) { return button(_name, _parent, _key, _onClick); }
 		InputField input(string _name, Transform _parent) { return ui<InputField>(_name, _parent); }
 		menu scr(string _name, string _key, bool _topbar = false)
 		{
@@ -52,18 +50,18 @@ public static partial class host
 		menu splash = scr("scr_splash", "head_login");
 		splash.disableOnStart = false;
 		loginManager login = splash.gameObject.AddComponent<loginManager>();
-		login.btnResume = btn("btn_resume", splash.transform, "btn_resume", () => hub.login(false));
-		btn("btn_new_game", splash.transform, "btn_login", login.startNewGame);
+		login.btnResume = button("btn_resume", splash.transform, "btn_resume", () => hub.login(false));
+		button("btn_new_game", splash.transform, "btn_login", login.startNewGame);
 		menu loginMenu = scr("scr_login", "head_login");
-		btn("btn_email_login", splash.transform, "btn_login", () => manager.openMenu1(loginMenu));
+		button("btn_email_login", splash.transform, "btn_login", () => manager.openMenu1(loginMenu));
 		login.txtNameEntry = text("txt_name_entry", splash.transform);
 		InputField email = input("input_email", loginMenu.transform), password = input("input_password", loginMenu.transform);
-		Button btnLogin = btn("btn_login", loginMenu.transform, "btn_login", () => hub.login(true));
+		Button btnLogin = button("btn_login", loginMenu.transform, "btn_login", () => hub.login(true));
 		menu nameMenu = scr("scr_name_entry", "head_name_entry");
 		screenNameEntry names = nameMenu.gameObject.AddComponent<screenNameEntry>();
 		names.nameEntry = input("input_name", nameMenu.transform);
 		names.nameEntry.onValueChanged.AddListener(_ => names.onValueChanged());
-		names.btnOkay = btn("btn_okay", nameMenu.transform, "btn_okay", names.clickOnOkay, nameMenu.clickCloseButton);
+		names.btnOkay = button("btn_okay", nameMenu.transform, "btn_okay", names.clickOnOkay, nameMenu.clickCloseButton);
 		login.nameEntry = nameMenu;
 		menu news = scr("scr_news", "");
 		scroll notes = news.gameObject.AddComponent<scroll>();
@@ -78,18 +76,18 @@ public static partial class host
 		menu hubMenu = scr("scr_hub", "head_hub", true);
 		usernameDisplay hubName = ui<usernameDisplay>("username", hubMenu.transform);
 		hubName.txtUsername = text("txt_username", hubName.transform);
-		Button globeBtn = btn("btn_globe", hubMenu.transform, "btn_duel", () => hub.globeClicked());
-		Animator badge(string _name) { return btn(_name, hubMenu.transform, _name).gameObject.AddComponent<Animator>(); }
+		Button globeBtn = button("btn_globe", hubMenu.transform, "btn_duel", () => hub.globeClicked());
+		Animator badge(string _name) { return button(_name, hubMenu.transform, _name).gameObject.AddComponent<Animator>(); }
 		Animator shopBadge = badge("btn_shop"), gardenBadge = badge("btn_garden"), questBadge = badge("btn_quests");
 		gardenBadge.GetComponent<Button>().onClick.AddListener(() => manager.loadScene("ammofarm"));
-		Button optionsBtn = btn("btn_options", hubMenu.transform, "btn_options");
+		Button optionsBtn = button("btn_options", hubMenu.transform, "btn_options");
 		menu duelMenu = scr("scr_duel", "head_duel", true);
-		btn("btn_matchmaking", duelMenu.transform, "btn_matchmaking", () => hub.startMatchmaking());
-		btn("btn_back", duelMenu.transform, "btn_back", () => hub.zoomOut(), () => manager.openMenu0(hubMenu));
+		button("btn_matchmaking", duelMenu.transform, "btn_matchmaking", () => hub.startMatchmaking());
+		button("btn_back", duelMenu.transform, "btn_back", () => hub.zoomOut(), () => manager.openMenu0(hubMenu));
 		menu wait = scr("scr_wait_matchmaking", "head_wait_matchmaking");
 		countDown waitClock = clock("clock_matchmaking", wait.transform);
 		avatar enemy = picture("avatar_enemy", wait.transform);
-		btn("btn_cancel", wait.transform, "btn_cancel", () => hub.stopMatchmaking());
+		button("btn_cancel", wait.transform, "btn_cancel", () => hub.stopMatchmaking());
 		messageChallenge challenge = challengeMessage(canvas);
 		countDown challengeClock = clock("clock_challenge", challenge.transform);
 
@@ -99,15 +97,15 @@ public static partial class host
 		usernameDisplay accDisplay = ui<usernameDisplay>("username", account.transform);
 		accDisplay.txtUsername = text("txt_account", accDisplay.transform);
 		accDisplay.withEmail = true;
-		btn("btn_save", account.transform, "btn_save", () => hub.setUserInfo());
+		button("btn_save", account.transform, "btn_save", () => hub.setUserInfo());
 		menu options = scr("scr_options", "head_options", true);
 		optionsBtn.onClick.AddListener(() => manager.openMenu1(options));
 		optionsScreen optionsScr = options.gameObject.AddComponent<optionsScreen>();
 		optionsScr.sldVolume = ui<Slider>("sld_volume", options.transform);
 		optionsScr.sldVolume.onValueChanged.AddListener(_ => sound.setMasterVolumeFromUI(optionsScr.sldVolume));
-		btn("btn_logout", options.transform, "btn_logout", () => hub.logoutAndGoBackToSplash());
-		btn("btn_share", options.transform, "btn_share", () => hub.shareFacebook());
-		btn("btn_invite", options.transform, "btn_invite", () => hub.inviteFacebook());
+		button("btn_logout", options.transform, "btn_logout", () => hub.logoutAndGoBackToSplash());
+		button("btn_share", options.transform, "btn_share", () => hub.shareFacebook());
+		button("btn_invite", options.transform, "btn_invite", () => hub.inviteFacebook());
 		menu countries = scr("scr_countries", "head_countries", true);
 		countryManager cm = ui<countryManager>("countries", countries.transform);
 		cm.panelParent = ui("list", cm.transform).transform;
@@ -128,7 +126,7 @@ public static partial class host
 		tutScr.places = new[] { ui("place_top", tutMenu.transform).GetComponent<RectTransform>(), ui("place_bottom", tutMenu.transform).GetComponent<RectTransform>() };
 		tutorialArrow arrow = ui("arrow", ui("arrows", canvas).transform).AddComponent<tutorialArrow>();
 		arrow.gameObject.SetActive(false);
-		GameObject endTut = btn("btn_end_tutorial", canvas, "btn_cancel", () => hub.endTutorial()).gameObject;
+		GameObject endTut = button("btn_end_tutorial", canvas, "btn_cancel", () => hub.endTutorial()).gameObject;
 		endTut.SetActive(false);
 		T[] none<T>() { return new T[0]; }
 		explanationManager.phase phase(bool _instant, GameObject _arrowTo, params string[] _keys)
@@ -167,7 +165,7 @@ public static partial class host
 		tuts[8].enabled = false;
 		// the hub tutorial's own globe button over the hub's, from the end of its first phase: the tap zooms in and ends the tutorial
 		// (its second phase passes at once), before the duel menu opens and starts the duel tutorial
-		GameObject tutGlobe = btn("btn_globe", tutHubGo.transform, "btn_duel", () => hub.globeClicked(), tuts[1].startNewPhase, tuts[1].checkPhase).gameObject;
+		GameObject tutGlobe = button("btn_globe", tutHubGo.transform, "btn_duel", () => hub.globeClicked(), tuts[1].startNewPhase, tuts[1].checkPhase).gameObject;
 		tutGlobe.SetActive(false);
 		tuts[1].phases[0].phaseEndFadeIn = tuts[1].phases[1].phaseEndFadeOut = new[] { tutGlobe };
 

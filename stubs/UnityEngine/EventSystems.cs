@@ -33,14 +33,11 @@ namespace UnityEngine.EventSystems
 	public interface IPointerClickHandler { void OnPointerClick(PointerEventData _eventData); }
 
 	// the calls a scene hangs on an object's pointer events; here only the click
-	public enum EventTriggerType { PointerClick }
-
 	public class EventTrigger : MonoBehaviour, IPointerClickHandler
 	{
-		public class TriggerEvent : UnityEvent<PointerEventData> { }
-		public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+		public class Entry { public UnityEvent<PointerEventData> callback = new UnityEvent<PointerEventData>(); }
 		public List<Entry> triggers = new List<Entry>();
 
-		public void OnPointerClick(PointerEventData _eventData) { foreach (Entry e in triggers) if (e.eventID == EventTriggerType.PointerClick) e.callback.Invoke(_eventData); }
+		public void OnPointerClick(PointerEventData _eventData) { foreach (Entry e in triggers) e.callback.Invoke(_eventData); }
 	}
 }

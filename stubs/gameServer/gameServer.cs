@@ -8,10 +8,10 @@
 // Garden: pot N = row * 7 + column; state -2 locked, -1 empty, else the seed (itemSeeds id); time: seconds until grown (> 0), minus the seconds until rotten (< 0), 0 rotten.
 //   Grow time = itemSeeds effect minutes * 60, less the fertilizer's effect percent; each watering (1 itemFuel <waterType>) skips a third of it; fertilizer lasts dungSeconds.
 //
-// Routes of the stand-in itself, to play the second player and the clock ("to" names the player; default: the Sid's player, else the last one logged in):
+// Routes of the stand-in itself, to play the second player and the clock ("to" names the player):
 //   debug/challenge      from (name, default "Rival"), to, denied=1 (already denied: the challenger is told once) -> {"id":N}
 //   debug/friendRequest  from (default "Rival"), to -> {"id":<from's id>}
-//   debug/match          from (default "Rival"), to: an active match, ends matchmaking -> {"activeMatch":N}
+//   debug/match          from (default "Rival"), to: an active match, ends matchmaking -> {}
 //   debug/news           id, news -> {"id":N,"news":"..."}
 //   debug/give           to, cat (categoryNames name or number), id, amount (added, may be negative) -> the inventory
 //   debug/advance        seconds: moves the server clock on (growth, rot, fertilizer, matchmaking, challenges) -> {"offset":s}
@@ -32,10 +32,10 @@ public class gameServer
 {
 	class player
 	{
-		public int id, xp, elo = 1000, defeatedCountries, actions, matchID;
+		public int id, xp, elo = 1000, defeatedCountries, actions;
 		public string name, email = "", password = "", avatar = "0,0,0,0,0,0,0,0";
 		public bool beginner = true;
-		public List<int> tutorial = new List<int>(), friends = new List<int>(), friendRequests = new List<int>();
+		public List<int> tutorial = new List<int>(), friendRequests = new List<int>();
 		public Dictionary<string, Dictionary<string, int>> inventory = new Dictionary<string, Dictionary<string, int>>();
 		public pot[] pots = new pot[21];
 		public DateTime? matchmaking;
@@ -57,7 +57,6 @@ public class gameServer
 
 	static JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 	HttpListener listener;
-	object gate = new object();
 	Dictionary<string, Func<request, object>> routes;
 	List<player> players = new List<player>();
 	Dictionary<string, player> sessions = new Dictionary<string, player>();
@@ -65,8 +64,7 @@ public class gameServer
 	Dictionary<string, string[]> items = new Dictionary<string, string[]>(); // "category;id" -> fields of the I line
 	List<string> categories = new List<string>();
 	HashSet<string> transactions = new HashSet<string>();
-	player lastLogin;
-	int nextID = 1, nextChallenge = 1, nextMatch = 1, newsID = 1;
+	int nextID = 1, nextChallenge = 1, newsID = 1;
 	string news = "Welcome to Steampumpkins!\\nThe game server stand-in is running.";
 	public TimeSpan offset; // the clock's lead: debug/advance, or the host's frames
 	DateTime now { get { return DateTime.UtcNow + offset; } }
@@ -110,7 +108,7 @@ public class gameServer
 		{
 			HttpListenerContext _c;
 			try { _c = listener.GetContext(); } catch { return; }
-			ThreadPool.QueueUserWorkItem(_ => answer(_c));
+			answer(_c);
 		}
 	}
 
@@ -118,35 +116,32 @@ public class gameServer
 	{
 		int _code = 200;
 		string _json;
-		lock (gate)
+		try
 		{
-			try
-			{
-				request _r = new request { sid = _c.Request.Headers["Sid"] };
-				parseForm(_c.Request.Url.Query.TrimStart('?'), _r.form);
-				parseForm(new StreamReader(_c.Request.InputStream).ReadToEnd(), _r.form);
-				string _path = _c.Request.Url.AbsolutePath.Trim('/');
-				int _slash = _path.LastIndexOf('/');
-				if (_slash > 0 && int.TryParse(_path.Substring(_slash + 1), out _r.n))
-					_path = _path.Substring(0, _slash) + "/N";
-				if (_r.sid != null)
-					sessions.TryGetValue(_r.sid, out _r.me);
-				if (!routes.TryGetValue(_path, out Func<request, object> _route))
-					throw new fail(404, "route01 unknown route " + _path);
-				if (_r.me == null && !(_path == "login" || _path == "news" || _path == "logout" || _path.StartsWith("debug/")))
-					throw new fail(401, "sid01 not logged in");
-				_json = JsonSerializer.Serialize(_route(_r), json);
-			}
-			catch (fail _f)
-			{
-				_code = _f.code;
-				_json = JsonSerializer.Serialize(new { error = new { message = _f.Message } }, json);
-			}
-			catch (Exception _e)
-			{
-				_code = 500;
-				_json = JsonSerializer.Serialize(new { error = new { message = "server01 " + _e.Message } }, json);
-			}
+			request _r = new request { sid = _c.Request.Headers["Sid"] };
+			parseForm(_c.Request.Url.Query.TrimStart('?'), _r.form);
+			parseForm(new StreamReader(_c.Request.InputStream).ReadToEnd(), _r.form);
+			string _path = _c.Request.Url.AbsolutePath.Trim('/');
+			int _slash = _path.LastIndexOf('/');
+			if (_slash > 0 && int.TryParse(_path.Substring(_slash + 1), out _r.n))
+				_path = _path.Substring(0, _slash) + "/N";
+			if (_r.sid != null)
+				sessions.TryGetValue(_r.sid, out _r.me);
+			if (!routes.TryGetValue(_path, out Func<request, object> _route))
+				throw new fail(404, "route01 unknown route " + _path);
+			if (_r.me == null && !(_path == "login" || _path == "news" || _path == "logout" || _path.StartsWith("debug/")))
+				throw new fail(401, "sid01 not logged in");
+			_json = JsonSerializer.Serialize(_route(_r), json);
+		}
+		catch (fail _f)
+		{
+			_code = _f.code;
+			_json = JsonSerializer.Serialize(new { error = new { message = _f.Message } }, json);
+		}
+		catch (Exception _e)
+		{
+			_code = 500;
+			_json = JsonSerializer.Serialize(new { error = new { message = "server01 " + _e.Message } }, json);
 		}
 		try
 		{
@@ -204,13 +199,13 @@ public class gameServer
 				if (players.Any(_p => _p != _r.me && _p.email == _email)) throw new fail(409, "login07 email in use");
 				_r.me.email = _email;
 				_r.me.password = field(_r, "password");
-				return user(_r.me);
+				return new { email = _email };
 			},
 			["user/tutorial/N"] = _r =>
 			{
 				if (_r.n < 0 || _r.n > 10) throw new fail(400, "tutorial01 unknown tutorial");
 				if (!_r.me.tutorial.Contains(_r.n)) _r.me.tutorial.Add(_r.n);
-				return user(_r.me);
+				return new { tutorial = _r.me.tutorial };
 			},
 			["news"] = _r => new { id = newsID, news },
 			["notifications"] = _r => new { garden = _r.me.pots.Any(_p => _p.state >= 0 && _p.growEnd <= now), quest = false },
@@ -229,20 +224,20 @@ public class gameServer
 				}
 				else
 					_r.me.matchmaking = now.AddSeconds(matchmakingSeconds);
-				return new { matchmaking = matchmakingSeconds };
+				return new { };
 			},
 			["challenge/accept/N"] = _r =>
 			{
 				challenge _c = challenges.FirstOrDefault(_x => _x.id == _r.n && _x.to == _r.me && !_x.denied && _x.end > now) ?? throw new fail(404, "challenge01 challenge not found");
 				challenges.Remove(_c);
 				pair(_c.from, _r.me);
-				return new { id = _c.id, enemy = user(_c.from) };
+				return new { };
 			},
 			["challenge/deny/N"] = _r =>
 			{
 				challenge _c = challenges.FirstOrDefault(_x => _x.id == _r.n && _x.to == _r.me) ?? throw new fail(404, "challenge01 challenge not found");
 				_c.denied = true;
-				return new { id = _c.id };
+				return new { };
 			},
 			["challenges/abort"] = _r =>
 			{
@@ -250,18 +245,8 @@ public class gameServer
 				challenges.RemoveAll(_c => _c.from == _r.me);
 				return new { };
 			},
-			["friends/confirm/N"] = _r =>
-			{
-				if (!_r.me.friendRequests.Remove(_r.n)) throw new fail(404, "friends01 no such friend request");
-				_r.me.friends.Add(_r.n);
-				players.First(_p => _p.id == _r.n).friends.Add(_r.me.id);
-				return new { id = _r.n };
-			},
-			["friends/deny/N"] = _r =>
-			{
-				if (!_r.me.friendRequests.Remove(_r.n)) throw new fail(404, "friends01 no such friend request");
-				return new { id = _r.n };
-			},
+			["friends/confirm/N"] = forgetRequest,
+			["friends/deny/N"] = forgetRequest,
 
 			// garden
 			["garden"] = _r => new
@@ -379,7 +364,7 @@ public class gameServer
 			{
 				player _to = target(_r);
 				pair(_to, bot(_r));
-				return new { activeMatch = _to.matchID };
+				return new { };
 			},
 			["debug/news"] = _r =>
 			{
@@ -417,7 +402,6 @@ public class gameServer
 		}
 		string _sid = Guid.NewGuid().ToString("N");
 		sessions[_sid] = _p;
-		lastLogin = _p;
 		Dictionary<string, object> _u = user(_p);
 		_u["sid"] = _sid;
 		return _u;
@@ -431,7 +415,7 @@ public class gameServer
 		{
 			player _enemy = _me.match;
 			_me.match = null;
-			return new { activeMatch = _me.matchID, enemy = user(_enemy) };
+			return new { activeMatch = true, enemy = user(_enemy) };
 		}
 		if (_me.matchmaking != null)
 		{
@@ -449,10 +433,16 @@ public class gameServer
 		};
 	}
 
+	// a friend request confirmed or denied: the stand-in keeps no friend list, so either way it is gone
+	object forgetRequest(request _r)
+	{
+		if (!_r.me.friendRequests.Remove(_r.n)) throw new fail(404, "friends01 no such friend request");
+		return new { };
+	}
+
 	void pair(player _p, player _enemy)
 	{
 		_p.match = _enemy;
-		_p.matchID = nextMatch++;
 		_p.matchmaking = null;
 	}
 
@@ -482,9 +472,7 @@ public class gameServer
 	player target(request _r)
 	{
 		string _name = field(_r, "to");
-		if (_name.Length > 0)
-			return players.FirstOrDefault(_p => _p.name == _name) ?? throw new fail(404, "debug01 no player " + _name);
-		return _r.me ?? lastLogin ?? throw new fail(404, "debug01 nobody logged in");
+		return players.FirstOrDefault(_p => _p.name == _name) ?? throw new fail(404, "debug01 no player " + _name);
 	}
 
 	player bot(request _r)
