@@ -65,7 +65,6 @@ public static partial class host
 	public static void messageScreens(menuManager _mm, Transform _parent, int _count)
 	{
 		menu m = newMenu("message", _parent);
-		m.isMessage = true;
 		message msg = m.gameObject.AddComponent<message>();
 		msg.mManager = _mm;
 		msg.btnConfirm = button("btn_yes", m.transform, null, () => msg.buttonClick(0));
@@ -98,7 +97,6 @@ public static partial class host
 		playerStats bar = ui<playerStats>("topbar", _parent);
 		bar.anim = bar.gameObject.AddComponent<Animator>();
 		bar.level = ui<levelImage>("level", bar.transform);
-		bar.level.playerLevel = true;
 		bar.level.topBar = bar;
 		bar.level.imgEmblem = ui<Image>("emblem", bar.level.transform);
 		bar.level.txtLevel = text("txt_level", bar.level.transform);

@@ -54,7 +54,6 @@ public static partial class host
 		button("btn_new_game", splash.transform, "btn_login", login.startNewGame);
 		menu loginMenu = scr("scr_login", "head_login");
 		button("btn_email_login", splash.transform, "btn_login", () => manager.openMenu1(loginMenu));
-		login.txtNameEntry = text("txt_name_entry", splash.transform);
 		InputField email = input("input_email", loginMenu.transform), password = input("input_password", loginMenu.transform);
 		Button btnLogin = button("btn_login", loginMenu.transform, "btn_login", () => hub.login(true));
 		menu nameMenu = scr("scr_name_entry", "head_name_entry");
@@ -115,7 +114,6 @@ public static partial class host
 		panel.txtName = text("txt_country", panel.transform);
 		panel.rawFlag = ui<flag>("flag", panel.transform);
 		panel.rawFlag.image = panel.rawFlag.gameObject.AddComponent<RawImage>();
-		panel.rect = panel.GetComponent<RectTransform>();
 		cm.panelPrefab = panel.gameObject;
 
 		// tutorials: the bubble screen, its arrow, the end button and one explanationManager per tutorial
@@ -192,13 +190,11 @@ public static partial class host
 		manager.scrollNotes = notes;
 		manager.coverScreen = cover.GetComponent<Animator>();
 		manager.topBar = bar;
-		manager.globe = (MeshRenderer)globe.globe;
 		manager.cManager = cm.gameObject;
 		messageScreens(manager, canvas, 60);
 		manager.message[0] = entry("noMatchFound", message.buttonType.yesNo);
 		manager.message[1] = entry("challengeDenied", message.buttonType.okay);
 		manager.message[2] = entry("withdrawChallenge", message.buttonType.yesNo);
-		manager.message[3] = entry("question_concede", message.buttonType.yesNo);
 		manager.message[23] = entry("question_cancel_tutorial", message.buttonType.yesNo);
 		manager.message[27] = entry("question_quit", message.buttonType.yesNo);
 		manager.message[31] = entry("gps", message.buttonType.okay);
@@ -229,7 +225,6 @@ public static partial class host
 		hub.input_email_account = accEmail;
 		hub.input_password_account = accPassword;
 		hub.endTutorialButton = endTut;
-		hub.shop = new shopManager[0];
 		hub.tut_login = tuts[0]; hub.tut_hub = tuts[1]; hub.tut_duel = tuts[2]; hub.tut_shop = tuts[3]; hub.tut_upgrade = tuts[4];
 		hub.tut_quests = tuts[5]; hub.tut_statistics = tuts[6]; hub.tut_avatar = tuts[7]; hub.tut_options = tuts[8];
 		foreach (explanationManager e in tuts) e.manager = manager;

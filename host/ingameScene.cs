@@ -104,12 +104,12 @@ public static partial class host
 		rs.effect = ui<rewardEffect>("effect", results.transform);
 		rs.effect.resultScreen = rs;
 		rs.effect.target = mm.topBar.level.transform;
-		rs.sparkels = ui("sparkles", results.transform);
-		spriteParticleSystem sparkle = ui<spriteParticleSystem>("sparkle", rs.sparkels.transform);
+		GameObject sparkles = ui("sparkles", results.transform);
+		spriteParticleSystem sparkle = ui<spriteParticleSystem>("sparkle", sparkles.transform);
 		sparkle.canvas = canvas.GetComponent<Canvas>();
 		sparkle.sprite = spriteManager.returnSprite(spriteTypes.miscIcons, 0);
 		sparkle.gameObject.AddComponent<spriteParticleModule>();
-		spriteParticleRandomizer flicker = rs.sparkels.AddComponent<spriteParticleRandomizer>();
+		spriteParticleRandomizer flicker = sparkles.AddComponent<spriteParticleRandomizer>();
 		flicker.systems = new[] { sparkle };
 		flicker.randomOn = 1;
 		button("btn_video", results.transform, null, () => duel.playVideo());
@@ -118,7 +118,6 @@ public static partial class host
 		menu rewards = newMenu("scr_rewards", canvas, "head_rewards");
 		rewardScreen rws = rewards.gameObject.AddComponent<rewardScreen>();
 		rws.icon = ui("icon", rewards.transform);
-		rws.iconImage = rws.icon.AddComponent<Image>();
 		rws.icon.AddComponent<Animator>();
 		rws.icon.AddComponent<animatorParameter>();
 		rws.icon.AddComponent<flyFromUItoUI>();
@@ -163,7 +162,6 @@ public static partial class host
 		duel.tutManager.mManager = mm;
 		duel.globe = globe;
 		duel.ammoButton = ammoButton;
-		duel.distance = meter;
 		duel.results = rs;
 		duel.gpsPlayer = new Vector2(48.137f, 11.584f);
 		duel.gpsEnemy = new Vector2(52.52f, 13.405f);
@@ -177,6 +175,6 @@ public static partial class host
 		duel.ammo = new ammoStats.ammoStat[6];
 		for (int i = 0; i < 6; i++) duel.ammo[i] = new ammoStats.ammoStat { range = 500 + 250 * i, revealRange = 1000 };
 		duel.notificationAdFailed = 1;
-		timer.m_ingame = selfhit.dummy = duel;
+		timer.m_ingame = selfhit.dummy = meter.m_ingameDummy = duel;
 	}
 }

@@ -58,20 +58,8 @@ public class experienceBar : MonoBehaviour {
 		return (float)(_experience - from) / (to - from);
 	}
 
-	// the least experience that reaches _level (searched, as getLevel only grows with experience)
+	// the least experience that reaches _level (dummyValues.getLevel: 50 * L * (L - 1))
 	static int levelExperience (int _level) {
-		int low = 0, high = 1;
-		while (dummyValues.getLevel(high) < _level) {
-			low = high;
-			high *= 2;
-		}
-		while (low < high) {
-			int mid = low + (high - low) / 2;
-			if (dummyValues.getLevel(mid) < _level)
-				low = mid + 1;
-			else
-				high = mid;
-		}
-		return low;
+		return 50 * _level * (_level - 1);
 	}
 }

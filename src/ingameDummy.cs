@@ -7,7 +7,6 @@ public class ingameDummy : MonoBehaviour {
 	public tutorialManager tutManager;
 	public hubGlobe globe;
 	public items ammoButton; // the selected ammunition
-	public distanceMeter distance;
 	public resultScreenTr results;
 
 	[Header("Round")]
@@ -31,7 +30,6 @@ public class ingameDummy : MonoBehaviour {
 
 	void Start () {
 		currentRoundTime = roundTime;
-		distance.m_ingameDummy = this;
 		mManager.topBar.setPlayerStats ();
 	}
 

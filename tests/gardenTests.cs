@@ -1,7 +1,6 @@
 // Job 21 (the garden) and the garden side of job 8 (an incoming challenge), then the rules of the plant levels and grow times.
 // Pot R_C is tapped at screen point (960 + (C - 3) * 250, 790 - R * 250); the first row is free, the others are locked.
 using System;
-using System.Net.Http;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -25,7 +24,6 @@ public class gardenTests
 		play.type("wait 0.5");
 	}
 
-	static void server(string _route) { new HttpClient().GetStringAsync(host.server.baseUrl + "debug/" + _route).Wait(); }
 
 	static void tap(int _row, int _pot) { play.type("mouse " + (960 + (_pot - 3) * 250) + " " + (790 - _row * 250), "click"); }
 
@@ -39,7 +37,7 @@ public class gardenTests
 	public void theGardenComesFromTheServer()
 	{
 		string name = enter();
-		server("give?to=" + name + "&cat=upgradeAmmofarmRow&id=0&amount=1");
+		play.debug("give?to=" + name + "&cat=upgradeAmmofarmRow&id=0&amount=1");
 		plantAt(0, 0);
 		play.type("btn_fertilizer autoSelect");
 		tap(0, 1);
@@ -70,7 +68,7 @@ public class gardenTests
 		Assert.Null(plant(0, 3));
 
 		plantAt(0, 4);
-		server("advance?seconds=130");
+		play.debug("advance?seconds=130");
 		reload();
 		play.type("btn_harvest autoSelect");
 		tap(0, 4);
@@ -86,7 +84,7 @@ public class gardenTests
 		plantAt(0, 2);
 		play.type("wait 41");
 		Assert.Equal(1, plant(0, 2).level);
-		server("advance?seconds=" + (120 + 172800));
+		play.debug("advance?seconds=" + (120 + 172800));
 		reload();
 		Assert.Equal(4, plant(0, 2).level);
 	}
@@ -125,11 +123,11 @@ public class gardenTests
 	public void anIncomingChallengeInTheGardenIsDeniedOrAccepted()
 	{
 		string name = enter();
-		server("challenge?from=Rival&to=" + name);
+		play.debug("challenge?from=Rival&to=" + name);
 		Assert.Contains("[question_incoming_challenge] txtTitle=Challenge! txtMessage=Somebody challenges you to a duel. Do you accept? txtName=Rival", play.type("wait 1.5", "show"));
 		play.type("question_incoming_challenge buttonClick 1", "wait 1.5");
 		Assert.DoesNotContain("question_incoming_challenge", play.type("show"));
-		server("challenge?from=Rival&to=" + name);
+		play.debug("challenge?from=Rival&to=" + name);
 		play.type("wait 1.5", "question_incoming_challenge buttonClick 0", "wait 3");
 		Assert.Equal("ingameClickdummy", SceneManager.GetActiveScene().name);
 	}
@@ -142,7 +140,7 @@ public class gardenTests
 		for (int i = 3; i >= 0; i--)
 		{
 			plantAt(0, i);
-			server("advance?seconds=" + (i > 0 ? 40 : 10));
+			play.debug("advance?seconds=" + (i > 0 ? 40 : 10));
 		}
 		reload();
 		for (int i = 0; i < 4; i++) Assert.Equal(i, plant(0, i).level);

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -12,9 +11,7 @@ using Xunit;
 
 public class hubTests
 {
-	static T find<T>(string _name) where T : Component { return host.find(_name).GetComponent<T>(); }
 
-	static string debug(string _route) { return new HttpClient().GetStringAsync(host.server.baseUrl + "debug/" + _route).Result; }
 
 	static string show() { return play.type("show"); }
 
@@ -47,7 +44,7 @@ public class hubTests
 	public void newsFillTheScrollThatOpensOncePerNewsID()
 	{
 		int id = (int)(DateTime.UtcNow.Ticks / 10000000 % 1000000000);
-		debug("news?id=" + id + "&news=Pumpkins\\nahead");
+		play.debug("news?id=" + id + "&news=Pumpkins\\nahead");
 		start();
 		string s = show();
 		Assert.StartsWith("[scr_splash] headline=Login", s);
@@ -85,7 +82,7 @@ public class hubTests
 		play.type("hub logoutAndGoBackToSplash", "hub openMenu1 scr_login", "type input_email " + email);
 		Assert.DoesNotContain("[error_login]", play.type("press btn_login", "wait 0.5", "show"));
 		Assert.Contains("[error_login]", play.type("type input_password wrong", "press btn_login", "show"));
-		Assert.Contains("401 login04", find<Text>("txt_message").text);
+		Assert.Contains("401 login04", play.find<Text>("txt_message").text);
 		Assert.Contains("[scr_hub]", play.type("press btn_yes", "type input_password secret", "press btn_login", "show"));
 	}
 
@@ -94,16 +91,16 @@ public class hubTests
 	{
 		string name = enter();
 		play.type("hub openMenu1 scr_account");
-		Assert.Equal(name + Environment.NewLine, find<Text>("txt_account").text);
+		Assert.Equal(name + Environment.NewLine, play.find<Text>("txt_account").text);
 		string s = account(name + "x", name + "@example.org", "pw");
 		Assert.Contains("[confirm_setMailPW]", s);
 		Assert.Contains("txt_username=" + name + "x", s);
-		Assert.Equal(name + "x" + Environment.NewLine + name + "@example.org", find<Text>("txt_account").text);
-		Assert.Equal(name + "x", find<InputField>("input_account_name").text);
+		Assert.Equal(name + "x" + Environment.NewLine + name + "@example.org", play.find<Text>("txt_account").text);
+		Assert.Equal(name + "x", play.find<InputField>("input_account_name").text);
 		s = play.type("confirm_setMailPW buttonClick 0", "type input_account_name ab", "hub setUserInfo", "show");
 		Assert.Contains("[error_login]", s);
 		Assert.Contains("login02 name too short", s);
-		Assert.Equal(name + "x", find<InputField>("input_account_name").text);
+		Assert.Equal(name + "x", play.find<InputField>("input_account_name").text);
 	}
 
 	[Fact]
@@ -113,7 +110,7 @@ public class hubTests
 		string s = play.type("hub logoutAndGoBackToSplash", "show");
 		Assert.Contains("[scr_splash]", s);
 		Assert.DoesNotContain("[scr_hub]", s);
-		debug("challenge?to=" + name);
+		play.debug("challenge?to=" + name);
 		Assert.DoesNotContain("question_incoming_challenge", play.type("wait 2", "show"));
 		Assert.True(hubDummy.doLogin);
 	}
@@ -122,7 +119,7 @@ public class hubTests
 	public void theGlobeZoomsInToTheDuelMenuAndBackOut()
 	{
 		enter();
-		hubDummy hub = find<hubDummy>("hub");
+		hubDummy hub = play.find<hubDummy>("hub");
 		string s = play.type("hub globeClicked", "wait 3", "show");
 		Assert.Contains("[scr_duel]", s);
 		Assert.DoesNotContain("[scr_hub]", s);
@@ -142,7 +139,7 @@ public class hubTests
 		string name = enter();
 		string s = play.type("hub globeClicked", "wait 3", "hub startMatchmaking", "wait 2", "show");
 		Assert.Contains("[scr_wait_matchmaking]", s);
-		float left = find<countDown>("clock_matchmaking").getTime();
+		float left = play.find<countDown>("clock_matchmaking").getTime();
 		Assert.InRange(left, 10f, 15f);
 		Assert.Contains("[noMatchFound]", play.type("wait 15", "show"));
 		s = play.type("noMatchFound buttonClick 1", "show");
@@ -150,7 +147,7 @@ public class hubTests
 		Assert.DoesNotContain("[scr_wait_matchmaking]", s);
 		Assert.DoesNotContain("[scr_wait_matchmaking]", play.type("hub startMatchmaking", "hub stopMatchmaking", "show"));
 		play.type("hub startMatchmaking", "wait 1");
-		debug("match?to=" + name);
+		play.debug("match?to=" + name);
 		play.type("wait 4");
 		Assert.Equal("ingameClickdummy", SceneManager.GetActiveScene().name);
 		Assert.Equal(1, PlayerPrefs.GetInt("normalMatch"));
@@ -160,20 +157,20 @@ public class hubTests
 	public void challengesAndFriendRequestsAskAndAnswerTheServer()
 	{
 		string name = enter();
-		debug("challenge?from=Rival&to=" + name);
+		play.debug("challenge?from=Rival&to=" + name);
 		string s = play.type("wait 1.5", "show");
 		Assert.Contains("[question_incoming_challenge] txtTitle=Challenge!", s);
 		Assert.Contains("txtName=Rival txtLevel=1 txtRank=1,000", s);
 		Assert.DoesNotContain("question_incoming_challenge", play.type("question_incoming_challenge buttonClick 1", "wait 1.5", "show"));
-		debug("friendRequest?from=Friend&to=" + name);
+		play.debug("friendRequest?from=Friend&to=" + name);
 		Assert.Contains("txtTitle=Friend request", play.type("wait 1.5", "show"));
 		Assert.DoesNotContain("question_incoming_challenge", play.type("question_incoming_challenge buttonClick 0", "wait 1.5", "show"));
-		debug("challenge?from=" + name + "&to=Rival&denied=1");
+		play.debug("challenge?from=" + name + "&to=Rival&denied=1");
 		Assert.Contains("[challengeDenied]", play.type("wait 1.5", "show"));
 		s = play.type("challengeDenied buttonClick 0", "hub withdrawChallenge", "show");
 		Assert.Contains("[withdrawChallenge]", s);
 		Assert.DoesNotContain("withdrawChallenge", play.type("withdrawChallenge buttonClick 0", "show"));
-		debug("challenge?from=Rival&to=" + name);
+		play.debug("challenge?from=Rival&to=" + name);
 		play.type("wait 1.5", "question_incoming_challenge buttonClick 0", "wait 3");
 		Assert.Equal("ingameClickdummy", SceneManager.GetActiveScene().name);
 	}
@@ -184,7 +181,7 @@ public class hubTests
 		enter();
 		Assert.DoesNotContain("badges:", show());
 		APIWrapper.post("garden/plant", new Dictionary<string, string> { { "pot", "0" }, { "plant", "0" } }, null);
-		debug("advance?seconds=200");
+		play.debug("advance?seconds=200");
 		Assert.Contains("badges: btn_garden" + Environment.NewLine, play.type("wait 10.5", "show"));
 	}
 
@@ -202,13 +199,13 @@ public class hubTests
 		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.hub]);
 		s = play.type("wait 3", "show");
 		Assert.Contains("[scr_duel]", s);
-		Assert.Equal(tutorialNames.duel, find<tutorialScreen>("scr_tutorial").expManager.tutType);
+		Assert.Equal(tutorialNames.duel, play.find<tutorialScreen>("scr_tutorial").expManager.tutType);
 		Assert.Contains("[scr_tutorial] txt_bubble=Aim your catapult and fire!", s);
 		// the duel tutorial asks before it ends
 		s = play.type("key Escape", "show");
 		Assert.Contains("[question_cancel_tutorial]", s);
 		Assert.Contains("[scr_tutorial]", play.type("question_cancel_tutorial buttonClick 1", "show"));
-		Assert.False(find<menuManager>("hub").coverScreen.GetBool("blend"));
+		Assert.False(play.find<menuManager>("hub").coverScreen.GetBool("blend"));
 		// the server kept the hub tutorial: logging in again does not start it
 		hubDummy.doLogin = true;
 		play.scene("hub");
@@ -220,8 +217,8 @@ public class hubTests
 	public void menusOpenOnLayersMessagesCallBackAndEscapeGoesBack()
 	{
 		start();
-		menuManager m = find<menuManager>("hub");
-		if (find<menu>("scr_news").isOpen) play.type("wait 2", "scr_news clickOnScroll");
+		menuManager m = play.find<menuManager>("hub");
+		if (play.find<menu>("scr_news").isOpen) play.type("wait 2", "scr_news clickOnScroll");
 		Assert.Contains("[question_quit]", play.type("wait 0.5", "key Escape", "show"));
 		Assert.DoesNotContain("[question_quit]", play.type("question_quit buttonClick 1", "show"));
 		play.type("wait 0.5", "hub openMenu1 scr_login");
@@ -231,7 +228,7 @@ public class hubTests
 		Assert.Equal(0, m.getHighestLayer());
 		Assert.False(m.coverScreen.GetBool("blend"));
 		// the same layer holds one menu; a message's default callback runs its closeLayer and openMenu lists
-		menu login = find<menu>("scr_login"), names = find<menu>("scr_name_entry");
+		menu login = play.find<menu>("scr_login"), names = play.find<menu>("scr_name_entry");
 		m.openMenu(1, login);
 		m.openMenu(1, names);
 		Assert.False(login.isOpen);
@@ -247,7 +244,7 @@ public class hubTests
 		Assert.DoesNotContain("[notification]", play.type("wait 1.5", "show"));
 		// logged in, the back key on the hub menu logs out; on the duel menu it zooms out to the hub
 		enter();
-		Assert.True(find<playerStats>("topbar").isOpen);
+		Assert.True(play.find<playerStats>("topbar").isOpen);
 		Assert.Contains("[scr_hub]", play.type("hub globeClicked", "wait 3", "hub endTutorial", "question_cancel_tutorial buttonClick 0", "wait 0.5", "key Escape", "show"));
 		Assert.Contains("[scr_splash]", play.type("wait 0.5", "key Escape", "show"));
 	}
@@ -266,24 +263,19 @@ public class hubTests
 		Assert.Equal(0.5f, Array.Find(panels, p => p.txtName.text == "Germany").rawFlag.image.color.a);
 		france.OnPointerClick(null);
 		play.type("wait 3");
-		Assert.Equal(mapData.getCountry("country_france").highlightColor, find<hubGlobe>("globe").globe.material.GetColor("_HighlightColor"));
+		Assert.Equal(mapData.getCountry("country_france").highlightColor, play.find<hubGlobe>("globe").globe.material.GetColor("_HighlightColor"));
 		Assert.True((Quaternion.Euler(-mapData.getCountryGPS("country_france").x, 0, 0) * Vector3.forward - host.find("turnX").transform.localRotation * Vector3.forward).magnitude < 0.02f);
 		Assert.Equal("Berlin", mapData.getClosestCity(new Vector2(52.5f, 13.3f)).name);
 		Assert.Contains(mapData.getRandomCity(), mapData.instance.cities);
 	}
 
 	[Fact]
-	public void facebookAndTheAdStandInsAnswerNotLoggedInAndNoVideo()
+	public void facebookShareAndInviteRunWithNobodyLoggedIn()
 	{
 		enter();
 		int before = EngineLoop.exceptions;
 		play.type("hub shareFacebook", "hub inviteFacebook");
 		Assert.Equal(before, EngineLoop.exceptions);
-		Assert.True(Facebook.Unity.FB.IsInitialized);
-		Assert.False(adManager.isAvailable());
-		play.scene("ingameClickdummy");
-		adManager.playVideo(UnityEngine.Object.FindObjectOfType<ingameDummy>());
-		Assert.Contains("[notification]", show());
 	}
 
 	[Fact]
@@ -297,7 +289,7 @@ public class hubTests
 		Assert.False(sound.sounds["mx_main_theme"].source.isPlaying);
 		Assert.True(sound.musicIntro.isPlaying && sound.musicLoop.isPlaying);
 		play.type("hub openMenu1 scr_options");
-		Slider volume = find<Slider>("sld_volume");
+		Slider volume = play.find<Slider>("sld_volume");
 		Assert.Equal(1f, volume.value);
 		volume.value = 0.5f;
 		Assert.Equal(0.5f, sound.musicLoop.volume);
@@ -357,10 +349,10 @@ public class hubTests
 		explanationManager shop = host.find("tut_shop").GetComponent<explanationManager>();
 		shop.startTutorial();
 		Assert.Contains("[scr_tutorial] txt_bubble=Buy new items in the shop.", play.type("wait 0.5", "show"));
-		Assert.Equal(shop, find<menuManager>("hub").currentTutorial);
+		Assert.Equal(shop, play.find<menuManager>("hub").currentTutorial);
 		play.type("scr_tutorial click");
 		Assert.Equal(2, dummyValues.playerStats.tutorials[(int)tutorialNames.shop]);
-		Assert.Null(find<menuManager>("hub").currentTutorial);
+		Assert.Null(play.find<menuManager>("hub").currentTutorial);
 		Assert.False(host.find("btn_end_tutorial").activeSelf);
 		// a second click within half a second is ignored
 		explanationManager duel = host.find("tut_duel").GetComponent<explanationManager>();

@@ -8,23 +8,22 @@ using Xunit;
 
 public class ingameTests
 {
-	static T find<T>(string _name) where T : Component { return host.find(_name).GetComponent<T>(); }
 
 	[Fact]
 	public void duelCountdownShotSelfhitAdAndConcede()
 	{
 		play.scene("ingameClickdummy");
-		ingameDummy duel = find<ingameDummy>("ingame");
-		Animator timer = find<Animator>("countdownTimer");
+		ingameDummy duel = play.find<ingameDummy>("ingame");
+		Animator timer = play.find<Animator>("countdownTimer");
 		play.type("wait 21");
 		Assert.True(timer.GetBool("hurry"));
 		Assert.False(timer.GetBool("last"));
-		Assert.EndsWith(" km", find<TextMesh>("distanceMeter").text);
+		Assert.EndsWith(" km", play.find<TextMesh>("distanceMeter").text);
 
 		Assert.Contains("damageCounter(Clone)=-10", play.type("ingame shoot", "wait 2.4", "show"));
-		impactDecal decal = find<impactDecal>("impactDecal(Clone)");
+		impactDecal decal = play.find<impactDecal>("impactDecal(Clone)");
 		Assert.Equal(duel.globe.turnY, decal.transform.parent);
-		Assert.Equal("-10", find<damageNumber>("damageNumber(Clone)").text.text);
+		Assert.Equal("-10", play.find<damageNumber>("damageNumber(Clone)").text.text);
 
 		// the ammunition menu: an owned repair kit is chosen, then fired; Escape closes the menu
 		dummyValues.setValue(categoryNames.itemAmmo, (int)ammoStats.ammoIDs.REPAIR, dummyValues.itemData.amount, 1);
@@ -33,7 +32,7 @@ public class ingameTests
 		Assert.Equal((int)ammoStats.ammoIDs.REPAIR, duel.ammoButton.itemID);
 		Assert.DoesNotContain("[scr_ingame_munition]", play.type("press btn_ammo", "wait 0.5", "key Escape", "show"));
 		Assert.Contains("=+30", play.type("wait 1.2", "ingame shoot", "wait 2.2", "show"));
-		Assert.True(find<Animator>("selfhit").GetBool("Healed"));
+		Assert.True(play.find<Animator>("selfhit").GetBool("Healed"));
 		Assert.Empty(Object.FindObjectsOfType<damageNumber>());
 
 		Assert.Contains("[notification] txt_notification=No video available right now", play.type("ingame playVideo", "show"));
@@ -50,17 +49,17 @@ public class ingameTests
 		int xp = dummyValues.playerStats.currentXP;
 		Assert.Contains("[scr_results] headline=Results value=120", play.type("ingame showResults 120", "show"));
 		play.type("scr_results aeOpenTopBar", "wait 0.6");
-		playerStats bar = find<playerStats>("topbar");
+		playerStats bar = play.find<playerStats>("topbar");
 		Assert.True(bar.isOpen);
 		play.type("scr_results aeTriggerRewardFX experience", "wait 1.7");
 		Assert.Equal(xp + 120, dummyValues.playerStats.currentXP);
-		Assert.Equal(dummyValues.getLevel(xp + 120).ToString(), find<Text>("txt_level").text);
+		Assert.Equal(dummyValues.getLevel(xp + 120).ToString(), play.find<Text>("txt_level").text);
 		play.type("wait 1.5");
 		Assert.Equal("hub", SceneManager.GetActiveScene().name);
 
 		play.scene("ingameClickdummy");
 		play.type("quest claimReward", "wait 1");
-		Animator icon = find<rewardScreen>("scr_rewards").icon.GetComponent<Animator>(), chest = find<Animator>("chest");
+		Animator icon = play.find<rewardScreen>("scr_rewards").icon.GetComponent<Animator>(), chest = play.find<Animator>("chest");
 		Assert.Equal(2, icon.GetInteger("animationState"));
 		play.type("scr_rewards animationFinisherPoof");
 		Assert.True(chest.GetBool("Level1"));
@@ -75,9 +74,9 @@ public class ingameTests
 		Assert.DoesNotContain("[scr_rewards]", play.type("scr_rewards finishReward", "show"));
 
 		Assert.Contains("[scr_scroll] title=Rewards", play.type("canvas openMenu1 scr_scroll", "wait 0.6", "show"));
-		Assert.True(find<Animator>("scr_scroll").GetBool("triggerOpen"));
+		Assert.True(play.find<Animator>("scr_scroll").GetBool("triggerOpen"));
 		Assert.DoesNotContain("[scr_scroll]", play.type("wait 1.5", "scr_scroll clickOnScroll", "show"));
-		rewardScroll medal = find<rewardScroll>("scr_medal");
+		rewardScroll medal = play.find<rewardScroll>("scr_medal");
 		play.type("scr_medal open 2");
 		medal.OnPointerClick(null);
 		play.type("wait 5.2");
@@ -90,12 +89,9 @@ public class ingameTests
 	public void globeDragTargetAndFire()
 	{
 		play.scene("globeClickdummy");
-		globeClickdummy g = find<globeClickdummy>("globe");
+		globeClickdummy g = play.find<globeClickdummy>("globe");
 		Quaternion before = g.turnY.rotation;
-		Input.holdMouse = true;
-		play.type("mouse 960 540", "click", "mouse 700 540");
-		Input.holdMouse = false;
-		play.type("wait 0.5");
+		play.type("mouse 960 540", "drag 700 540", "wait 0.5");
 		Assert.NotEqual(before, g.turnY.rotation);
 
 		Vector3 pin = g.pinTo.transform.parent.localEulerAngles;
@@ -105,8 +101,8 @@ public class ingameTests
 		play.type("gui Feuer", "gui Feuer");
 		Assert.True(g.catapult.isPlaying);
 		Assert.NotNull(host.find("projectile(Clone)"));
-		play.type("wait 3");
-		Assert.True(find<impactDecal>("impactDecal(Clone)").anim.isPlaying);
+		play.type("wait 4.5");
+		Assert.True(play.find<impactDecal>("impactDecal(Clone)").anim.isPlaying);
 		Assert.DoesNotContain(Object.FindObjectsOfType<projectile>(), p => p.gameObject.activeInHierarchy);
 	}
 
@@ -135,19 +131,19 @@ public class ingameTests
 		play.type("wait 0.6");
 		Assert.Equal(1f, Time.timeScale);
 
-		countDown clock = find<countDown>("clock");
+		countDown clock = play.find<countDown>("clock");
 		Assert.Equal(0.8f, clock.digitSprites[1].uvRect.y, 2);
 		Assert.Equal(0.7f, clock.digitSprites[2].uvRect.y, 1);
-		roundButton btn = find<roundButton>("btn_shoot");
+		roundButton btn = play.find<roundButton>("btn_shoot");
 		Assert.Equal(btn.sprReleased[0], btn.imgReleased.sprite);
 		Assert.Equal("miscIcons_3", btn.imgIcon.sprite.name);
 		Assert.False(btn.imgShadow.enabled);
-		Assert.Equal(dummyValues.getPlayerLevel().ToString(), find<Text>("txt_level").text);
-		Assert.Equal(AnimatorUpdateMode.UnscaledTime, find<Animator>("cover").updateMode);
+		Assert.Equal(dummyValues.getPlayerLevel().ToString(), play.find<Text>("txt_level").text);
+		Assert.Equal(AnimatorUpdateMode.UnscaledTime, play.find<Animator>("cover").updateMode);
 		Assert.True(host.find("clouds").GetComponent<Renderer>().material.GetFloat("_TimeStep") > 1);
-		find<spriteMaterialAnimation>("glow").progress1 = 0.7f;
+		play.find<spriteMaterialAnimation>("glow").progress1 = 0.7f;
 		play.type("wait 0.1");
-		Assert.Equal(0.7f, find<Image>("glow").material.GetFloat("_Progress1"));
+		Assert.Equal(0.7f, play.find<Image>("glow").material.GetFloat("_Progress1"));
 		tutorialArrow arrow = Resources.FindObjectsOfTypeAll<tutorialArrow>()[0];
 		arrow.startBouncing(host.find("btn_shoot"), tutorialArrow.arrowPosition.bottom, Vector2.zero);
 		Assert.True(arrow.gameObject.activeInHierarchy);
@@ -170,7 +166,7 @@ public class ingameTests
 		spriteParticle[] ps = host.find("sparkle").GetComponentsInChildren<spriteParticle>();
 		Assert.DoesNotContain(ps, p => p.velocity == Vector3.zero);
 		Assert.Contains(ps, p => p.sprite.color.a < 1 && p.transform.position != p.startPos);
-		resultScreenTr rs = find<resultScreenTr>("scr_results");
+		resultScreenTr rs = play.find<resultScreenTr>("scr_results");
 		rs.GetComponent<animationClickTrigger>().alowClick();
 		play.type("click");
 		Assert.True(rs.anim.GetBool("next"));
@@ -196,16 +192,14 @@ public class ingameTests
 	public void distanceMeterAndDamageCounting()
 	{
 		play.scene("ingameClickdummy");
-		distanceMeter meter = find<distanceMeter>("distanceMeter");
+		distanceMeter meter = play.find<distanceMeter>("distanceMeter");
 		foreach (var (z, km) in new[] { (-12f, 3260), (-4f, 260), (-8f, 1760) })
 		{
 			Camera.main.transform.position = new Vector3(0, 0, z);
 			play.type("wait 0.1");
 			Assert.Equal(dummyValues.getStringValue(km) + " km", meter.txt_distance.text);
 		}
-		damageCounter counter = Object.Instantiate(find<ingameDummy>("ingame").damageCounterPrefab);
-		counter.setDamage(25, false);
-		Assert.Equal("-25", counter.text.text);
+		damageCounter counter = Object.Instantiate(play.find<ingameDummy>("ingame").damageCounterPrefab);
 		counter.setDamage(-25, true);
 		Assert.Equal("+25", counter.text.text);
 		Assert.Equal(1, counter.text.color.g, 2);

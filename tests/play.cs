@@ -1,6 +1,7 @@
 // Shared by the tests: the host (engine stand-in, scenes and the game server stand-in) runs in this process for the whole run, so the tests run one after another.
 using System;
 using System.IO;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -28,4 +29,9 @@ public static class play
 		foreach (string line in _lines) host.command(line);
 		return log.ToString().Substring(from);
 	}
+
+	public static T find<T>(string _name) where T : Component { return host.find(_name).GetComponent<T>(); }
+
+	// a route of the game server stand-in's own, to play the second player and the clock
+	public static void debug(string _route) { new HttpClient().GetStringAsync(host.server.baseUrl + "debug/" + _route).Wait(); }
 }

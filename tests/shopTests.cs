@@ -20,9 +20,8 @@ public class shopTests
 
 	static string buy() { return play.type("press btn_buy", "press btn_yes", "wait 1.5", "show"); }
 
-	static T find<T>(string _name) where T : Component { return host.find(_name).GetComponent<T>(); }
 
-	static string bar() { return find<Text>("txt_soft").text + "/" + find<Text>("txt_hard").text; }
+	static string bar() { return play.find<Text>("txt_soft").text + "/" + play.find<Text>("txt_hard").text; }
 
 	[Fact]
 	public void theBankSellsCoinsAfterAskingAndSendsThePoorToTheGems()
@@ -46,18 +45,18 @@ public class shopTests
 	public void avatarItemsDressThePreviewAndOnceBoughtTheHubAvatar()
 	{
 		enter();
-		Assert.Equal("iconAvatar_14", find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
-		Assert.Equal("miscAchievementsMedals_0", find<avatar>("avatar_hub").imgMedal.sprite.name);
+		Assert.Equal("iconAvatar_14", play.find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
+		Assert.Equal("miscAchievementsMedals_0", play.find<avatar>("avatar_hub").imgMedal.sprite.name);
 		shop(0);
 		play.type("item1 OnPointerClick");
-		Assert.Equal("iconAvatar_15", find<avatar>("avatar_preview").parts[(int)categoryNames.avatarHat].sprite.name);
-		Assert.True(find<shopManager>("scr_shop_avatar").btnBuy.interactable);
+		Assert.Equal("iconAvatar_15", play.find<avatar>("avatar_preview").parts[(int)categoryNames.avatarHat].sprite.name);
+		Assert.True(play.find<shopManager>("scr_shop_avatar").btnBuy.interactable);
 		buy();
-		Assert.Equal("iconAvatar_15", find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
+		Assert.Equal("iconAvatar_15", play.find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
 		Assert.Equal("0,0,0,0,1,0,0,0", PlayerPrefs.GetString(dummyValues.returnPrefsKey("avatar")));
 		Assert.Equal("350/20", bar());
 		play.type("press tab_pictures", "item1 OnPointerClick");
-		Assert.False(find<shopManager>("scr_shop_avatar").btnBuy.interactable);
+		Assert.False(play.find<shopManager>("scr_shop_avatar").btnBuy.interactable);
 	}
 
 	[Fact]
@@ -88,7 +87,7 @@ public class shopTests
 		Assert.Contains("txt_title=Heavy pumpkin txt_price=30 txt_effect=Effect: 15 txt=Use", s);
 		s = play.type("press btn_use", "show");
 		Assert.DoesNotContain("[scr_select_ammo]", s);
-		Assert.Equal(1, find<itemAmount>("btn_ammo").itemID);
+		Assert.Equal(1, play.find<itemAmount>("btn_ammo").itemID);
 	}
 
 	[Fact]
@@ -97,7 +96,7 @@ public class shopTests
 		enter();
 		Assert.Contains("txt_damage=+ 0 / 50%", shop(3));
 		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy());
-		Assert.False(find<shopManager>("scr_shop_catapult").btnBuy.interactable);
+		Assert.False(play.find<shopManager>("scr_shop_catapult").btnBuy.interactable);
 		dummyValues.playerStats.currentXP = 300;
 		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "show");
 		Assert.Contains("Effect: 15 txt=Not enough money", s);
@@ -107,7 +106,7 @@ public class shopTests
 		play.scene("hub");
 		play.type("wait 0.2");
 		Assert.True(host.find("upgrade_arm").activeSelf && !host.find("upgrade_shovel").activeSelf);
-		Assert.Equal("arm0", find<MeshRenderer>("arm").material.name);
+		Assert.Equal("arm0", play.find<MeshRenderer>("arm").material.name);
 	}
 
 	// the item table's rules, on an inventory of its own
