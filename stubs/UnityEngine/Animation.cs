@@ -27,44 +27,12 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public struct Keyframe
-	{
-		public float time, value, inTangent, outTangent;
-
-		public Keyframe(float _time, float _value, float _inTangent, float _outTangent)
-		{
-			time = _time;
-			value = _value;
-			inTangent = _inTangent;
-			outTangent = _outTangent;
-		}
-	}
-
+	// only AnimationCurve.Linear is made: a straight line between two keys, clamped outside them
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
+		float t0, v0, t1, v1;
 
-		public AnimationCurve(params Keyframe[] _keys) { keys = _keys; }
-
-		public static AnimationCurve Linear(float _timeStart, float _valueStart, float _timeEnd, float _valueEnd)
-		{
-			float slope = (_valueEnd - _valueStart) / (_timeEnd - _timeStart);
-			return new AnimationCurve(new Keyframe(_timeStart, _valueStart, 0, slope), new Keyframe(_timeEnd, _valueEnd, slope, 0));
-		}
-
-		// cubic hermite between the two keys around _time, clamped outside the keys
-		public float Evaluate(float _time)
-		{
-			if (keys.Length == 0) return 0;
-			if (_time <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; ++i)
-			{
-				if (_time > keys[i].time) continue;
-				Keyframe a = keys[i - 1], b = keys[i];
-				float dt = b.time - a.time, s = (_time - a.time) / dt, s2 = s * s, s3 = s2 * s;
-				return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
-			}
-			return keys[keys.Length - 1].value;
-		}
+		public static AnimationCurve Linear(float _timeStart, float _valueStart, float _timeEnd, float _valueEnd) { return new AnimationCurve { t0 = _timeStart, v0 = _valueStart, t1 = _timeEnd, v1 = _valueEnd }; }
+		public float Evaluate(float _time) { return Mathf.Lerp(v0, v1, (_time - t0) / (t1 - t0)); }
 	}
 }

@@ -14,10 +14,8 @@ namespace UnityEngine.EventSystems
 				if (m_Current == null) m_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
 				return m_Current;
 			}
-			set { m_Current = value; }
 		}
 
-		void OnEnable() { m_Current = this; }
 
 		public void RaycastAll(PointerEventData _eventData, List<RaycastResult> _results) { _results.Clear(); }
 	}

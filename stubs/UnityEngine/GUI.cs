@@ -1,12 +1,11 @@
-// Stand-in for the Unity engine (immediate mode GUI): nothing is drawn; Event.current gives the host's key presses (KeyDown, then KeyUp the next frame); the labels and buttons drawn in the last frame are listed in GUI.labels, and GUI.press(label) makes the next GUI.Button with that label return true once, or drops the press if that button is drawn disabled.
-using System;
+// Stand-in for the Unity engine (immediate mode GUI): nothing is drawn; Event.current gives a key the host pressed as KeyUp in the next frame; the labels and buttons drawn in the last frame are listed in GUI.labels, and GUI.press(label) makes the next GUI.Button with that label return true once, or drops the press if that button is drawn disabled.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum FontStyle { Normal, Bold }
 	public enum TextAnchor { UpperLeft, UpperRight, LowerLeft, LowerRight }
-	public enum EventType { KeyDown, KeyUp, Repaint }
+	public enum EventType { KeyUp, Repaint }
 
 	public class Event
 	{
@@ -14,18 +13,11 @@ namespace UnityEngine
 		public EventType type = EventType.Repaint;
 		public KeyCode keyCode;
 
-		static KeyCode lastDown;
-		static Event() { EngineLoop.beforeGUI += next; }
-
-		// one event a frame from the host's keys: KeyDown in the frame the key goes down, KeyUp in the next
-		static void next()
+		// a key goes up in the frame after it went down
+		internal static void next()
 		{
-			KeyCode down = KeyCode.None;
-			foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
-				if (k != KeyCode.None && k < KeyCode.Mouse0 && Input.GetKeyDown(k)) down = k;
-			current = down != KeyCode.None ? new Event { type = EventType.KeyDown, keyCode = down }
-				: lastDown != KeyCode.None ? new Event { type = EventType.KeyUp, keyCode = lastDown } : new Event();
-			lastDown = down;
+			KeyCode up = Input.keyUp();
+			current = up != KeyCode.None ? new Event { type = EventType.KeyUp, keyCode = up } : new Event();
 		}
 	}
 

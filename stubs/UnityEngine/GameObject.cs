@@ -2,19 +2,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfField = true;
 		internal bool dontDestroyOnLoad;
-		public int layer;
 
 		public GameObject(string _name)
 		{
@@ -37,8 +35,7 @@ namespace UnityEngine
 		}
 
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type _type) { return addComponent(_type, true); }
+		public T AddComponent<T>() where T : Component { return (T)addComponent(typeof(T), true); }
 
 		internal Component addComponent(Type _type, bool _wake)
 		{
@@ -66,80 +63,39 @@ namespace UnityEngine
 		public Component GetComponent(Type _type) { foreach (Component c in components) if (_type.IsInstanceOfType(c)) return c; return null; }
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in components) if (c is T t) l.Add(t); return l.ToArray(); }
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool _includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(_includeInactive);
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool _includeInactive)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> l = new List<T>();
-			collect(this, l, _includeInactive);
+			collect(this, l);
 			return l.ToArray();
 		}
-		static void collect<T>(GameObject _go, List<T> _list, bool _includeInactive)
+		// the active ones only
+		static void collect<T>(GameObject _go, List<T> _list)
 		{
-			if (!_includeInactive && !_go.activeInHierarchy) return;
+			if (!_go.activeInHierarchy) return;
 			foreach (Component c in _go.components) if (c is T t) _list.Add(t);
-			foreach (Transform child in _go.transform.children) collect(child.gameObject, _list, _includeInactive);
+			foreach (Transform child in _go.transform.children) collect(child.gameObject, _list);
 		}
 
-		public void SendMessage(string _methodName) { SendMessage(_methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string _methodName, object _value) { SendMessage(_methodName, _value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string _methodName, SendMessageOptions _options) { SendMessage(_methodName, null, _options); }
-		public void SendMessage(string _methodName, object _value, SendMessageOptions _options)
-		{
-			if (!deliver(_methodName, _value) && _options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + _methodName + " has no receiver!");
-		}
+		// only DontRequireReceiver is used: a message without a receiver is no error
+		public void SendMessage(string _methodName, SendMessageOptions _options) { deliver(_methodName); }
+		public void BroadcastMessage(string _methodName, SendMessageOptions _options) { deliver(GetComponentsInChildren<MonoBehaviour>(), _methodName); }
+		void deliver(string _methodName) { if (!destroyed && activeInHierarchy) deliver(GetComponents<MonoBehaviour>(), _methodName); }
 
-		public void BroadcastMessage(string _methodName) { BroadcastMessage(_methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string _methodName, object _value) { BroadcastMessage(_methodName, _value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string _methodName, SendMessageOptions _options) { BroadcastMessage(_methodName, null, _options); }
-		public void BroadcastMessage(string _methodName, object _value, SendMessageOptions _options)
+		// calls the parameterless method on each script
+		static void deliver(MonoBehaviour[] _scripts, string _methodName)
 		{
-			bool received = false;
-			foreach (GameObject go in hierarchy(this)) received |= go.deliver(_methodName, _value);
-			if (!received && _options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + _methodName + " has no receiver!");
-		}
-
-		static List<GameObject> hierarchy(GameObject _go)
-		{
-			List<GameObject> l = new List<GameObject> { _go };
-			for (int i = 0; i < l.Count; ++i) foreach (Transform c in l[i].transform.children) l.Add(c.gameObject);
-			return l;
-		}
-
-		// calls the method (with or without the argument) on every script of an active object; a string argument is converted to the parameter's type (the host passes text)
-		bool deliver(string _methodName, object _value)
-		{
-			if (destroyed || !activeInHierarchy) return false;
-			bool received = false;
-			foreach (Component c in components.ToArray())
+			foreach (MonoBehaviour c in _scripts)
 			{
-				if (!(c is MonoBehaviour) || c.destroyed) continue;
-				int n = _value == null ? 0 : 1;
-				MethodInfo m = EngineLoop.findMethod(c.GetType(), _methodName, n) ?? EngineLoop.findMethod(c.GetType(), _methodName, 1 - n);
-				if (m == null) continue;
-				ParameterInfo[] ps = m.GetParameters();
-				received = true;
-				object[] args;
-				try { args = ps.Length == 0 ? null : new[] { convert(_value, ps[0].ParameterType) }; }
-				catch (Exception e) { EngineLoop.report(e); continue; }
-				EngineLoop.call(c, m, args);
+				if (c.destroyed) continue;
+				MethodInfo m = EngineLoop.findMethod(c.GetType(), _methodName, 0);
+				if (m != null) EngineLoop.call(c, m, null);
 			}
-			return received;
-		}
-
-		static object convert(object _value, Type _type)
-		{
-			if (_value == null) return _type.IsValueType ? Activator.CreateInstance(_type) : null;
-			if (_type.IsInstanceOfType(_value) || !(_value is string s)) return _value;
-			if (_type.IsEnum) return Enum.Parse(_type, s, true);
-			return Convert.ChangeType(s, _type, CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -151,7 +107,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string _methodName, SendMessageOptions _options) { gameObject.SendMessage(_methodName, _options); }
 		public void BroadcastMessage(string _methodName, SendMessageOptions _options) { gameObject.BroadcastMessage(_methodName, _options); }
@@ -201,7 +157,6 @@ namespace UnityEngine
 		internal bool done;
 		internal int lastStep;
 		internal float resumeAt;
-		internal Coroutine nested;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction

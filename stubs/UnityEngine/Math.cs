@@ -76,8 +76,7 @@ namespace UnityEngine
 
 	public struct Vector4
 	{
-		public float x, y, z, w;
-	}
+		}
 
 	public struct Quaternion
 	{
@@ -190,8 +189,6 @@ namespace UnityEngine
 			return _v + _q.w * t + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion _a, Quaternion _b) { return Dot(_a, _b) > 0.999999f; }
-		public static bool operator !=(Quaternion _a, Quaternion _b) { return !(_a == _b); }
 		public override bool Equals(object _other) { return _other is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Networking.UnityWebRequest, WWW): real HTTP through System.Net.Http, done at once inside Send(); "https://api.game.example/" is replaced by UnityWebRequest.apiBase (setting STEAMPUMPKINS_API) so the requests reach the game server stand-in. WWW reads a file or a URL.
+// Stand-in for the Unity engine (UnityEngine.Networking.UnityWebRequest, WWW): real HTTP through System.Net.Http, done at once inside Send(); "https://api.game.example/" is replaced by UnityWebRequest.apiBase (setting STEAMPUMPKINS_API) so the requests reach the game server stand-in. WWW reads a file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,7 @@ namespace UnityEngine.Networking
 		const string gameApi = "https://api.game.example/";
 		public static string apiBase = Environment.GetEnvironmentVariable("STEAMPUMPKINS_API")
 			?? "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("STEAMPUMPKINS_PORT") ?? "5080") + "/";
-		internal static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		HttpRequestMessage message;
 		public string url { get; private set; }
@@ -65,19 +65,16 @@ namespace UnityEngine
 		public bool isDone { get { return true; } }
 		public string text { get; private set; } = "";
 		public int size { get; private set; }
-		public string error { get; private set; }
 
 		public WWW(string _url)
 		{
 			try
 			{
-				byte[] data = _url.StartsWith("http://") || _url.StartsWith("https://")
-					? Networking.UnityWebRequest.client.GetByteArrayAsync(_url).Result
-					: File.ReadAllBytes(_url.StartsWith("file://") ? _url.Substring(7) : _url);
+				byte[] data = File.ReadAllBytes(_url);
 				text = Encoding.UTF8.GetString(data).TrimStart((char)0xFEFF);
 				size = data.Length;
 			}
-			catch (Exception e) { error = e.Message; }
+			catch (Exception) { }
 		}
 	}
 }

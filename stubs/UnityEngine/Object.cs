@@ -40,24 +40,13 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (GameObject go in EngineLoop.objects.ToArray())
-			{
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components) if (c is T t) return t;
-			}
-			return null;
+			T[] all = FindObjectsOfType<T>();
+			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in EngineLoop.objects.ToArray())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (go is T g) found.Add(g);
-				foreach (Component c in go.components) if (c is T t) found.Add(t);
-			}
-			return found.ToArray();
+			return Array.FindAll(Resources.FindObjectsOfTypeAll<T>(), o => (o as GameObject ?? ((Component)(Object)o).gameObject).activeInHierarchy);
 		}
 
 		public static T Instantiate<T>(T _original) where T : Object { return (T)clone(_original, null, null, null); }
@@ -70,11 +59,8 @@ namespace UnityEngine
 			GameObject src = _original is Component sc ? sc.gameObject : _original as GameObject;
 			if (src == null)
 			{
-				// an asset (material, texture, scriptable object): its copy constructor if it has one, else a field copy
-				ConstructorInfo copy = _original.GetType().GetConstructor(new[] { _original.GetType() });
-				Object o = copy != null ? (Object)copy.Invoke(new object[] { _original }) : (Object)_original.MemberwiseClone();
-				o.name = _original.name + "(Clone)";
-				return o;
+				// the only asset the scripts copy is a material
+				return new Material((Material)_original) { name = _original.name + "(Clone)" };
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> pairs = new List<Component>();
@@ -93,8 +79,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(_src.name);
 			go.activeSelfField = false;
-			go.layer = _src.layer;
-			go.hideFlags = _src.hideFlags;
 			if (_src.transform is RectTransform) go.AddComponent<RectTransform>();
 			Transform t = go.transform, st = _src.transform;
 			t.localPosition = st.localPosition;
@@ -186,9 +170,7 @@ namespace UnityEngine
 	{
 		public static ScriptableObject CreateInstance(Type _type)
 		{
-			ScriptableObject o = (ScriptableObject)Activator.CreateInstance(_type, true);
-			o.name = "";
-			return o;
+			return (ScriptableObject)Activator.CreateInstance(_type, true);
 		}
 	}
 

@@ -17,9 +17,8 @@ namespace UnityEngine
 		public MainModule main { get; } = new MainModule();
 		public EmissionModule emission { get; } = new EmissionModule();
 		public ForceOverLifetimeModule forceOverLifetime { get; } = new ForceOverLifetimeModule();
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 }

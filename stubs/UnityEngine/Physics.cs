@@ -11,7 +11,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 	}
 
@@ -46,7 +45,7 @@ namespace UnityEngine
 			{
 				if (!c.enabled) continue;
 				float d = enter(_ray, c.bounds);
-				if (d >= 0 && d <= _maxDistance && d < _hit.distance) _hit = new RaycastHit { collider = c, distance = d, point = _ray.origin + _ray.direction * d };
+				if (d >= 0 && d <= _maxDistance && d < _hit.distance) _hit = new RaycastHit { collider = c, distance = d };
 			}
 			return _hit.collider != null;
 		}

@@ -49,29 +49,18 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Color[] pixels;
-
-		public Texture2D(int _width, int _height)
-		{
-			width = _width;
-			height = _height;
-			pixels = new Color[_width * _height];
-		}
-
-		// out-of-range coordinates repeat, as with Unity's default wrap mode
-		int index(int _x, int _y) { return ((_y % height + height) % height) * width + (_x % width + width) % width; }
-		public void SetPixel(int _x, int _y, Color _color) { pixels[index(_x, _y)] = _color; }
+		public Texture2D(int _width, int _height) { width = _width; height = _height; }
+		public void SetPixel(int _x, int _y, Color _color) { }
 		public void Apply() { }
 	}
 
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 
 		public static Sprite Create(Texture2D _texture, Rect _rect, Vector2 _pivot)
 		{
-			return new Sprite { texture = _texture, rect = _rect };
+			return new Sprite { texture = _texture };
 		}
 	}
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
 		public static bool hasQuit { get; private set; }
 		// host side: the number of exceptions the scripts threw
 		public static int exceptions { get; private set; }
-		// media side: called each frame just before the OnGUI calls
-		public static Action beforeGUI;
 
 		// host side: one frame of _dt seconds
 		public static void frame(float _dt)
@@ -45,7 +43,7 @@ namespace UnityEngine
 				if (!co.done && co.lastStep != Time.frameCount && ready(co)) step(co);
 			coroutines.RemoveAll(c => c.done);
 			runAll("LateUpdate");
-			if (beforeGUI != null) beforeGUI();
+			Event.next();
 			runAll("OnGUI");
 			List<Object> due = new List<Object>();
 			doomed.RemoveAll(d => { if (d.Value > Time.time) return false; due.Add(d.Key); return true; });
@@ -54,10 +52,6 @@ namespace UnityEngine
 		}
 
 		// host side: frames of _dt seconds for _seconds
-		public static void run(float _seconds, float _dt = 1f / 30f)
-		{
-			for (float t = 0; t < _seconds - 1e-4f && !hasQuit; t += _dt) frame(_dt);
-		}
 
 		// host side: OnApplicationQuit to all scripts, then everything is destroyed
 		public static void quit()
@@ -120,8 +114,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				object r = _method.Invoke(_target, _args);
-				if (r is IEnumerator e && _target is MonoBehaviour mb) mb.StartCoroutine(e);
+				_method.Invoke(_target, _args);
 			}
 			catch (TargetInvocationException e) { report(e.InnerException); }
 		}
@@ -162,7 +155,7 @@ namespace UnityEngine
 				else
 				{
 					enableChanged(mb, false);
-					foreach (Coroutine co in coroutines) if (co.owner == mb) co.done = true;
+					mb.StopAllCoroutines();
 				}
 			}
 			foreach (Transform child in _go.transform.children.ToArray())
@@ -206,7 +199,7 @@ namespace UnityEngine
 		static void endBehaviour(MonoBehaviour _mb)
 		{
 			enableChanged(_mb, false);
-			foreach (Coroutine co in coroutines) if (co.owner == _mb) co.done = true;
+			_mb.StopAllCoroutines();
 			if (_mb.awoken) message(_mb, "OnDestroy");
 			_mb.destroyed = true;
 			behaviours.Remove(_mb);
@@ -232,22 +225,17 @@ namespace UnityEngine
 		{
 			object wait = _co.routine.Current;
 			if (wait is WaitForSeconds) return Time.time >= _co.resumeAt;
-			if (wait is AsyncOperation op) return op.isDone;
-			if (_co.nested != null) return _co.nested.done;
 			return true;
 		}
 
 		internal static void step(Coroutine _co)
 		{
 			_co.lastStep = Time.frameCount;
-			_co.nested = null;
 			try
 			{
 				if (!_co.routine.MoveNext())
 				{
-					// the coroutines waiting for this one go on in the same frame, as in Unity
 					_co.done = true;
-					foreach (Coroutine parent in coroutines.ToArray()) if (parent.nested == _co && !parent.done) step(parent);
 					return;
 				}
 			}
@@ -259,8 +247,6 @@ namespace UnityEngine
 			}
 			object wait = _co.routine.Current;
 			if (wait is WaitForSeconds w) _co.resumeAt = Time.time + w.seconds;
-			else if (wait is Coroutine c) _co.nested = c;
-			else if (wait is IEnumerator e) _co.nested = start(_co.owner, e);
 		}
 	}
 }

@@ -21,9 +21,9 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene { buildIndex = active, name = active < 0 ? "" : scenes[active].Key }; }
 
-		public static AsyncOperation LoadSceneAsync(string _name) { return LoadSceneAsync(indexOf(_name)); }
-		public static AsyncOperation LoadSceneAsync(int _index)
+		public static AsyncOperation LoadSceneAsync(string _name)
 		{
+			int _index = indexOf(_name);
 			if (_index < 0 || _index >= scenes.Count)
 			{
 				Debug.LogError("Scene " + _index + " couldn't be loaded because it has not been added to the build settings");

@@ -85,22 +85,20 @@ namespace UnityEngine
 		public void Rotate(float _x, float _y, float _z) { Rotate(new Vector3(_x, _y, _z), Space.Self); }
 		public void Rotate(float _x, float _y, float _z, Space _relativeTo) { Rotate(new Vector3(_x, _y, _z), _relativeTo); }
 
-		public void LookAt(Transform _target) { LookAt(_target.position, Vector3.up); }
-		public void LookAt(Vector3 _worldPosition) { LookAt(_worldPosition, Vector3.up); }
-		public void LookAt(Vector3 _worldPosition, Vector3 _worldUp)
+		public void LookAt(Transform _target) { LookAt(_target.position); }
+		public void LookAt(Vector3 _worldPosition)
 		{
 			Vector3 d = _worldPosition - position;
-			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, _worldUp);
+			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 	}
 
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 offsetMin, offsetMax;
 
-		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+		public Rect rect { get { return new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
 		// replaces the plain Transform of a game object, keeping its place in the hierarchy
 		internal void takeOver(Transform _old)
