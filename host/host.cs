@@ -75,12 +75,19 @@ public static partial class host
 		}
 	}
 
-	// a click as the event system sends it: to the pointer click handlers (a Button's onClick only while interactable) of the topmost active object of that name, the last made
+	// a click as the event system sends it: to the pointer click handlers (a Button's onClick only while interactable) of the topmost object
+	// of that name that the pointer reaches (active, and no canvas group above it, such as a closed menu's, blocks it), the last made
 	static void press(string _name)
 	{
-		GameObject go = Resources.FindObjectsOfTypeAll<GameObject>().LastOrDefault(g => g.name == _name && g.activeInHierarchy);
-		if (go == null) find(_name);	// throws for a name no object has; an inactive object takes no click
+		GameObject go = Resources.FindObjectsOfTypeAll<GameObject>().LastOrDefault(g => g.name == _name && g.activeInHierarchy && reached(g.transform));
+		if (go == null) find(_name);	// throws for a name no object has; one out of reach takes no click
 		else foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData(EventSystem.current));
+	}
+
+	static bool reached(Transform _t)
+	{
+		CanvasGroup group = _t.GetComponent<CanvasGroup>();
+		return (group == null || group.blocksRaycasts) && (_t.parent == null || reached(_t.parent));
 	}
 
 	static float num(string _s) { return float.Parse(_s, CultureInfo.InvariantCulture); }

@@ -164,7 +164,7 @@ public class hubTests
 		Assert.DoesNotContain("question_incoming_challenge", play.type("question_incoming_challenge buttonClick 1", "wait 1.5", "show"));
 		play.debug("friendRequest?from=Friend&to=" + name);
 		Assert.Contains("txtTitle=Friend request", play.type("wait 1.5", "show"));
-		Assert.DoesNotContain("question_incoming_challenge", play.type("question_incoming_challenge buttonClick 0", "wait 1.5", "show"));
+		Assert.DoesNotContain("question_incoming_challenge", play.type("press btn_yes", "wait 1.5", "show"));
 		play.debug("challenge?from=" + name + "&to=Rival&denied=1");
 		Assert.Contains("[challengeDenied]", play.type("wait 1.5", "show"));
 		s = play.type("challengeDenied buttonClick 0", "hub withdrawChallenge", "show");
