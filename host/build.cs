@@ -236,6 +236,7 @@ public static partial class host
 		s.targetContainer.AddComponent<ToggleGroup>();
 		s.infoField = _info ? info(m.transform) : null;
 		s.rcBtnBuy = rc("btn_buy", m.transform, "btn_buy", buttonSymbols.buy, s.buyItem);
+		button("btn_back", m.transform, "btn_back", s.closeSub);
 		s.btnBuy = s.rcBtnBuy.GetComponent<Button>();
 		s.tabs = _tabs;
 		s.shopTabs = System.Array.ConvertAll(_tabs, t => ui<toggleButton>("tab_" + t.name, m.transform));

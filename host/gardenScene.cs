@@ -1,6 +1,6 @@
 // The garden scene ("ammofarm"): the camera with gardenDummy looking down on 3 rows of 7 pots, the harvester and fuel tank,
 // the UI (tools, top bar, messages, pot info, incoming challenge, shop) and the prefabs gardenDummy instantiates.
-// Pot R_C lies under the screen point (960 + (C - 3) * 250, 790 - R * 250): `mouse X Y` + `click` taps it, `pot_R_C OnMouseDown` + `wait 1` holds it.
+// Pot R_C lies under the screen point (960 + (C - 3) * 250, 790 - R * 250): `mouse X Y` + `click` taps it, `click 1` holds it.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -151,6 +151,7 @@ public static partial class host
 		g.harvestBtnEffect.canvas = canvas;
 		g.harvestBtnEffect.burst = 10;
 		g.harvestBtnEffect.gameObject.AddComponent<spriteParticleModule>();
+		button("btn_weeding", main.transform, "btn_weeding", g.changeHarvestButtonIcon);
 		g.basketButton = ui("btn_basket", main.transform).GetComponent<RectTransform>();
 		g.basketButton.position = new Vector3(1800f, 100f, 0f);
 

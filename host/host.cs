@@ -51,10 +51,10 @@ public static partial class host
 		switch (p[0])
 		{
 			case "press": press(p[1]); break;
-			case "type": find(p[1]).GetComponent<InputField>().text = p.Length > 2 ? p[2] : string.Empty; break;
+			case "type": type(find(p[1]), p.Length > 2 ? p[2] : string.Empty); break;
 			case "key": Input.pressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); break;
 			case "mouse": Input.mousePosition = new Vector3(num(p[1]), num(p[2]), 0); break;
-			case "click": Input.click(); break;
+			case "click": Input.holdMouse = p.Length > 1; Input.click(); if (p.Length > 1) frames(num(p[1])); Input.holdMouse = false; break;
 			case "drag": Input.holdMouse = true; Input.click(); EngineLoop.frame(frameTime); Input.mousePosition = new Vector3(num(p[1]), num(p[2]), 0); EngineLoop.frame(frameTime); Input.holdMouse = false; break;
 			case "gui": GUI.press(_line.Trim().Substring(4)); break;
 			case "wait": frames(num(p[1])); return;
@@ -76,7 +76,7 @@ public static partial class host
 	}
 
 	// a click as the event system sends it: to the pointer click handlers (a Button's onClick only while interactable) of the topmost object
-	// of that name that the pointer reaches (active, and no canvas group above it, such as a closed menu's, blocks it), the last made
+	// of that name that the pointer reaches (active, no canvas group above it, such as a closed menu's, blocks it, and not drawn below a menu cover that blocks), the last made
 	static void press(string _name)
 	{
 		GameObject go = Resources.FindObjectsOfTypeAll<GameObject>().LastOrDefault(g => g.name == _name && g.activeInHierarchy && reached(g.transform));
@@ -87,7 +87,22 @@ public static partial class host
 	static bool reached(Transform _t)
 	{
 		CanvasGroup group = _t.GetComponent<CanvasGroup>();
-		return (group == null || group.blocksRaycasts) && (_t.parent == null || reached(_t.parent));
+		return (group == null || group.blocksRaycasts) && !covered(_t) && (_t.parent == null || reached(_t.parent));
+	}
+
+	// drawn before the menu cover while it blocks raycasts: an earlier sibling of the cover
+	static bool covered(Transform _t)
+	{
+		return Object.FindObjectsOfType<menuManager>().Any(m => m.coverScreenCanvas != null && m.coverScreenCanvas.blocksRaycasts
+			&& m.coverScreen.transform.parent == _t.parent && _t.GetSiblingIndex() < m.coverScreen.transform.GetSiblingIndex());
+	}
+
+	// the text of an InputField, or the value of a Slider as a drag would set it
+	static void type(GameObject _go, string _text)
+	{
+		Slider slider = _go.GetComponent<Slider>();
+		if (slider != null) slider.value = num(_text);
+		else _go.GetComponent<InputField>().text = _text;
 	}
 
 	static float num(string _s) { return float.Parse(_s, CultureInfo.InvariantCulture); }

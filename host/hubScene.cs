@@ -55,12 +55,13 @@ public static partial class host
 		menu loginMenu = scr("scr_login", "head_login");
 		button("btn_email_login", splash.transform, "btn_login", () => manager.openMenu1(loginMenu));
 		InputField email = input("input_email", loginMenu.transform), password = input("input_password", loginMenu.transform);
-		Button btnLogin = button("btn_login", loginMenu.transform, "btn_login", () => hub.login(true));
+		Button btnLogin = button("btn_login", loginMenu.transform, "btn_login", () => hub.login(true), loginMenu.clickCloseButton);
 		menu nameMenu = scr("scr_name_entry", "head_name_entry");
 		screenNameEntry names = nameMenu.gameObject.AddComponent<screenNameEntry>();
 		names.nameEntry = input("input_name", nameMenu.transform);
 		names.nameEntry.onValueChanged.AddListener(_ => names.onValueChanged());
 		names.btnOkay = button("btn_okay", nameMenu.transform, "btn_okay", names.clickOnOkay, nameMenu.clickCloseButton);
+		names.btnOkay.interactable = false;
 		login.nameEntry = nameMenu;
 		menu news = scr("scr_news", "");
 		scroll notes = news.gameObject.AddComponent<scroll>();
@@ -70,6 +71,7 @@ public static partial class host
 		notes.txtNotification = text("txt_news", news.transform);
 		notes.imgIcon = ui<Image>("icon", news.transform);
 		notes.animScroll = ui<Animator>("scroll", news.transform);
+		onPointerClick(news.gameObject, notes.clickOnScroll);
 
 		// hub and duel menus with their badges, the matchmaking wait and the incoming challenge
 		menu hubMenu = scr("scr_hub", "head_hub", true);
@@ -80,8 +82,10 @@ public static partial class host
 		Animator shopBadge = badge("btn_shop"), gardenBadge = badge("btn_garden"), questBadge = badge("btn_quests");
 		gardenBadge.GetComponent<Button>().onClick.AddListener(() => manager.loadScene("ammofarm"));
 		Button optionsBtn = button("btn_options", hubMenu.transform, "btn_options");
+		Button countriesBtn = button("btn_countries", hubMenu.transform, "head_countries");
 		menu duelMenu = scr("scr_duel", "head_duel", true);
 		button("btn_matchmaking", duelMenu.transform, "btn_matchmaking", () => hub.startMatchmaking());
+		button("btn_training", duelMenu.transform, "btn_training", () => hub.startTraining());
 		button("btn_back", duelMenu.transform, "btn_back", () => hub.zoomOut(), () => manager.openMenu0(hubMenu));
 		menu wait = scr("scr_wait_matchmaking", "head_wait_matchmaking");
 		countDown waitClock = clock("clock_matchmaking", wait.transform);
@@ -102,12 +106,14 @@ public static partial class host
 		optionsScreen optionsScr = options.gameObject.AddComponent<optionsScreen>();
 		optionsScr.sldVolume = ui<Slider>("sld_volume", options.transform);
 		optionsScr.sldVolume.onValueChanged.AddListener(_ => sound.setMasterVolumeFromUI(optionsScr.sldVolume));
-		button("btn_logout", options.transform, "btn_logout", () => hub.logoutAndGoBackToSplash());
+		button("btn_account", options.transform, "head_account", () => manager.openMenu1(account));
+		button("btn_logout", options.transform, "btn_logout", optionsScr.save, options.clickCloseButton, () => hub.logoutAndGoBackToSplash());
 		button("btn_share", options.transform, "btn_share", () => hub.shareFacebook());
 		button("btn_invite", options.transform, "btn_invite", () => hub.inviteFacebook());
 		menu countries = scr("scr_countries", "head_countries", true);
 		countryManager cm = ui<countryManager>("countries", countries.transform);
 		cm.panelParent = ui("list", cm.transform).transform;
+		countriesBtn.onClick.AddListener(() => manager.openMenu1(countries));
 		Transform prefabs = obj("prefabs", canvas).transform;
 		prefabs.gameObject.SetActive(false);
 		countryPanel panel = ui<countryPanel>("countryPanel", prefabs);
@@ -191,6 +197,7 @@ public static partial class host
 		manager.coverScreen = cover.GetComponent<Animator>();
 		manager.topBar = bar;
 		manager.cManager = cm.gameObject;
+		manager.btnTopCountries = countriesBtn.gameObject;
 		messageScreens(manager, canvas, 60);
 		manager.message[0] = entry("noMatchFound", message.buttonType.yesNo);
 		manager.message[1] = entry("challengeDenied", message.buttonType.okay);

@@ -48,6 +48,11 @@ public static partial class host
 		garden.tabs[1].animNotification = ui<Animator>("badge", garden.shopTabs[1].transform);
 		_hub.shop = new[] { avatarShop, bank, garden, workshop };
 		shop.shops = Array.ConvertAll(_hub.shop, s => s.GetComponent<menu>());
+		for (int i = 0; i < 4; i++)
+		{
+			int n = i;	// shopMain.shopNames order
+			button("btn_" + shop.shops[i].name.Substring(4), main.transform, shop.shops[i].headlineKey, () => shop.clickOpenShopSub(n));
+		}
 
 		// the workshop's catapult stats
 		catapultUpgradeManager stats = workshop.gameObject.AddComponent<catapultUpgradeManager>();

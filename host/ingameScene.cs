@@ -148,6 +148,7 @@ public static partial class host
 		sc.autoOpenScroll = true;
 		sc.scrollSprite = scroll.scrollSprites.level10;
 		sc.title = "head_rewards";
+		onPointerClick(sc.gameObject, sc.clickOnScroll);
 		rewardScroll medal = newMenu("scr_medal", canvas).gameObject.AddComponent<rewardScroll>();
 		medal.manager = mm;
 		medal.txtTitle = text("title", medal.transform);

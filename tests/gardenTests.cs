@@ -62,7 +62,7 @@ public class gardenTests
 		tap(0, 3);
 		Assert.Equal(1, plant(0, 3).level);
 		Assert.Contains("txt_water=2 txt_seeds=3 txt_fertilizer=2", play.type("show"));
-		play.type("garden changeHarvestButtonIcon", "btn_harvest autoSelect");
+		play.type("press btn_weeding", "btn_harvest autoSelect");
 		tap(0, 3);
 		play.type("wait 1");
 		Assert.Null(plant(0, 3));
@@ -108,7 +108,7 @@ public class gardenTests
 		Assert.Contains("[scr_shop_currency] headline=Bank", s);
 		Assert.Contains("txt_category=Coins", s);
 		Assert.Contains("txt_category=Gems", play.type("press tab_gems", "show"));
-		Assert.DoesNotContain("[scr_shop", play.type("scr_shop_currency closeSub", "scr_shop aeToggleMenu", "scr_shop clickCloseShop", "show"));
+		Assert.DoesNotContain("[scr_shop", play.type("press btn_back", "scr_shop aeToggleMenu", "scr_shop clickCloseShop", "show"));
 	}
 
 	[Fact]
@@ -116,7 +116,7 @@ public class gardenTests
 	{
 		enter();
 		plantAt(0, 5);
-		Assert.Contains("[scr_pot_info] plant=Pumpkin seeds state=Seed time=Ripe in 00:01:5", play.type("pot_0_5 OnMouseDown", "wait 1", "show"));
+		Assert.Contains("[scr_pot_info] plant=Pumpkin seeds state=Seed time=Ripe in 00:01:5", play.type("mouse 1460 790", "click 1", "show"));
 	}
 
 	[Fact]

@@ -15,18 +15,10 @@ public class hubTests
 
 	static string show() { return play.type("show"); }
 
-	// the hub from its start (splash), as a new session
-	static void start()
-	{
-		hubDummy.doLogin = true;
-		play.scene("hub");
-		play.type("wait 0.5");
-	}
-
 	// a new player through the name entry; the hub tutorial skipped unless _tutorial
 	static string enter(bool _tutorial = false)
 	{
-		start();
+		play.hub();
 		string name = "hub" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		play.type("scr_splash startNewGame", "type input_name " + name, "scr_name_entry clickOnOkay", "scr_name_entry clickCloseButton", "wait 0.5");
 		if (!_tutorial) skipTutorial();
@@ -45,20 +37,20 @@ public class hubTests
 	{
 		int id = (int)(DateTime.UtcNow.Ticks / 10000000 % 1000000000);
 		play.debug("news?id=" + id + "&news=Pumpkins\\nahead");
-		start();
+		play.hub(true);
 		string s = show();
 		Assert.StartsWith("[scr_splash] headline=Login", s);
 		Assert.Contains("[scr_news] txt_title=News txt_news=Pumpkins" + Environment.NewLine.Replace("\n", "\\n") + "ahead", s);
-		play.type("wait 2", "scr_news clickOnScroll");
+		play.type("wait 2", "press scr_news");
 		Assert.DoesNotContain("[scr_news]", show());
-		start();
+		play.hub(true);
 		Assert.DoesNotContain("[scr_news]", show());
 	}
 
 	[Fact]
 	public void aNewPlayerNamesHimselfAndEntersTheHub()
 	{
-		start();
+		play.hub();
 		Assert.Contains("[scr_name_entry]", play.type("press btn_new_game", "type input_name ab", "press btn_okay", "wait 0.5", "show"));
 		string name = "new" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		string s = play.type("type input_name " + name, "press btn_okay", "wait 0.5", "show");
@@ -73,17 +65,19 @@ public class hubTests
 	public void aReturningPlayerResumesByNameOrLogsInWithEmailAndPassword()
 	{
 		PlayerPrefs.DeleteKey("username");
-		start();
+		play.hub();
 		Assert.Contains("[scr_splash]", play.type("press btn_resume", "wait 0.5", "show"));
 		string name = enter(), email = name + "@example.org";
 		account(name, email, "secret");
-		start();
+		play.hub();
 		Assert.Contains("txt_username=" + name, play.type("press btn_resume", "wait 0.5", "show"));
-		play.type("hub logoutAndGoBackToSplash", "hub openMenu1 scr_login", "type input_email " + email);
+		play.type("hub logoutAndGoBackToSplash", "press btn_email_login", "type input_email " + email);
 		Assert.DoesNotContain("[error_login]", play.type("press btn_login", "wait 0.5", "show"));
 		Assert.Contains("[error_login]", play.type("type input_password wrong", "press btn_login", "show"));
 		Assert.Contains("401 login04", play.find<Text>("txt_message").text);
-		Assert.Contains("[scr_hub]", play.type("press btn_yes", "type input_password secret", "press btn_login", "show"));
+		string s = play.type("press btn_yes", "press btn_email_login", "type input_password secret", "press btn_login", "show");
+		Assert.Contains("[scr_hub]", s);
+		Assert.DoesNotContain("[scr_login]", s);
 	}
 
 	[Fact]
@@ -216,11 +210,12 @@ public class hubTests
 	[Fact]
 	public void menusOpenOnLayersMessagesCallBackAndEscapeGoesBack()
 	{
-		start();
+		play.hub();
 		menuManager m = play.find<menuManager>("hub");
-		if (play.find<menu>("scr_news").isOpen) play.type("wait 2", "scr_news clickOnScroll");
 		Assert.Contains("[question_quit]", play.type("wait 0.5", "key Escape", "show"));
-		Assert.DoesNotContain("[question_quit]", play.type("question_quit buttonClick 1", "show"));
+		// the cover takes the clicks meant for what it covers
+		Assert.DoesNotContain("[scr_name_entry]", play.type("press btn_new_game", "show"));
+		Assert.DoesNotContain("[question_quit]", play.type("press btn_no", "show"));
 		play.type("wait 0.5", "hub openMenu1 scr_login");
 		Assert.True(m.coverScreen.GetBool("blend"));
 		Assert.Equal(1, m.getHighestLayer());
@@ -281,7 +276,7 @@ public class hubTests
 	[Fact]
 	public void soundsPlayAndFadeAndTheVolumeIsKept()
 	{
-		start();
+		play.hub();
 		soundManager sound = UnityEngine.Object.FindObjectOfType<soundManager>();
 		Assert.True(sound.sounds["mx_main_theme"].source.isPlaying);
 		enter();
@@ -309,7 +304,7 @@ public class hubTests
 	[Fact]
 	public void languageFilesAreParsedAndMissingKeysShowTheirDefault()
 	{
-		start();
+		play.hub();
 		Assert.Contains("[scr_splash] headline=Login txt=Resume", show());
 		Assert.Equal("dflt", localization.getLocalizedString("no_such_key", "dflt"));
 		string data = Application.dataPath, dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -335,7 +330,7 @@ public class hubTests
 	[Fact]
 	public void loadSceneFadesThroughTheLoadingScreen()
 	{
-		start();
+		play.hub();
 		Assert.Contains("Loading", play.type("hub loadScene ammofarm", "wait 0.5", "show"));
 		Assert.Equal("hub", SceneManager.GetActiveScene().name);
 		play.type("wait 1");
@@ -384,7 +379,7 @@ public class hubTests
 	[Fact]
 	public void theCountdownClockShowsMinutesAndSecondsAndCallsItsTargets()
 	{
-		start();
+		play.hub();
 		countDown c = new GameObject("clock").AddComponent<countDown>();
 		c.digitSprites = new RawImage[4];
 		for (int i = 0; i < 4; i++) c.digitSprites[i] = new GameObject("d" + i).AddComponent<RawImage>();
@@ -404,7 +399,7 @@ public class hubTests
 	[Fact]
 	public void apiErrorsReadTheServerMessageAndLostConnectionsRetryThenGiveUp()
 	{
-		start();
+		play.hub();
 		Assert.Equal("401 login04 wrong", APIWrapper.getError(JSONObject.Parse("{\"error\":{\"message\":\"login04 wrong\"}}"), 401));
 		Assert.Equal("0 No connection", APIWrapper.getError(null, 0));
 		Assert.Equal("500 No error", APIWrapper.getError(null, 500));

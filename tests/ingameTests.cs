@@ -75,7 +75,7 @@ public class ingameTests
 
 		Assert.Contains("[scr_scroll] title=Rewards", play.type("canvas openMenu1 scr_scroll", "wait 0.6", "show"));
 		Assert.True(play.find<Animator>("scr_scroll").GetBool("triggerOpen"));
-		Assert.DoesNotContain("[scr_scroll]", play.type("wait 1.5", "scr_scroll clickOnScroll", "show"));
+		Assert.DoesNotContain("[scr_scroll]", play.type("wait 1.5", "press scr_scroll", "show"));
 		rewardScroll medal = play.find<rewardScroll>("scr_medal");
 		play.type("scr_medal open 2");
 		medal.OnPointerClick(null);

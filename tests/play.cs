@@ -22,6 +22,15 @@ public static class play
 		host.start(_name);
 	}
 
+	// the hub from its start (splash), as a new session; a news scroll that opens is tapped away unless _news
+	public static void hub(bool _news = false)
+	{
+		hubDummy.doLogin = true;
+		scene("hub");
+		type("wait 0.5");
+		if (!_news && find<menu>("scr_news").isOpen) type("wait 2", "press scr_news");
+	}
+
 	// the typed lines, as the host reads them; returns what was printed meanwhile
 	public static string type(params string[] _lines)
 	{

@@ -8,15 +8,15 @@ using Xunit;
 
 public class shopTests
 {
-	// a new player logged in through the name entry
+	// a new player logged in through the name entry, the hub tutorial ended
 	static void enter()
 	{
-		hubDummy.doLogin = true;
-		play.scene("hub");
-		play.type("scr_splash startNewGame", "type input_name shopper" + Guid.NewGuid().ToString("N").Substring(0, 6), "scr_name_entry clickOnOkay", "wait 0.5");
+		play.hub();
+		play.type("press btn_new_game", "type input_name shopper" + Guid.NewGuid().ToString("N").Substring(0, 6), "press btn_okay", "wait 0.5", "press btn_end_tutorial", "press btn_yes");
 	}
 
-	static string shop(int _sub) { return play.type("hub openMenu1 scr_shop", "scr_shop clickOpenShopSub " + _sub, "scr_shop aeToggleMenu", "show"); }
+	// the hub's shop button, then the sub-shop's button (shopMain.shopNames order)
+	static string shop(int _sub) { return play.type("press btn_shop", "press btn_shop_" + new[] { "avatar", "currency", "garden", "catapult" }[_sub], "scr_shop aeToggleMenu", "show"); }
 
 	static string buy() { return play.type("press btn_buy", "press btn_yes", "wait 1.5", "show"); }
 
@@ -98,7 +98,10 @@ public class shopTests
 		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy());
 		Assert.False(play.find<shopManager>("scr_shop_catapult").btnBuy.interactable);
 		dummyValues.playerStats.currentXP = 300;
-		string s = play.type("scr_shop_catapult closeSub", "scr_shop aeToggleMenu", "scr_shop clickOpenShopSub 3", "scr_shop aeToggleMenu", "show");
+		string s = play.type("press btn_back", "scr_shop aeToggleMenu", "show");
+		Assert.Contains("[scr_shop] headline=Shop", s);
+		Assert.DoesNotContain("[scr_shop_catapult]", s);
+		s = play.type("press btn_shop_catapult", "scr_shop aeToggleMenu", "show");
 		Assert.Contains("Effect: 15 txt=Not enough money", s);
 		Assert.Contains("txt_damage=+ 10 / 50%", s);
 		play.type("upgrade0 OnPointerClick");
