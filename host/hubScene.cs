@@ -82,7 +82,6 @@ public static partial class host
 		Animator shopBadge = badge("btn_shop"), gardenBadge = badge("btn_garden"), questBadge = badge("btn_quests");
 		gardenBadge.GetComponent<Button>().onClick.AddListener(() => manager.loadScene("ammofarm"));
 		Button optionsBtn = button("btn_options", hubMenu.transform, "btn_options");
-		Button countriesBtn = button("btn_countries", hubMenu.transform, "head_countries");
 		menu duelMenu = scr("scr_duel", "head_duel", true);
 		button("btn_matchmaking", duelMenu.transform, "btn_matchmaking", () => hub.startMatchmaking());
 		button("btn_training", duelMenu.transform, "btn_training", () => hub.startTraining());
@@ -113,7 +112,7 @@ public static partial class host
 		menu countries = scr("scr_countries", "head_countries", true);
 		countryManager cm = ui<countryManager>("countries", countries.transform);
 		cm.panelParent = ui("list", cm.transform).transform;
-		countriesBtn.onClick.AddListener(() => manager.openMenu1(countries));
+		GameObject countriesBtn = button("btn_countries", hubMenu.transform, "head_countries", () => manager.openMenu1(countries)).gameObject;
 		Transform prefabs = obj("prefabs", canvas).transform;
 		prefabs.gameObject.SetActive(false);
 		countryPanel panel = ui<countryPanel>("countryPanel", prefabs);
@@ -197,7 +196,7 @@ public static partial class host
 		manager.coverScreen = cover.GetComponent<Animator>();
 		manager.topBar = bar;
 		manager.cManager = cm.gameObject;
-		manager.btnTopCountries = countriesBtn.gameObject;
+		manager.btnTopCountries = countriesBtn;
 		messageScreens(manager, canvas, 60);
 		manager.message[0] = entry("noMatchFound", message.buttonType.yesNo);
 		manager.message[1] = entry("challengeDenied", message.buttonType.okay);

@@ -15,8 +15,8 @@ public class shopTests
 		play.type("press btn_new_game", "type input_name shopper" + Guid.NewGuid().ToString("N").Substring(0, 6), "press btn_okay", "wait 0.5", "press btn_end_tutorial", "press btn_yes");
 	}
 
-	// the hub's shop button, then the sub-shop's button (shopMain.shopNames order)
-	static string shop(int _sub) { return play.type("press btn_shop", "press btn_shop_" + new[] { "avatar", "currency", "garden", "catapult" }[_sub], "scr_shop aeToggleMenu", "show"); }
+	// the hub's shop button, then the sub-shop's button
+	static string shop(string _sub) { return play.type("press btn_shop", "press btn_shop_" + _sub, "scr_shop aeToggleMenu", "show"); }
 
 	static string buy() { return play.type("press btn_buy", "press btn_yes", "wait 1.5", "show"); }
 
@@ -27,7 +27,7 @@ public class shopTests
 	public void theBankSellsCoinsAfterAskingAndSendsThePoorToTheGems()
 	{
 		enter();
-		shop(1);
+		shop("currency");
 		string s = play.type("item3 OnPointerClick", "show");
 		Assert.Contains("txt_title=Chest of coins txt_price=50 txt_effect=Effect: 8,000 txt=Not enough money", s);
 		s = play.type("press btn_buy", "show");
@@ -47,7 +47,7 @@ public class shopTests
 		enter();
 		Assert.Equal("iconAvatar_14", play.find<avatar>("avatar_hub").parts[(int)categoryNames.avatarHat].sprite.name);
 		Assert.Equal("miscAchievementsMedals_0", play.find<avatar>("avatar_hub").imgMedal.sprite.name);
-		shop(0);
+		shop("avatar");
 		play.type("item1 OnPointerClick");
 		Assert.Equal("iconAvatar_15", play.find<avatar>("avatar_preview").parts[(int)categoryNames.avatarHat].sprite.name);
 		Assert.True(play.find<shopManager>("scr_shop_avatar").btnBuy.interactable);
@@ -63,7 +63,7 @@ public class shopTests
 	public void aGemPackGoesToTheStoreWhichAnswersUnpaid()
 	{
 		enter();
-		shop(1);
+		shop("currency");
 		string s = play.type("press tab_gems", "item2 OnPointerClick", "press btn_buy", "press btn_yes", "wait 0.5", "show");
 		Assert.Contains("[error_iap]", s);
 		Assert.Equal(20, dummyValues.getPlayerCredit(currencies.hard));
@@ -94,7 +94,7 @@ public class shopTests
 	public void boughtUpgradesShowInTheStatsAndOnTheCatapultAndUnlockTheNext()
 	{
 		enter();
-		Assert.Contains("txt_damage=+ 0 / 50%", shop(3));
+		Assert.Contains("txt_damage=+ 0 / 50%", shop("catapult"));
 		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy());
 		Assert.False(play.find<shopManager>("scr_shop_catapult").btnBuy.interactable);
 		dummyValues.playerStats.currentXP = 300;
