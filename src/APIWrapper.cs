@@ -197,7 +197,7 @@ public class APIWrapper : MonoBehaviour
             PlayerPrefs.SetString(_json.GetString("name") + "sid", _json.GetString("sid"));
             PlayerPrefs.SetString("sid", _json.GetString("sid"));
         }
-        else if (_json != null && _json.GetObject("error").GetString("message").Contains("login04"))
+        else if (_json != null && _json.GetObject("error") != null && _json.GetObject("error").GetString("message").Contains("login04"))
         {
             PlayerPrefs.DeleteKey(_username + "sid");
             PlayerPrefs.DeleteKey("sid");
@@ -315,6 +315,10 @@ public class APIWrapper : MonoBehaviour
         {
             yield return new WaitForSeconds(_everySeconds);
             instance.polls[_url] = instance.StartCoroutine(internalPoll(_url, _everySeconds, _forever, _callback));
+        }
+        else
+        {
+            instance.polls.Remove(_url);
         }
     }
 

@@ -185,7 +185,8 @@ public class contentManager : MonoBehaviour
 			//create headline in object manager and set it to the categories container
 			var container = targetContainer.GetComponent<UnityEngine.UI.ToggleGroup>();
 			var cat = categories[c].category;
-			container.allowSwitchOff = categories[c].allowSwitchOff;
+			if (container != null)
+				container.allowSwitchOff = categories[c].allowSwitchOff;
 			
 			categories[c].categoryObject = objectManager.returnObject(objectManager.objectNames.amountCategories, targetContainer.transform).GetComponent<categories>();
 			string headline = string.Empty;
@@ -194,7 +195,7 @@ public class contentManager : MonoBehaviour
 			categories[c].categoryObject.changeHeadline(headline);
 
 			//iterate over all items in this category
-			int sizeAmount = 0;
+			int sizeAmount = 0, shownItems = 0;
 			for(int i = 0; i < dummyValues.getValue(cat, dummyValues.categoryData.numberItems); i ++)
 			{
 				if (categories[c].showAll || dummyValues.getValue(cat,i,dummyValues.itemData.amount)>0)
@@ -202,6 +203,7 @@ public class contentManager : MonoBehaviour
 					//create object in object manager, add it to the container and set its item
 					var item = objectManager.returnObject(objectManager.objectNames.amount, categories[c].categoryObject.groupItems.transform).GetComponent<itemAmount>();
 					item.changeItem(cat, i);
+					shownItems++;
 
 					//assign toggle group        
 					var toggle = item.GetComponent<toggleButton>();
@@ -219,7 +221,7 @@ public class contentManager : MonoBehaviour
 					}
 				}
 				
-				if (i%3==0) 
+				if (shownItems > sizeAmount * 3) 
 				{	
 					sizeAmount += 1;
 				}
@@ -241,7 +243,7 @@ public class contentManager : MonoBehaviour
 			for (int i = 0; i < objectManager.getNumberObjects(objectManager.objectNames.amount) ; i++) 
 			{
 				itemAmount item = objectManager.getObject(objectManager.objectNames.amount, i).GetComponent<itemAmount>();
-				if (item.itemID== connectedButton.itemID)
+				if (item.category == connectedButton.category && item.itemID== connectedButton.itemID)
 				{
 					return item;
 				}

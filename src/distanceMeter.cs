@@ -19,7 +19,7 @@ public class distanceMeter : MonoBehaviour {
 			zoomFactor = (Camera.main.transform.position.z - m_ingameDummy.globe.minZoom) / (m_ingameDummy.globe.maxZoom - m_ingameDummy.globe.minZoom);
 			if (zoomFactor != currentZoomFactor) {
 				currentZoomFactor = zoomFactor;
-				distanceDebug = minKM + (1 - zoomFactor) * maxKM;
+				distanceDebug = minKM + (1 - zoomFactor) * (maxKM - minKM);
 				if (txt_distance != null) {
 					txt_distance.text = dummyValues.getStringValue((int)distanceDebug) + " km";
 				}

@@ -124,7 +124,7 @@ public class explanationManager : MonoBehaviour {
 	/// Check if the player can click to the next step or the next phase. Gets called by the button on the tutorial screen.
 	/// </summary>
 	public void checkPhase() {
-		if (!stopTutorial && clickTimer <= 0) {
+		if (!stopTutorial && clickTimer <= 0 && actualPhase < phases.Length) {
 			actualBubble++;
 			if (actualBubble < phases[actualPhase].bubbles.Length) {
 				showNextBubble();
@@ -197,6 +197,7 @@ public class explanationManager : MonoBehaviour {
 
 		if (phases[actualPhase - 1].userActionTime.Length > 0) {
 			userActionTimer = (phases[actualPhase - 1].userActionTime.Clone() as float[]);
+			actualTimer = 0;
 		}
 
 		for (int i = 0; i < phases[actualPhase - 1].phaseEndFadeOut.Length; i++) {

@@ -425,7 +425,7 @@ public class gardenDummy : MonoBehaviour {
 			plantedPlants[row][pot] = plantClone.GetComponent<gardenPlant> ();
 			plantedPlants[row][pot].setPlantType((int)_plant.GetNumber("state"));
 			plantedPlants[row][pot].level = 0; // Level 0 due to no visible growth currently
-			plantedPlants[row][pot].fullGrowTime = calculateFullGrowTime(row, pot, planttypeToPlant);
+			plantedPlants[row][pot].fullGrowTime = calculateFullGrowTime(row, pot, (int)_plant.GetNumber("state"));
 			plantedPlants[row][pot].restTimeFull = (float)_plant.GetNumber("time");
 			plantedPlants[row][pot].upgradeTime = plantedPlants[row][pot].fullGrowTime * 0.33333334f;
 			plantedPlants[row][pot].restTime = plantedPlants[row][pot].upgradeTime;
@@ -446,7 +446,7 @@ public class gardenDummy : MonoBehaviour {
 			gardenSeeds seedObj = versionClone.GetComponent<gardenSeeds> ();
 			seedObj.pot = plot;
 			seedObj.plant = plantedPlants[row][pot];
-			seedObj.setType(planttypeToPlant);
+			seedObj.setType((int)_plant.GetNumber("state"));
 
 			soundManager.play("sfx_ammofarm_plant_seed", 0.0f, 0.7f);
 		}
@@ -704,7 +704,7 @@ public class gardenDummy : MonoBehaviour {
 			{
 				gardenPlant plantObj = plantedPlants[row][pot];
 
-				if(plantObj.restTimeFull <= 0)
+				if(plantObj != null && plantObj.restTimeFull <= 0)
 				{
 					// Update gameVariables
 					plantedPlants [row][pot] = null;
@@ -813,6 +813,8 @@ public class gardenDummy : MonoBehaviour {
 			if(_plant.GetNumber("state") == -1)
 			{
 				gardenPlant plantObj = plantedPlants[row][pot];
+				if (plantObj == null)
+					return;
 				plantedPlants[row][pot] = null;
 
 				Instantiate(unkrautstecherPrefab, plantObj.transform.position, unkrautstecherPrefab.transform.rotation);
@@ -1056,7 +1058,7 @@ public class gardenDummy : MonoBehaviour {
 						activeChallenge.otherUser.name = (string)challengeRequests [0].Obj.GetObject ("user2") ["name"];
 
 						// validvate if player is challenged and challenge is not cancelled
-						if (checkDeny && activeChallenge.otherUser.id == dummyValues.playerStats.id) {
+						if (checkDeny && !activeChallenge.denied && activeChallenge.otherUser.id == dummyValues.playerStats.id) {
 							dummyValues.enemyStats = new dummyValues.friendStats ();
 							dummyValues.enemyStats.name = activeChallenge.challenger.name;
 							dummyValues.enemyStats.itemIDsAvatar = dummyValues.stringToAvatar ((string)challengeRequests [0].Obj.GetObject ("user1") ["avatar"]);

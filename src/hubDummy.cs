@@ -62,7 +62,7 @@ public class hubDummy : MonoBehaviour
 	public InputField input_password_account;
 
 	[System.NonSerialized]
-	public string username;
+	public string username = string.Empty;
 	public string[] enemyNames;
 	public class challenge
 	{
@@ -305,7 +305,7 @@ public class hubDummy : MonoBehaviour
 						activeChallenge.otherUser.id = (int)(_work[0].Obj.GetObject("user2")["id"]);
 						activeChallenge.otherUser.name = (string)(_work[0].Obj.GetObject("user2")["name"]);
 
-						if (createAccept && activeChallenge.otherUser.id == dummyValues.playerStats.id)
+						if (createAccept && !activeChallenge.denied && activeChallenge.otherUser.id == dummyValues.playerStats.id)
 						{
 							dummyValues.enemyStats = new dummyValues.friendStats();
 							dummyValues.enemyStats.name = activeChallenge.challenger.name;

@@ -45,7 +45,7 @@ public class itemsButtonRC : MonoBehaviour {
 			if (_color == textColors.grey) {
 				_c = new Color (0.5f, 0.5f, 0.5f, 1);
 			} else if (_color == textColors.red) {
-				_c = new Color (0.16f, 0.16f, 1, 1);
+				_c = new Color (1, 0.16f, 0.16f, 1);
 			} else {
 				_c = new Color (1, 1, 1, 1);
 			}

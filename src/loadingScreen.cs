@@ -82,7 +82,7 @@ public class loadingScreen : MonoBehaviour
 	{
 		if (currentDuration > 0)
 		{
-			currentDuration -= Time.deltaTime;
+			if (Event.current.type == EventType.Repaint) currentDuration -= Time.deltaTime;
 			fadeTexture.SetPixel(0, 0, new Color(0, 0, 0, Mathf.Clamp01(1 - currentDuration / duration)));
 			fadeTexture.Apply();
 			GUI.depth = fadeGUIDepth;
@@ -95,7 +95,7 @@ public class loadingScreen : MonoBehaviour
 		}
 		if (currentFadeIn > 0)
 		{
-			currentFadeIn -= Time.deltaTime;
+			if (Event.current.type == EventType.Repaint) currentFadeIn -= Time.deltaTime;
 			fadeTexture.SetPixel(0, 0, new Color(0, 0, 0, Mathf.Clamp01(currentFadeIn / (duration / 2))));
 			fadeTexture.Apply();
 			GUI.depth = fadeGUIDepth;

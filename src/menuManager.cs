@@ -694,13 +694,13 @@ public class menuManager : MonoBehaviour {
                             coverScreenCanvas.blocksRaycasts = false;
                         }
                     }
-
-                    if (topBar != null && menuOpenedTopBar == cMenu && topBarIsOpen == true)
-                    {
-                        menuOpenedTopBar = null;
-                        closeTopbar(0f);
-                    }
                 }
+            }
+
+            if (topBar != null && menuOpenedTopBar == cMenu && topBarIsOpen == true)
+            {
+                menuOpenedTopBar = null;
+                closeTopbar(0f);
             }
             
             if (hasFoundAnyMenu == false && coverScreen != null)

@@ -41,7 +41,7 @@ public class resultScreenTr : MonoBehaviour
     {
         extRefreshPanels();
 
-        anim.SetBool(animParameter, anim.GetBool(animParameter));
+        anim.SetBool(animParameter, !anim.GetBool(animParameter));
 
         GetComponent<animationClickTrigger>().activate = true;
     }

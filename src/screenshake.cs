@@ -34,7 +34,8 @@ public class screenshake : MonoBehaviour
 		{
 			screen = _camera.gameObject.AddComponent<screenshake>();
 		}
-		screen.startPos = _camera.transform.localPosition;
+		if (screen.duration <= 0)
+			screen.startPos = _camera.transform.localPosition;
 		screen.strength = _strength;
 		screen.duration = _duration;
 	}

@@ -29,7 +29,7 @@ public class shopMain : MonoBehaviour
             animNotification.SetBool("activate", hDummy.unlocks[0] > 0 || hDummy.unlocks[1] > 0);
         }
 
-        if (indexShop > 0 && indexShop < shops.Length)
+        if (indexShop >= 0 && indexShop < shops.Length)
         {
             if (shops[indexShop] != null)
             {

@@ -535,7 +535,7 @@ public class shopManager : MonoBehaviour
             {
                 btnBuy.interactable = false;
             }
-            if (avatarPicture != null)
+            if (avatarPicture != null && selectedItem != null)
             {
                 int catID = (int)selectedItem.category;
                 if (catID > 3 && catID < 8)

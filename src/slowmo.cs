@@ -24,6 +24,11 @@ public class slowmo : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		if (duration > 0) Time.timeScale = 1.0f;
+	}
+
 	public static void slow(float _factor, float _duration, float _delay)
 	{
 		if (instance == null) instance = Camera.main.gameObject.AddComponent< slowmo >();

@@ -10,6 +10,8 @@ public class soundManager : MonoBehaviour
 		public AudioSource source;
 		public float masterVolume;
 		public float volume;
+		[System.NonSerialized]
+		public Coroutine fade;
 
 		public soundData()
 		{
@@ -77,7 +79,7 @@ public class soundManager : MonoBehaviour
 
 		for (int i = 0; i < serializedSounds.Count; i++) {
 			if (serializedSounds[i].source != null) {
-				sounds.Add(serializedSounds[i].source.name, serializedSounds[i]);
+				sounds[serializedSounds[i].source.name] = serializedSounds[i];
 			} else Debug.LogWarning("[SoundManager] Sound was added, but source was deleted. Please check.");
 		}
 
@@ -125,6 +127,10 @@ public class soundManager : MonoBehaviour
 					Destroy(instance.sounds[_name].source, instance.sounds[_name].source.clip.length - instance.sounds[_name].source.time);
 					AudioSource source = instance.sounds[_name].source.gameObject.AddComponent< AudioSource >();
 					source.clip = instance.sounds[_name].source.clip;
+					source.loop = instance.sounds[_name].source.loop;
+					source.pitch = instance.sounds[_name].source.pitch;
+					source.outputAudioMixerGroup = instance.sounds[_name].source.outputAudioMixerGroup;
+					source.spatialBlend = instance.sounds[_name].source.spatialBlend;
 					instance.sounds[_name].source = source;
 				}
 
@@ -149,7 +155,7 @@ public class soundManager : MonoBehaviour
 			if (instance.sounds.ContainsKey(_name) && !instance.sounds[_name].source.isPlaying) {
 				instance.sounds[_name].source.volume = 0;
 				instance.sounds[_name].source.Play();
-				instance.StartCoroutine(instance.fadeTo(instance.sounds[_name], true, _duration));
+				instance.sounds[_name].fade = instance.StartCoroutine(instance.fadeTo(instance.sounds[_name], true, _duration));
 			}
 		}
 	}
@@ -158,7 +164,8 @@ public class soundManager : MonoBehaviour
 	{
 		if (instance != null) {
 			if (instance.sounds.ContainsKey(_name) && instance.sounds[_name].source.isPlaying) {
-				instance.StartCoroutine(instance.fadeTo(instance.sounds[_name], false, _duration));
+				if (instance.sounds[_name].fade != null) instance.StopCoroutine(instance.sounds[_name].fade);
+				instance.sounds[_name].fade = instance.StartCoroutine(instance.fadeTo(instance.sounds[_name], false, _duration));
 			}
 		}
 	}
@@ -191,7 +198,7 @@ public class soundManager : MonoBehaviour
 		if (trackName != string.Empty) {
 			if (instance.musicLoop != null && instance.musicLoop.clip.name == trackName) {
 				if (instance.musicIntro != null) instance.musicIntro.Stop();
-				instance.musicLoop.time = (Time.time - trackStartTime) % instance.musicLoop.clip.length;
+				instance.musicLoop.time = (Time.unscaledTime - trackStartTime) % instance.musicLoop.clip.length;
 				instance.musicLoop.Play();
 			}
 
@@ -236,7 +243,7 @@ public class soundManager : MonoBehaviour
 		if (instance.musicLoop != null) {
 			if (instance.musicLoop.isPlaying) {
 				trackName = instance.musicLoop.clip.name;
-				trackStartTime = Time.time - instance.musicLoop.time;
+				trackStartTime = Time.unscaledTime - instance.musicLoop.time;
 			}
 		}
 	}

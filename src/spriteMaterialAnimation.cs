@@ -35,6 +35,11 @@ public class spriteMaterialAnimation : MonoBehaviour
 		m_Progress2 = progress2;
 	}
 
+	void OnDestroy()
+	{
+		if (matInstance != null) Destroy(matInstance);
+	}
+
 	void LateUpdate()
 	{
 		if (m_TintColor.r != tintColor.r || m_TintColor.g != tintColor.g || m_TintColor.b != tintColor.b || m_TintColor.a != tintColor.a) {

@@ -6,7 +6,8 @@ public class toggleButton : Toggle {
 	[Header ("Sound")]
 	public bool soundEnabled = true;
 
-	void Awake () {
+	protected override void Awake () {
+		base.Awake ();
 		onValueChanged.AddListener ((bool _isOn) => {
 			if (_isOn && soundEnabled) {
 				soundManager.play ("sfx_button_click_01");

@@ -28,18 +28,21 @@ public class tutorialArrow : MonoBehaviour
             transform.parent.gameObject.SetActive(true);
         }
         
-        float height = 0;
+        float height = 0, width = 0;
         if (_target.GetComponent<RectTransform>() != null)
         {
             height = _target.GetComponent<RectTransform>().rect.height + _offset.y;
+            width = _target.GetComponent<RectTransform>().rect.width + _offset.x;
         }
         else if (_target.GetComponent<Renderer>() != null)
         {
             height = _target.GetComponent<Renderer>().bounds.size.y + _offset.y;
+            width = _target.GetComponent<Renderer>().bounds.size.x + _offset.x;
         }
         else
         {
             height = _offset.y;
+            width = _offset.x;
         }
 
         if (_direction == arrowPosition.top)
@@ -54,12 +57,12 @@ public class tutorialArrow : MonoBehaviour
         }
         else if (_direction == arrowPosition.right)
         {
-            transform.position = _target.transform.position + Vector3.Scale(transform.lossyScale, new Vector3(_offset.x, height/2, 0));
+            transform.position = _target.transform.position + Vector3.Scale(transform.lossyScale, new Vector3(width/2, _offset.y, 0));
             transform.localRotation = Quaternion.Euler(0, 0, 270);
         }
         else if (_direction == arrowPosition.left)
         {
-            transform.position = _target.transform.position - Vector3.Scale(transform.lossyScale, new Vector3(_offset.x, height/2, 0));
+            transform.position = _target.transform.position - Vector3.Scale(transform.lossyScale, new Vector3(width/2, _offset.y, 0));
             transform.localRotation = Quaternion.Euler(0, 0, 90);
         }
     }

@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -297,6 +299,21 @@ public class hubTests
 		Assert.InRange(ambience.volume, 0.1f, 0.3f);
 		play.type("wait 1");
 		Assert.Equal(0.5f, ambience.volume);
+		// a fade out while the fade in runs stops the sound
+		soundManager.stop("sfx_ambience_matchmakingscreen");
+		soundManager.fadeIn("sfx_ambience_matchmakingscreen", 1);
+		play.type("wait 0.2");
+		soundManager.fadeOut("sfx_ambience_matchmakingscreen", 1);
+		play.type("wait 1.5");
+		Assert.False(ambience.isPlaying);
+		// a second voice of a playing sound keeps its source's settings
+		AudioSource globe = sound.sounds["sfx_transition_hub-globe"].source;
+		globe.loop = true;
+		globe.pitch = 0.8f;
+		soundManager.play("sfx_transition_hub-globe");
+		Assert.NotSame(globe, sound.sounds["sfx_transition_hub-globe"].source);
+		Assert.True(sound.sounds["sfx_transition_hub-globe"].source.loop);
+		Assert.Equal(0.8f, sound.sounds["sfx_transition_hub-globe"].source.pitch);
 		volume.value = 1;
 		PlayerPrefs.SetFloat("volume", 1);
 	}
@@ -350,12 +367,22 @@ public class hubTests
 		Assert.Null(play.find<menuManager>("hub").currentTutorial);
 		Assert.False(host.find("btn_end_tutorial").activeSelf);
 		// a second click within half a second is ignored
-		explanationManager duel = host.find("tut_duel").GetComponent<explanationManager>();
-		duel.startTutorial();
+		explanationManager hub = host.find("tut_hub").GetComponent<explanationManager>();
+		hub.phases[0].userActionTime = new[] { 0.1f, 0.1f };
+		hub.phases[1].userActionTime = new[] { 5f };
+		hub.startTutorial();
 		play.type("wait 0.5");
-		duel.checkPhase();
-		duel.checkPhase();
-		Assert.Equal(1, duel.actualPhase);
+		hub.checkPhase();
+		hub.checkPhase();
+		Assert.Equal(1, hub.actualPhase);
+		// the next phase's fewer action timers count from its first; a click past the last phase does nothing
+		int errors = EngineLoop.exceptions;
+		play.type("wait 0.6");
+		hub.checkPhase();
+		play.type("wait 0.6");
+		hub.checkPhase();
+		Assert.Equal(2, hub.actualPhase);
+		Assert.Equal(errors, EngineLoop.exceptions);
 	}
 
 	[Fact]
@@ -419,6 +446,27 @@ public class hubTests
 			Assert.Single(codes);
 			Assert.Contains("[error_noConnection]", play.type("wait 3", "show"));
 			Assert.Equal(new long[] { 200, 0 }, codes);
+			// a poll that is not forever ends with its answer, and the same poll may start again
+			UnityWebRequest.apiBase = api;
+			APIWrapper.poll("news", 1f, false, (c, j) => codes.Add(c));
+			play.type("wait 2");
+			APIWrapper.poll("news", 1f, false, (c, j) => codes.Add(c));
+			play.type("wait 0.5");
+			Assert.Equal(new long[] { 200, 0, 200, 200 }, codes);
+			// a failed login whose answer holds no error object still reaches its callback
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			string other = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+			free.Stop();
+			HttpListener proxy = new HttpListener();
+			proxy.Prefixes.Add(other);
+			proxy.Start();
+			proxy.GetContextAsync().ContinueWith(_t => { _t.Result.Response.StatusCode = 502; _t.Result.Response.Close(System.Text.Encoding.ASCII.GetBytes("{}"), false); });
+			UnityWebRequest.apiBase = other;
+			APIWrapper.login("Nobody", (c, j) => codes.Add(c));
+			play.type("wait 0.5");
+			proxy.Stop();
+			Assert.Equal(new long[] { 200, 0, 200, 200, 502 }, codes);
 		}
 		finally { UnityWebRequest.apiBase = api; }
 	}

@@ -123,6 +123,7 @@ public class ingameTests
 		screenshake.doScreenshake(0.5f, 0.3f);
 		play.type("wait 0.1");
 		Assert.NotEqual(new Vector3(0, 0, -8), cam.transform.localPosition);
+		screenshake.doScreenshake(0.5f, 0.2f);
 		play.type("wait 0.3");
 		Assert.Equal(new Vector3(0, 0, -8), cam.transform.localPosition);
 		slowmo.slow(0.5f, 0.5f, 0.2f);
@@ -148,6 +149,11 @@ public class ingameTests
 		arrow.startBouncing(host.find("btn_shoot"), tutorialArrow.arrowPosition.bottom, Vector2.zero);
 		Assert.True(arrow.gameObject.activeInHierarchy);
 		Assert.Equal(180, arrow.transform.localEulerAngles.z, 1);
+		Vector3 target = host.find("btn_shoot").transform.position;
+		arrow.startBouncing(host.find("btn_shoot"), tutorialArrow.arrowPosition.right, Vector2.zero);
+		Assert.True(arrow.transform.position.x > target.x && arrow.transform.position.y == target.y);
+		arrow.startBouncing(host.find("btn_shoot"), tutorialArrow.arrowPosition.left, Vector2.zero);
+		Assert.True(arrow.transform.position.x < target.x && arrow.transform.position.y == target.y);
 
 		play.type("ingame shoot");
 		Assert.Equal("Effects", host.find("projectile(Clone)").GetComponentInChildren<Renderer>().sortingLayerName);
@@ -170,6 +176,10 @@ public class ingameTests
 		rs.GetComponent<animationClickTrigger>().alowClick();
 		play.type("click");
 		Assert.True(rs.anim.GetBool("next"));
+		// a scene loaded during a slowdown runs at full speed
+		slowmo.slow(0.5f, 5f, 0);
+		play.scene("ingameClickdummy");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
@@ -193,7 +203,7 @@ public class ingameTests
 	{
 		play.scene("ingameClickdummy");
 		distanceMeter meter = play.find<distanceMeter>("distanceMeter");
-		foreach (var (z, km) in new[] { (-12f, 3260), (-4f, 260), (-8f, 1760) })
+		foreach (var (z, km) in new[] { (-12f, 3000), (-4f, 260), (-8f, 1630) })
 		{
 			Camera.main.transform.position = new Vector3(0, 0, z);
 			play.type("wait 0.1");

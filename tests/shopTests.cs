@@ -57,6 +57,14 @@ public class shopTests
 		Assert.Equal("350/20", bar());
 		play.type("press tab_pictures", "item1 OnPointerClick");
 		Assert.False(play.find<shopManager>("scr_shop_avatar").btnBuy.interactable);
+		// the shop opens again on the avatar shop's first tab, as an item panel's jump to the shop opens it
+		play.type("press btn_back", "scr_shop aeToggleMenu", "scr_shop clickCloseShop", "wait 0.5");
+		shopMain main = play.find<shopMain>("scr_shop");
+		main.indexShop = (int)shopMain.shopNames.avatar;
+		main.indexTab = 0;
+		play.type("hub openMenu1 scr_shop");
+		Assert.True(main.anim.GetBool("subMenu"));
+		Assert.Equal(0, play.find<shopManager>("scr_shop_avatar").currentTab);
 	}
 
 	[Fact]
@@ -88,6 +96,14 @@ public class shopTests
 		s = play.type("press btn_use", "show");
 		Assert.DoesNotContain("[scr_select_ammo]", s);
 		Assert.Equal(1, play.find<itemAmount>("btn_ammo").itemID);
+		// over two categories that share item ids, in a container without a toggle group, the button's own item is selected
+		contentManager content = play.find<contentManager>("scr_select_ammo");
+		UnityEngine.Object.Destroy(content.targetContainer.GetComponent<ToggleGroup>());
+		content.categories = new[] { new contentManager.categoryValues { category = categoryNames.itemSeeds }, content.categories[0] };
+		int errors = EngineLoop.exceptions;
+		play.type("wait 0.1", "hub openMenu1 scr_select_ammo");
+		Assert.Equal(errors, EngineLoop.exceptions);
+		Assert.Equal(categoryNames.itemAmmo, content.selectedItem.category);
 	}
 
 	[Fact]
@@ -95,6 +111,8 @@ public class shopTests
 	{
 		enter();
 		Assert.Contains("txt_damage=+ 0 / 50%", shop("catapult"));
+		// the workshop may show the avatar too: an upgrade bought there is no selected item
+		play.find<shopManager>("scr_shop_catapult").avatarPicture = play.find<avatar>("avatar_preview");
 		Assert.Contains("txt_title=Catapult arms 2 txt_price=800", buy());
 		Assert.False(play.find<shopManager>("scr_shop_catapult").btnBuy.interactable);
 		dummyValues.playerStats.currentXP = 300;

@@ -1,4 +1,9 @@
-// Stand-in for the Unity engine (AudioSource, AudioClip): sources keep clip, volume and time and note whether they play; nothing is heard.
+// Stand-in for the Unity engine (AudioSource, AudioClip): sources keep clip, volume, time and the settings the scripts copy, and note whether they play; nothing is heard.
+namespace UnityEngine.Audio
+{
+	public class AudioMixerGroup : Object { }
+}
+
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -16,6 +21,10 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public float time;
+		public bool loop;
+		public float pitch = 1;
+		public float spatialBlend;
+		public Audio.AudioMixerGroup outputAudioMixerGroup;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }

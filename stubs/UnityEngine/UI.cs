@@ -53,6 +53,7 @@ namespace UnityEngine.UI
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
+		protected virtual void Awake() { }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
