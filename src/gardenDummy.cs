@@ -171,10 +171,10 @@ public class gardenDummy : MonoBehaviour {
 		if(_code == 200 && _garden != null)
 		{
 			// Parse pots
-			JSONArray pot = _garden.GetArray("pots");
-			for(int i = 0; i < pot.Length; i++)
+			JSONArray pots = _garden.GetArray("pots");
+			for(int i = 0; i < pots.Length; i++)
 			{
-				int state = (int)pot[i].Obj.GetNumber("state");
+				int state = (int)pots[i].Obj.GetNumber("state");
 
 				// only process pots wich are unlocked
 				if(state > -2)
@@ -204,8 +204,8 @@ public class gardenDummy : MonoBehaviour {
 
 					gardenPot potObj = getPot(potRow, potCol);
 
-					potObj.fertilizeType = (int)pot[i].Obj.GetObject("dung").GetNumber("type");
-					potObj.fertilizeTime = (float)pot[i].Obj.GetObject("dung").GetNumber("time");
+					potObj.fertilizeType = (int)pots[i].Obj.GetObject("dung").GetNumber("type");
+					potObj.fertilizeTime = (float)pots[i].Obj.GetObject("dung").GetNumber("time");
 
 
 					// state
@@ -214,8 +214,8 @@ public class gardenDummy : MonoBehaviour {
 					{
 						//Create a new plant
 						float fullGrowTime = calculateFullGrowTime(potRow, potCol, state);
-						float restTimeFull = (float)pot[i].Obj.GetNumber("time");
-						int level = setPlantLevel(potRow, potCol, state, fullGrowTime, restTimeFull);
+						float restTimeFull = (float)pots[i].Obj.GetNumber("time");
+						int level = getPlantLevel(potRow, potCol, state, fullGrowTime, restTimeFull);
 
 						setPlant(potRow, potCol, state, level, fullGrowTime, restTimeFull);
 					}
@@ -271,7 +271,7 @@ public class gardenDummy : MonoBehaviour {
 		return fullGrowTime;
 	}
 
-	int setPlantLevel(int _row, int _pot, int _type, float _fullGrowTime, float _restTimeFull){
+	int getPlantLevel(int _row, int _pot, int _type, float _fullGrowTime, float _restTimeFull){
 
 		int level = 0;
 
@@ -440,10 +440,10 @@ public class gardenDummy : MonoBehaviour {
 
 
 			//visible Seeds are freezed on this level
-			GameObject versionClone = Instantiate(seedsPrefab, 
+			GameObject seedClone = Instantiate(seedsPrefab, 
 				plot.transform.position, 
 				seedsPrefab.transform.rotation);
-			gardenSeeds seedObj = versionClone.GetComponent<gardenSeeds> ();
+			gardenSeeds seedObj = seedClone.GetComponent<gardenSeeds> ();
 			seedObj.pot = plot;
 			seedObj.plant = plantedPlants[row][pot];
 			seedObj.setType((int)_plant.GetNumber("state"));
@@ -523,7 +523,7 @@ public class gardenDummy : MonoBehaviour {
 		int level = 0;
 		if(_type >= 0)
 		{
-			level = setPlantLevel(_row, _pot, _type, _fullGrowTime, _restTimeFull);
+			level = getPlantLevel(_row, _pot, _type, _fullGrowTime, _restTimeFull);
 
 			//update private valuesof the pot
 			plantedPlants[_row][_pot].level = level;
@@ -571,7 +571,7 @@ public class gardenDummy : MonoBehaviour {
 				Destroy(getPot(_row, _pot).sign);
 			}
 				
-			GameObject versionPS;
+			GameObject growEffect;
 			if(level == 4)
 			{
 				//play sound
@@ -580,7 +580,7 @@ public class gardenDummy : MonoBehaviour {
 				//play vfx
 				Instantiate(rottenEffectPrefab, newModel.transform.position, rottenEffectPrefab.transform.rotation, newModel.transform);
 
-				versionPS = Instantiate(growEffectRottenPrefab, 
+				growEffect = Instantiate(growEffectRottenPrefab, 
 					plantedPlants[_row][_pot].transform.position + Vector3.up * 0.2f, 
 					growEffectRottenPrefab.transform.rotation);
 			}else
@@ -589,7 +589,7 @@ public class gardenDummy : MonoBehaviour {
 				soundManager.play("sfx_ammofarm_growth-level-up");
 
 				//play vfx for growth
-				versionPS = Instantiate(growEffectPrefab, 
+				growEffect = Instantiate(growEffectPrefab, 
 					plantedPlants[_row][_pot].transform.position + Vector3.up * 0.2f, 
 					growEffectPrefab.transform.rotation);
 
@@ -601,7 +601,7 @@ public class gardenDummy : MonoBehaviour {
 					if(level==2)
 						scale = 1.3f;
 					
-					versionPS.transform.localScale = Vector3.one * scale;
+					growEffect.transform.localScale = Vector3.one * scale;
 				}
 			}
 
@@ -650,7 +650,7 @@ public class gardenDummy : MonoBehaviour {
 
 				plantedPlants [_row] [_pot] = plant;
 
-				GameObject versionPS;
+				GameObject growEffect;
 				if (level == 4) {
 					//play sound
 					soundManager.play ("sfx_ammofarm_molder");
@@ -658,7 +658,7 @@ public class gardenDummy : MonoBehaviour {
 					//play vfx
 					Instantiate (rottenEffectPrefab, plant.transform.position, rottenEffectPrefab.transform.rotation, plant.transform);
 
-					versionPS = Instantiate (growEffectRottenPrefab, 
+					growEffect = Instantiate (growEffectRottenPrefab, 
 						plantedPlants [_row] [_pot].transform.position + Vector3.up * 0.2f, 
 						growEffectRottenPrefab.transform.rotation);
 				} else {
@@ -666,7 +666,7 @@ public class gardenDummy : MonoBehaviour {
 					soundManager.play ("sfx_ammofarm_growth-level-up");
 
 					//play vfx for growth
-					versionPS = Instantiate (growEffectPrefab, 
+					growEffect = Instantiate (growEffectPrefab, 
 						plantedPlants [_row] [_pot].transform.position + Vector3.up * 0.2f, 
 						growEffectPrefab.transform.rotation);
 
@@ -677,7 +677,7 @@ public class gardenDummy : MonoBehaviour {
 						if (level == 2)
 							scale = 1.3f;
 
-						versionPS.transform.localScale = Vector3.one * scale;
+						growEffect.transform.localScale = Vector3.one * scale;
 					}
 				}
 
@@ -905,11 +905,11 @@ public class gardenDummy : MonoBehaviour {
 			int potPrice = dummyValues.getValue (categoryNames.upgradeAmmofarmPot, 0, dummyValues.itemData.price);
 			currencies buyCurrency = dummyValues.getCurrency (categoryNames.itemFuel, 0);
 			int playerCredit = dummyValues.getPlayerCredit (buyCurrency);
-			int symbolID = 0;
+			symbols symbol = symbols.none;
 			if (buyCurrency == currencies.hard) {
-				symbolID = (int)symbols.credit_hard;
+				symbol = symbols.credit_hard;
 			} else if (buyCurrency == currencies.soft) {
-				symbolID = (int)symbols.credit;
+				symbol = symbols.credit;
 			}
 
 			mManager.openTopbar ();
@@ -917,13 +917,13 @@ public class gardenDummy : MonoBehaviour {
 			{
 				// open buy-confirmation default
 				messageID = 6;
-				mManager.message [messageID].symbol = (symbols)symbolID;
+				mManager.message [messageID].symbol = symbol;
 				mManager.message [messageID].keyDescription = dummyValues.getStringValue (potPrice);
 				mManager.openMessage (messageID, buyPot);
 			} else {
 				// open not-enough-money
 				messageID = 3;
-				mManager.message [messageID].symbol = (symbols)symbolID;
+				mManager.message [messageID].symbol = symbol;
 				mManager.message [messageID].keyDescription = dummyValues.getStringValue (potPrice);
 				mManager.message [messageID].tabIndex = 0;
 				mManager.openMessage (messageID, notEnoughMoneyCallback);
@@ -1043,10 +1043,10 @@ public class gardenDummy : MonoBehaviour {
 					if (challengeRequests.Length > 0) {
 						//I have got a new challenge invite
 
-						bool checkDeny = false;
+						bool createAccept = false;
 						if (activeChallenge.challengeID == 0) 
 						{
-							checkDeny = true;
+							createAccept = true;
 						}
 
 						activeChallenge.challengeID = (int)challengeRequests [0].Obj ["id"];
@@ -1058,7 +1058,7 @@ public class gardenDummy : MonoBehaviour {
 						activeChallenge.otherUser.name = (string)challengeRequests [0].Obj.GetObject ("user2") ["name"];
 
 						// validvate if player is challenged and challenge is not cancelled
-						if (checkDeny && !activeChallenge.denied && activeChallenge.otherUser.id == dummyValues.playerStats.id) {
+						if (createAccept && !activeChallenge.denied && activeChallenge.otherUser.id == dummyValues.playerStats.id) {
 							dummyValues.enemyStats = new dummyValues.friendStats ();
 							dummyValues.enemyStats.name = activeChallenge.challenger.name;
 							dummyValues.enemyStats.itemIDsAvatar = dummyValues.stringToAvatar ((string)challengeRequests [0].Obj.GetObject ("user1") ["avatar"]);
@@ -1079,12 +1079,12 @@ public class gardenDummy : MonoBehaviour {
 									}
 								}
 							);
-							mManager.openMenu (5, msg_incoming_challenge.GetComponent<menu> ());
+							mManager.openMenu ((int)menuOrder.blockingMessage, msg_incoming_challenge.GetComponent<menu> ());
 						}
 
 					} else {
 						activeChallenge = new hubDummy.challenge();
-						mManager.closeMenu (5);
+						mManager.closeMenu ((int)menuOrder.blockingMessage);
 					}
 				}
 				if (_message.ContainsKey ("friend")) 
@@ -1113,14 +1113,14 @@ public class gardenDummy : MonoBehaviour {
 								}
 							}
 						);
-						mManager.openMenu (5, msg_incoming_challenge.GetComponent<menu> ());
+						mManager.openMenu ((int)menuOrder.blockingMessage, msg_incoming_challenge.GetComponent<menu> ());
 					}						
 				}
 			} 
 			else 
 			{
 				activeChallenge = new hubDummy.challenge();
-				mManager.closeMenu (5);
+				mManager.closeMenu ((int)menuOrder.blockingMessage);
 			}
 		}
 	}
