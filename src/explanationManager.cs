@@ -113,7 +113,7 @@ public class explanationManager : MonoBehaviour {
 			string prefKey = dummyValues.returnPrefsKey("GPS_message");
 
 			if (manager.hDummy.gpsFailed && !PlayerPrefs.HasKey(prefKey)) {
-				PlayerPrefs.SetInt(prefKey.ToString(), 1);
+				PlayerPrefs.SetInt(prefKey, 1);
 				manager.openMessage(31, null);
 			}
 		}

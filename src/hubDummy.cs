@@ -171,9 +171,9 @@ public class hubDummy : MonoBehaviour
 
 		startGlow = glowStuff[0].material.GetFloat("_Progress2");
 		//dummy End Tutorial
-		if (dummyValues.playerStats.tutorials[3] > -1 && dummyValues.playerStats.tutorials[3] < 2)
+		if (dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] > -1 && dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] < 2)
 		{
-			dummyValues.playerStats.tutorials[3] = 2;
+			dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] = 2;
 			APIWrapper.get("user/tutorial/" + (int)dummyValues.tutorialOrder.endTutorial, dummyValues.setTutorialCallback);
 		}
 
@@ -236,14 +236,14 @@ public class hubDummy : MonoBehaviour
 			{
 				for (int j = 0; j < glowStuff[i].materials.Length; ++j)
 				{
-					float _float = glowStuff[i].materials[j].GetFloat("_Progress2");
-					_float = Mathf.Lerp(_float, zoomIn ? 0 : startGlow, Time.deltaTime * zoomSpeed * 2);
-					glowStuff[i].materials[j].SetFloat("_Progress2", _float);
+					float _glow = glowStuff[i].materials[j].GetFloat("_Progress2");
+					_glow = Mathf.Lerp(_glow, zoomIn ? 0 : startGlow, Time.deltaTime * zoomSpeed * 2);
+					glowStuff[i].materials[j].SetFloat("_Progress2", _glow);
 					if (!zoomIn)
 						glowStuff[i].gameObject.SetActive(true);
 					else
 					{
-						if (_float <= 0.001f)
+						if (_glow <= 0.001f)
 							glowStuff[i].gameObject.SetActive(false);
 					}
 				}
@@ -290,29 +290,29 @@ public class hubDummy : MonoBehaviour
 							manager.openMessage((int)messageOrder.noMatchFound, aiChallengeCallback);
 					}
 
-					JSONArray _work = _message.GetArray("list");
+					JSONArray challengeRequests = _message.GetArray("list");
 
-					if (_work.Length > 0)
+					if (challengeRequests.Length > 0)
 					{
 						bool createAccept = false;
 						if (activeChallenge.challengeID == 0)
 							createAccept = true;
-						activeChallenge.challengeID = (int)(_work[0].Obj["id"]);
-						activeChallenge.denied = (bool)(_work[0].Obj["denied"]);
-						activeChallenge.timeout = (float)(_work[0].Obj["timeRemaining"]);
-						activeChallenge.challenger.id = (int)(_work[0].Obj.GetObject("user1")["id"]);
-						activeChallenge.challenger.name = (string)(_work[0].Obj.GetObject("user1")["name"]);
-						activeChallenge.otherUser.id = (int)(_work[0].Obj.GetObject("user2")["id"]);
-						activeChallenge.otherUser.name = (string)(_work[0].Obj.GetObject("user2")["name"]);
+						activeChallenge.challengeID = (int)(challengeRequests[0].Obj["id"]);
+						activeChallenge.denied = (bool)(challengeRequests[0].Obj["denied"]);
+						activeChallenge.timeout = (float)(challengeRequests[0].Obj["timeRemaining"]);
+						activeChallenge.challenger.id = (int)(challengeRequests[0].Obj.GetObject("user1")["id"]);
+						activeChallenge.challenger.name = (string)(challengeRequests[0].Obj.GetObject("user1")["name"]);
+						activeChallenge.otherUser.id = (int)(challengeRequests[0].Obj.GetObject("user2")["id"]);
+						activeChallenge.otherUser.name = (string)(challengeRequests[0].Obj.GetObject("user2")["name"]);
 
 						if (createAccept && !activeChallenge.denied && activeChallenge.otherUser.id == dummyValues.playerStats.id)
 						{
 							dummyValues.enemyStats = new dummyValues.friendStats();
 							dummyValues.enemyStats.name = activeChallenge.challenger.name;
-							dummyValues.enemyStats.itemIDsAvatar = dummyValues.stringToAvatar((string)_work[0].Obj.GetObject("user1")["avatar"]);
-							dummyValues.enemyStats.defeatedCountries = (int)(_work[0].Obj.GetObject("user1")["defeatedCountries"]);
-							dummyValues.enemyStats.rank = (int)(_work[0].Obj.GetObject("user1")["elo"]);
-							dummyValues.enemyStats.level = dummyValues.getLevel((int)(_work[0].Obj.GetObject("user1")["xp"]));
+							dummyValues.enemyStats.itemIDsAvatar = dummyValues.stringToAvatar((string)challengeRequests[0].Obj.GetObject("user1")["avatar"]);
+							dummyValues.enemyStats.defeatedCountries = (int)(challengeRequests[0].Obj.GetObject("user1")["defeatedCountries"]);
+							dummyValues.enemyStats.rank = (int)(challengeRequests[0].Obj.GetObject("user1")["elo"]);
+							dummyValues.enemyStats.level = dummyValues.getLevel((int)(challengeRequests[0].Obj.GetObject("user1")["xp"]));
 							msg_incoming_challenge.setChallenger("msg_question_incoming_challenge_head", "msg_question_incoming_challenge_text", dummyValues.enemyStats,
 							_confirm =>
 							{
@@ -590,13 +590,13 @@ public class hubDummy : MonoBehaviour
 
 	public void startTutorial()
 	{
-		if (dummyValues.playerStats.tutorials[3] == 2)
+		if (dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] == 2)
 		{
-			dummyValues.playerStats.tutorials[3] = 1;
+			dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] = 1;
 		}
 		else
 		{
-			dummyValues.playerStats.tutorials[3] = 0;
+			dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] = 0;
 		}
 		manager.loadScene("ingameClickdummy");
 	}

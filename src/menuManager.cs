@@ -203,7 +203,7 @@ public class menuManager : MonoBehaviour {
                             {
                                 m_hDummy.stopMatchmaking();
                                 closeMenu(m);
-                                openMenu(0, m_hDummy.duelMenu);
+                                openMenu((int)menuOrder.mainMenu, m_hDummy.duelMenu);
                             }
                         }
                         else if (m.transform.name == "scr_friends" ||
@@ -212,7 +212,7 @@ public class menuManager : MonoBehaviour {
                             if (m_hDummy != null)
                             {
                                 closeMenu(m);
-                                openMenu(0, m_hDummy.duelMenu);
+                                openMenu((int)menuOrder.mainMenu, m_hDummy.duelMenu);
                             }
                         }
                         else if (m.transform.name == "scr_wait_friends")
@@ -258,7 +258,7 @@ public class menuManager : MonoBehaviour {
                     else
                     {
                         ingameDummy m_iDummy = FindObjectOfType<ingameDummy>();
-                        if (dummyValues.playerStats.tutorials[3] == -1 || dummyValues.playerStats.tutorials[3] == 2)
+                        if (dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] == -1 || dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] == 2)
                         {
                             if (m_iDummy != null && m_iDummy.matchOver == false && m.name.Contains("scr_versus") == false){
                                 openMessage(3, m_iDummy.concedeCallback);
@@ -309,7 +309,7 @@ public class menuManager : MonoBehaviour {
 
                     if (m != null && m.transform.name == "scr_duel")
                     {//close dual menu and open main menu
-                        openMenu(0, m_hDummy.hubMenu);
+                        openMenu((int)menuOrder.mainMenu, m_hDummy.hubMenu);
 
                         if (m_hDummy != null)
                         {
@@ -322,7 +322,7 @@ public class menuManager : MonoBehaviour {
                         if (m_hDummy != null)
                         {
                             closeMenu(m);
-                            openMenu(0, m_hDummy.duelMenu);
+                            openMenu((int)menuOrder.mainMenu, m_hDummy.duelMenu);
                         }
                     }
                     else if(hubDummy.doLogin == false)
@@ -340,7 +340,7 @@ public class menuManager : MonoBehaviour {
                 else if (SceneManager.GetActiveScene().buildIndex == 1)
                 {
                     ingameDummy m_iDummy = FindObjectOfType<ingameDummy>();
-                    if (dummyValues.playerStats.tutorials[3] == -1 || dummyValues.playerStats.tutorials[3] == 2)
+                    if (dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] == -1 || dummyValues.playerStats.tutorials[(int)dummyValues.tutorialOrder.endTutorial] == 2)
                     {
                         if (m_iDummy != null)
                         {
