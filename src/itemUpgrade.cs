@@ -43,7 +43,6 @@ public class itemUpgrade : MonoBehaviour {
 
 	public void setUpgrade (categoryNames _category) {
 		category = _category;
-		int a = progressImages.Length;
 		numberUpgrades = dummyValues.getValue (_category, dummyValues.categoryData.numberItems);
 		upgradeCompensation = 0;
 		upgrade = 0;
@@ -53,15 +52,15 @@ public class itemUpgrade : MonoBehaviour {
 			upgrade = 1;
 		}
 
-		for (int b = 0; b < a; b++) {
-			if (b < numberUpgrades - upgradeCompensation) {
-				int u = dummyValues.getValue (_category, upgrade, dummyValues.itemData.amount);
-				progressImages [b].isActive (u == 1);
-				if (u == 1 && upgrade < numberUpgrades - 1) {
+		for (int i = 0; i < progressImages.Length; i++) {
+			if (i < numberUpgrades - upgradeCompensation) {
+				int amount = dummyValues.getValue (_category, upgrade, dummyValues.itemData.amount);
+				progressImages [i].isActive (amount == 1);
+				if (amount == 1 && upgrade < numberUpgrades - 1) {
 					upgrade++;
 				}
 			} else {
-				progressImages [b].disable ();
+				progressImages [i].disable ();
 			}
 		}
 

@@ -42,7 +42,7 @@ public class shopMain : MonoBehaviour
 
                 if (indexShop != -1)
                 {
-                    ToggleBool();
+                    toggleSubShop();
                 }
                 
                 if (conCategory != categoryNames.none)
@@ -62,7 +62,7 @@ public class shopMain : MonoBehaviour
     {
         indexTab = _indexTab;
         indexShop = (int)_shop;        
-        ToggleBool();
+        toggleSubShop();
     }
 
     public void clickOpenShopSub(int _indexShop)
@@ -72,7 +72,7 @@ public class shopMain : MonoBehaviour
             soundManager.play("sfx_button_click_01");
             indexShop = _indexShop;
             GetComponent<menu>().refreshHeadline(shops[indexShop].GetComponent<menu>().headlineKey);
-            ToggleBool();
+            toggleSubShop();
         }
     }
 
@@ -97,7 +97,7 @@ public class shopMain : MonoBehaviour
         }
 
         GetComponent<menu>().refreshHeadline();
-        ToggleBool();
+        toggleSubShop();
     }
 
     public void extToggleShopSub(shopNames _shopName, int _indexTab)
@@ -127,7 +127,7 @@ public class shopMain : MonoBehaviour
         }
     }
 
-    void ToggleBool()
+    void toggleSubShop()
     {
         if (subShopIsOpen)
         {

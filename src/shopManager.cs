@@ -59,12 +59,12 @@ public class shopManager : MonoBehaviour
     public tab[] tabs;
 
     public bool buyHardcurrency;
-    private bool currFound;
+    private bool hardCurrencyFound;
     [System.NonSerialized]
     public categoryNames conCategory = categoryNames.none;
     [System.NonSerialized]
     public int conItemID = -1;
-    private int currTab;
+    private int currencyTab;
     private bool harvesterBought;
     public int scrollPercent = 100;
     private bool conFound;
@@ -81,18 +81,18 @@ public class shopManager : MonoBehaviour
         }
         if (!buyHardcurrency)
         {
-            currFound = false;
+            hardCurrencyFound = false;
             for (int i = 0; i < tabs.Length; i++)
             {
                 for (int l = 0; l < tabs[i].categories.Length; l++)
                 {
                     if (tabs[i].categories[l].category == categoryNames.currencyHard)
                     {
-                        currFound = true;
+                        hardCurrencyFound = true;
                         break;
                     }
                 }
-                if (currFound)
+                if (hardCurrencyFound)
                 {
                     shopTabs[i].interactable = false;
                     break;
@@ -104,9 +104,9 @@ public class shopManager : MonoBehaviour
             harvesterBought = dummyValues.getValue(categoryNames.upgradeAmmofarmRow, 0, dummyValues.itemData.amount) == 1 && dummyValues.getValue(categoryNames.upgradeAmmofarmVessel, 0, dummyValues.itemData.amount) == 1;
             GOBtnHarvester.SetActive(harvesterBought);
         }
-        int type = currentTab;
+        int tab = currentTab;
         currentTab = -1;
-        openTab(type);
+        openTab(tab);
     }
 
     [ButtonAttribute]
@@ -143,7 +143,7 @@ public class shopManager : MonoBehaviour
         {
             if (_tab != 4 || !isGardenShop || harvesterBought)
             {
-                if (_tab != 1 || !currFound || buyHardcurrency)
+                if (_tab != 1 || !hardCurrencyFound || buyHardcurrency)
                 {
                     for (int i = 0; i < shopTabs.Length; i++)
                     {
@@ -213,9 +213,9 @@ public class shopManager : MonoBehaviour
 
             if (firstToggle.GetComponent<itemShop>() != null)
             {
-                itemShop tmpToggle = firstToggle.GetComponent<itemShop>();
-                tmpToggle.refresh();
-                infoField.updateInfo(tmpToggle.category, tmpToggle.itemID, false);
+                itemShop tmpItem = firstToggle.GetComponent<itemShop>();
+                tmpItem.refresh();
+                infoField.updateInfo(tmpItem.category, tmpItem.itemID, false);
             }
 
             if (firstToggle.GetComponent<itemUpgrade>() != null)
@@ -408,15 +408,13 @@ public class shopManager : MonoBehaviour
         }
         else
         {
-            currTab = 0;
+            currencyTab = 0;
 
-            int tmpValB = dummyValues.getBuyPermission(categoryNames.currencySoft, 0);
-
-            if (tmpValB == 1 || _category == categoryNames.currencySoft)
+            if (dummyValues.getBuyPermission(categoryNames.currencySoft, 0) == 1 || _category == categoryNames.currencySoft)
             {
                 if (buyHardcurrency)
                 {
-                    currTab = 1;
+                    currencyTab = 1;
                 }
             }
 
@@ -467,15 +465,15 @@ public class shopManager : MonoBehaviour
     {
         if (_btnIndex == 2)
         {
-            if (buyHardcurrency || currTab == 0)
+            if (buyHardcurrency || currencyTab == 0)
             {
-                if (scrShop.indexShop == 1)
+                if (scrShop.indexShop == (int)shopMain.shopNames.currency)
                 {
-                    openTab(currTab);
+                    openTab(currencyTab);
                 }
                 else
                 {
-                    scrShop.extToggleShopSub(shopMain.shopNames.currency, currTab);
+                    scrShop.extToggleShopSub(shopMain.shopNames.currency, currencyTab);
                 }
             }
         }
