@@ -3,7 +3,7 @@ using UnityEngine;
 public class animationClickTrigger : MonoBehaviour
 {
     [System.NonSerialized]
-    public bool animBool = true;
+    public bool clickBlocked = true;
     [System.NonSerialized]
     public bool activate;
     private int clickCounter = 0;
@@ -33,9 +33,9 @@ public class animationClickTrigger : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetMouseButtonDown(0) && clickCounter < parameter.Length && !animBool && activate)
+        if (Input.GetMouseButtonDown(0) && clickCounter < parameter.Length && !clickBlocked && activate)
         {
-            animBool = true;
+            clickBlocked = true;
             for (int i = 0; i < animators.Length; i++)
             {
                 if (parameter[clickCounter].type == types.Trigger)
@@ -64,6 +64,6 @@ public class animationClickTrigger : MonoBehaviour
 
     public void alowClick()
     {
-        animBool = false;
+        clickBlocked = false;
     }
 }

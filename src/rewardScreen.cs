@@ -101,7 +101,7 @@ public class rewardScreen : MonoBehaviour
         }
         else
         {
-            float fMin = 0;
+            float averageDistance = 0;
 
             for (int i = 0; i < n; i++)
             {
@@ -111,11 +111,11 @@ public class rewardScreen : MonoBehaviour
                                                             Time.deltaTime * 8);
                 obj.transform.localScale = Vector3.Lerp(obj.transform.localScale, Vector3.zero,
                                                             Time.deltaTime * 4);
-                fMin += Vector3.Distance(obj.transform.localPosition, Vector3.zero);
+                averageDistance += Vector3.Distance(obj.transform.localPosition, Vector3.zero);
             }
-            fMin /= n;
+            averageDistance /= n;
 
-            if (fMin < 3)
+            if (averageDistance < 3)
             {
                 objManager.resetObjects(objectManager.objectNames.rewardItems);
 
