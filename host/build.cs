@@ -257,7 +257,7 @@ public static partial class host
 		content.objectManager = _pool;
 		content.targetContainer = ui("content", panel.transform);
 		content.targetContainer.AddComponent<ToggleGroup>();
-		content.connectedButton = Object.Instantiate(_pool.prefabs[4], _buttonParent).GetComponent<itemAmount>();
+		content.connectedButton = Object.Instantiate(_pool.prefabs[(int)objectManager.objectNames.amount], _buttonParent).GetComponent<itemAmount>();
 		content.connectedButton.name = "btn_ammo";
 		content.connectedButton.category = categoryNames.itemAmmo;
 		onPointerClick(content.connectedButton.gameObject, () => _manager.openMenu1(panel));

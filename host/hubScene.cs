@@ -198,9 +198,9 @@ public static partial class host
 		manager.cManager = cm.gameObject;
 		manager.btnTopCountries = countriesBtn;
 		messageScreens(manager, canvas, 60);
-		manager.message[0] = entry("noMatchFound", message.buttonType.yesNo);
-		manager.message[1] = entry("challengeDenied", message.buttonType.okay);
-		manager.message[2] = entry("withdrawChallenge", message.buttonType.yesNo);
+		manager.message[(int)messageOrder.noMatchFound] = entry("noMatchFound", message.buttonType.yesNo);
+		manager.message[(int)messageOrder.challengeDenied] = entry("challengeDenied", message.buttonType.okay);
+		manager.message[(int)messageOrder.withdrawChallenge] = entry("withdrawChallenge", message.buttonType.yesNo);
 		manager.message[23] = entry("question_cancel_tutorial", message.buttonType.yesNo);
 		manager.message[27] = entry("question_quit", message.buttonType.yesNo);
 		manager.message[31] = entry("gps", message.buttonType.okay);

@@ -25,10 +25,10 @@ public static partial class host
 		shop.anim = main.GetComponent<Animator>();
 		shop.animNotification = ui<Animator>("badge_upgrades", main.transform);
 		_hub.shopNotification.GetComponent<Button>().onClick.AddListener(() => _manager.openMenu1(main));
-		menu anim = newMenu("scr_buy_currency", _canvas);
-		buyCurrency currency = anim.gameObject.AddComponent<buyCurrency>();
-		currency.icon = ui<Image>("icon", anim.transform);
-		currency.txtAmount = text("txt_amount", anim.transform);
+		menu currencyMenu = newMenu("scr_buy_currency", _canvas);
+		buyCurrency currency = currencyMenu.gameObject.AddComponent<buyCurrency>();
+		currency.icon = ui<Image>("icon", currencyMenu.transform);
+		currency.txtAmount = text("txt_amount", currencyMenu.transform);
 
 		// the sub-shops (layer 2)
 		shopManager avatarShop = sub("scr_shop_avatar", false, shop, pool, currency, tab("clothes", false, categoryNames.avatarHat, categoryNames.avatarGlasses, categoryNames.avatarBeard, categoryNames.avatarClothes),

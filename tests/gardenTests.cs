@@ -1,4 +1,4 @@
-// Job 21 (the garden) and the garden side of job 8 (an incoming challenge), then the rules of the plant levels and grow times.
+// The garden and an incoming challenge there, then the rules of the plant levels and grow times.
 // Pot R_C is tapped at screen point (960 + (C - 3) * 250, 790 - R * 250); the first row is free, the others are locked.
 using System;
 using UnityEngine;

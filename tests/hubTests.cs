@@ -1,4 +1,5 @@
-// Jobs 1-9, 12, 13, 16-20 in the hub scene, then the rules they rest on: menu layers and messages, tutorial phases,
+// The hub scene (start and news, login, account, globe, matchmaking, challenges, badges, tutorials, menus, countries, Facebook, sound,
+// languages, scene loading), then the rules they rest on: menu layers and messages, tutorial phases,
 // localization, GPS math, the countdown clock and APIWrapper's errors and retries.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs 22-25 (in-game scene, results and rewards, globe click-dummy, effects) and the rules they rest on: bezier, the distance meter, damage counting.
+// The in-game scene, results and rewards, the globe click-dummy and the effects, and the rules they rest on: bezier, the distance meter, damage counting.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 10 (shop, avatar items), 11 (hard currency), 14 (item selection panel) and 15 (catapult upgrades) in the hub,
+// The shop (avatar items, hard currency), the item selection panel and the catapult upgrades in the hub,
 // then the dummyValues rules they rest on. A sub-shop opens as shopMain's animation event (aeToggleMenu) would open it.
 using System;
 using UnityEngine;

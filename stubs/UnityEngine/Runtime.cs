@@ -51,8 +51,6 @@ namespace UnityEngine
 			if (quitRequested) quit();
 		}
 
-		// host side: frames of _dt seconds for _seconds
-
 		// host side: OnApplicationQuit to all scripts, then everything is destroyed
 		public static void quit()
 		{
@@ -109,7 +107,7 @@ namespace UnityEngine
 			if (m != null) call(_mb, m, null);
 		}
 
-		// a method that returns an IEnumerator runs as a coroutine, as Unity does for Start and messages
+		// calls the method; an exception it throws is reported and the frame goes on
 		internal static void call(Component _target, MethodInfo _method, object[] _args)
 		{
 			try
