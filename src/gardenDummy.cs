@@ -48,7 +48,6 @@ public class gardenDummy : MonoBehaviour {
 	public GameObject[] dungEffects;
 
 	gardenPot potToBuy;
-	int planttypeToPlant;
 	int messageID;
 	int rotTime = 172800; // 2 Tage (==172800Sekunden)
 	float waterDelay = 0.35f;
@@ -405,7 +404,6 @@ public class gardenDummy : MonoBehaviour {
 		postDict.Add ("pot", (_row * potsRow1.Length + _pot).ToString ());
 		postDict.Add ("plant", _type.ToString ());
 		APIWrapper.post ("garden/plant", postDict, plantPlantCallback);
-		this.planttypeToPlant = _type;
 	}
 
 	void plantPlantCallback(long _code, JSONObject _plant)
